@@ -1,0 +1,653 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Xamarin.Forms;
+using Rg.Plugins.Popup.Services;
+
+using Xamarin.Essentials;
+using DalraRel;
+using IMSCoreLib;
+using System.Threading;
+using Xamarin.Forms.Xaml;
+
+namespace IMSClient
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ArrDepPage : ContentBasePage
+	{
+		private Flags3DockArrDep _flags = new Flags3DockArrDep();
+		private ClrButton _mag = null;
+		private IDocsManager _ArrDepData = null;
+		public ObjectModelDocument AssociatedOm { get; set; } = null;
+		public Flags3DockArrDep Flags { get { return _flags; } set { _flags = value; } }
+        public ClrButton Mag { get => _mag; set => _mag = value; }
+        public IDocsManager ArrDepData { get => _ArrDepData; set => _ArrDepData = value; }
+
+		private ArrDepPage ArrDepPageControl;
+		private ToolbarItem cmdToolbarItem;
+		private DatePicker DatePicketCtrl;
+		private Frame SecondaryToolbarListView;
+		private ImageButton MenuFilterClearButton;
+		private ImageButton MenuFilterStateButton;
+
+        public ArrDepPage()
+		{
+			InitializeComponent();
+
+			cmdToolbarItem.Text = App.localize("Menu: Filtro");
+			DateCommand = new Command((obj) => { ChangeDate(); });
+		}
+
+		private void InitializeComponent()
+		{
+			ArrDepPageControl = this;
+
+			Resources = new ResourceDictionary();
+			Resources.Add("outDateConverter", new OutDateConverter());
+			Resources.Add("inverseBoolConverter", new InverseBoolConverter());
+			Resources.Add("travelStateToColorConverter", new TravelStateToColorConverter());
+			Resources.Add("travelStateToImageConverter", new TravelStateToImageConverter());
+			Resources.Add("docStateToColorConverter", new DocStateToColorConverter());
+			Resources.Add("objIsNullToBoolConverter", new ObjIsNullToBoolConverter());
+			Resources.Add("objNotNullToBoolConverter", new ObjNotNullToBoolConverter());
+
+			NavigationPage.SetHasNavigationBar(this, false);
+
+			var dateToolbarItem = new ToolbarItem();
+			dateToolbarItem.SetBinding(MenuItem.TextProperty, "CurrentDateOut");
+			dateToolbarItem.SetBinding(MenuItem.CommandProperty, "DateCommand");
+			ToolbarItems.Add(dateToolbarItem);
+
+			cmdToolbarItem = new ToolbarItem { Text = "FILTRO", IconImageSource = "filter.png" };
+			ToolbarItems.Add(cmdToolbarItem);
+
+			var mainGrid = new Grid
+			{
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.FillAndExpand
+			};
+			mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+			mainGrid.RowDefinitions.Add(new RowDefinition { Height = 25 });
+			mainGrid.RowDefinitions.Add(new RowDefinition { Height = App.BottomBarHeight });
+
+			DatePicketCtrl = new DatePicker { IsVisible = false, BackgroundColor = Color.White };
+			DatePicketCtrl.SetBinding(DatePicker.DateProperty, "DateRif");
+			mainGrid.Children.Add(DatePicketCtrl);
+
+			var contentGrid = new Grid { VerticalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(1) };
+			var relativeLayout = new RelativeLayout { VerticalOptions = LayoutOptions.FillAndExpand };
+
+			// list with search bar
+			var listGrid = new Grid();
+			listGrid.SetBinding(VisualElement.IsVisibleProperty, "ListVisible");
+			listGrid.RowDefinitions.Add(new RowDefinition { Height = 50 });
+			listGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+
+			var searchLayout = new StackLayout { Orientation = StackOrientation.Horizontal };
+			var searchBar = new SearchBar
+			{
+				FontSize = Device.GetNamedSize(NamedSize.Large, typeof(SearchBar)),
+				HeightRequest = 50,
+				MinimumWidthRequest = 200,
+				HorizontalOptions = LayoutOptions.FillAndExpand
+			};
+			Grid.SetRow(searchBar, 0);
+			searchBar.SetBinding(SearchBar.TextProperty, "SearchText");
+			searchBar.TextChanged += SearchBar_TextChanged;
+			searchLayout.Children.Add(searchBar);
+
+			var clearSearchButton = new Button
+			{
+				Text = "CLR",
+				WidthRequest = 70,
+				BorderWidth = 0,
+				HeightRequest = 46,
+				Margin = new Thickness(2),
+				TextColor = Color.White,
+				FontAttributes = FontAttributes.Bold,
+				HorizontalOptions = LayoutOptions.End
+			};
+			clearSearchButton.SetDynamicResource(VisualElement.StyleProperty, "buttonBaseStyle");
+			clearSearchButton.Clicked += ClrSearchButton_Clicked;
+			searchLayout.Children.Add(clearSearchButton);
+			listGrid.Children.Add(searchLayout);
+
+			var docsListView = new ListView(ListViewCachingStrategy.RecycleElement)
+			{
+				Margin = new Thickness(5),
+				RowHeight = 92,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				BackgroundColor = Color.Transparent,
+				SeparatorVisibility = SeparatorVisibility.Default,
+				VerticalOptions = LayoutOptions.StartAndExpand,
+				SeparatorColor = Color.Black,
+				IsPullToRefreshEnabled = true,
+				ItemTemplate = new DataTemplate(new ArrDepItemTemplate { root = this }.LoadDataTemplate)
+			};
+			Grid.SetRow(docsListView, 1);
+			docsListView.SetBinding(ListView.ItemsSourceProperty, "ArrDepToShow");
+			docsListView.SetBinding(ListView.RefreshCommandProperty, "ReloadCommand");
+			docsListView.SetBinding(ListView.IsRefreshingProperty, "MovsAreRefreshing");
+			docsListView.ItemSelected += DocsListView_ItemSelected;
+			listGrid.Children.Add(docsListView);
+
+			relativeLayout.Children.Add(listGrid,
+				Constraint.Constant(0),
+				Constraint.Constant(0),
+				Constraint.RelativeToParent(parent => parent.Width),
+				Constraint.RelativeToParent(parent => parent.Height));
+
+			// empty list message
+			var emptyLayout = new StackLayout
+			{
+				Spacing = 5,
+				VerticalOptions = LayoutOptions.FillAndExpand,
+				HorizontalOptions = LayoutOptions.Center,
+				Margin = new Thickness(10, 50, 10, 20)
+			};
+			Grid.SetRow(emptyLayout, 0);
+			emptyLayout.SetBinding(VisualElement.IsVisibleProperty, "EmptyMessageVisible");
+
+			emptyLayout.Children.Add(new Label
+			{
+				Text = "LISTA VUOTA",
+				FontAttributes = FontAttributes.Bold,
+				Margin = new Thickness(20),
+				HorizontalOptions = LayoutOptions.Center,
+				TextColor = Color.Black
+			});
+
+			var reloadButton = new ImageButton
+			{
+				Source = "refresh.png",
+				VerticalOptions = LayoutOptions.FillAndExpand,
+				Margin = new Thickness(0),
+				BorderWidth = 0,
+				HeightRequest = 70
+			};
+			Grid.SetColumn(reloadButton, 1);
+			reloadButton.SetDynamicResource(VisualElement.StyleProperty, "imageButtonStyle");
+			reloadButton.SetBinding(ImageButton.CommandProperty, "ReloadCommand");
+			emptyLayout.Children.Add(reloadButton);
+
+			var dayLayout = new StackLayout
+			{
+				Orientation = StackOrientation.Horizontal,
+				Margin = new Thickness(0, 80, 0, 20),
+				Spacing = 20,
+				VerticalOptions = LayoutOptions.EndAndExpand
+			};
+
+			var dayBackButton = new ImageButton { Source = "Back", BackgroundColor = Color.Transparent, WidthRequest = 24 };
+			dayBackButton.SetBinding(ImageButton.CommandProperty, "DayBackCommand");
+			dayLayout.Children.Add(dayBackButton);
+
+			var dateLabel = new Label { VerticalOptions = LayoutOptions.Center, FontAttributes = FontAttributes.Bold };
+			dateLabel.SetBinding(Label.TextProperty, "CurrentDateOut", stringFormat: "{0}");
+			dayLayout.Children.Add(dateLabel);
+
+			var dayForwardButton = new ImageButton { Source = "Back", BackgroundColor = Color.Transparent, WidthRequest = 24, Rotation = 180 };
+			dayForwardButton.SetBinding(ImageButton.CommandProperty, "DayForwardCommand");
+			dayLayout.Children.Add(dayForwardButton);
+
+			emptyLayout.Children.Add(dayLayout);
+
+			relativeLayout.Children.Add(emptyLayout,
+				widthConstraint: Constraint.RelativeToParent(parent => parent.Width - 10));
+
+			// filter menu
+			SecondaryToolbarListView = new Frame
+			{
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				IsVisible = false,
+				WidthRequest = 200,
+				VerticalOptions = LayoutOptions.Start,
+				HeightRequest = 300,
+				Padding = new Thickness(2),
+				BorderColor = Color.Black,
+				CornerRadius = 2,
+				BackgroundColor = Color.White
+			};
+
+			var filterGrid = new Grid
+			{
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				BackgroundColor = Color.AliceBlue,
+				VerticalOptions = LayoutOptions.FillAndExpand
+			};
+			filterGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+			filterGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+			for (int i = 0; i < 5; i++)
+				filterGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+			CheckBoxView CreateFilterCheckBox(int row, string text, Color color, string checkedPath)
+			{
+				var checkBox = new CheckBoxView
+				{
+					HorizontalOptions = LayoutOptions.FillAndExpand,
+					Margin = new Thickness(2, 10)
+				};
+				Grid.SetColumnSpan(checkBox, 2);
+				Grid.SetRow(checkBox, row);
+				checkBox.SetValue(CheckBoxView.TextProperty, text);
+				checkBox.SetValue(CheckBoxView.ColorProperty, color);
+				checkBox.SetBinding(CheckBoxView.IsCheckedProperty, new Binding(checkedPath, BindingMode.TwoWay, source: ArrDepPageControl));
+				return checkBox;
+			}
+
+			filterGrid.Children.Add(CreateFilterCheckBox(0, "Completati", Color.Green, "BindingContext.ChkDocEnd"));
+			filterGrid.Children.Add(CreateFilterCheckBox(1, "Bloccati", Color.Red, "BindingContext.ChkDocLock"));
+			filterGrid.Children.Add(CreateFilterCheckBox(2, "Da fare", Color.Yellow, "BindingContext.ChkDocToDo"));
+
+			var idLabel = new Label
+			{
+				Text = "ID:",
+				VerticalOptions = LayoutOptions.Center,
+				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+				TextColor = Color.Black,
+				Margin = new Thickness(10, 0, 0, 0),
+				HorizontalOptions = LayoutOptions.End
+			};
+			filterGrid.Children.Add(idLabel, 0, 3);
+
+			var idEntry = new Entry
+			{
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Entry))
+			};
+			idEntry.SetBinding(Entry.TextProperty, "IDViaggioToFilter");
+			idEntry.Completed += FilterEntry_Completed;
+			filterGrid.Children.Add(idEntry, 1, 3);
+
+			var filterButtonsGrid = new Grid
+			{
+				BackgroundColor = new Color(1, 1, 1, 0.8),
+				Margin = new Thickness(5, 0),
+				VerticalOptions = LayoutOptions.End
+			};
+			Grid.SetRow(filterButtonsGrid, 4);
+			Grid.SetColumnSpan(filterButtonsGrid, 2);
+
+			MenuFilterClearButton = new ImageButton
+			{
+				Margin = new Thickness(5),
+				HorizontalOptions = LayoutOptions.Center,
+				Source = "eraser",
+				HeightRequest = 50,
+				WidthRequest = 50,
+				BorderWidth = 0
+			};
+			MenuFilterClearButton.SetDynamicResource(VisualElement.StyleProperty, "imageButtonStyle");
+			filterButtonsGrid.Children.Add(MenuFilterClearButton, 0, 0);
+
+			MenuFilterStateButton = new ImageButton
+			{
+				Margin = new Thickness(5),
+				HorizontalOptions = LayoutOptions.Center,
+				Source = "check",
+				HeightRequest = 50,
+				WidthRequest = 50,
+				BorderWidth = 0
+			};
+			MenuFilterStateButton.SetDynamicResource(VisualElement.StyleProperty, "imageButtonStyle");
+			filterButtonsGrid.Children.Add(MenuFilterStateButton, 1, 0);
+
+			filterGrid.Children.Add(filterButtonsGrid);
+			SecondaryToolbarListView.Content = filterGrid;
+
+			relativeLayout.Children.Add(SecondaryToolbarListView,
+				xConstraint: Constraint.RelativeToParent(parent => parent.Width - 204));
+
+			contentGrid.Children.Add(relativeLayout);
+			mainGrid.Children.Add(contentGrid);
+
+			// info row
+			var infoLayout = new StackLayout
+			{
+				Margin = new Thickness(3),
+				Orientation = StackOrientation.Horizontal,
+				VerticalOptions = LayoutOptions.End
+			};
+			Grid.SetRow(infoLayout, 1);
+
+			var magLabel = new Label
+			{
+				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+				HorizontalOptions = LayoutOptions.StartAndExpand,
+				FontAttributes = FontAttributes.Italic
+			};
+			magLabel.SetBinding(Label.TextProperty, "Mag");
+			infoLayout.Children.Add(magLabel);
+
+			var countLabel = new Label
+			{
+				HorizontalOptions = LayoutOptions.End,
+				FontAttributes = FontAttributes.Italic,
+				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+				VerticalOptions = LayoutOptions.End
+			};
+			countLabel.SetBinding(Label.TextProperty, "ArrDepToShow.Count", stringFormat: "doc: {0}");
+			infoLayout.Children.Add(countLabel);
+
+			mainGrid.Children.Add(infoLayout);
+
+			// bottom bar
+			var bottomBar = new Grid
+			{
+				HeightRequest = App.BottomBarHeight,
+				Padding = new Thickness(3),
+				ColumnSpacing = 5
+			};
+			Grid.SetRow(bottomBar, 2);
+			bottomBar.SetDynamicResource(VisualElement.BackgroundColorProperty, "Primary");
+			bottomBar.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
+			bottomBar.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
+			bottomBar.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
+
+			var cancelButton = new ImageButton
+			{
+				BackgroundColor = Color.White,
+				Source = "back",
+				Padding = new Thickness(5),
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.FillAndExpand
+			};
+			cancelButton.SetDynamicResource(VisualElement.StyleProperty, "imageButtonStyle");
+			cancelButton.SetBinding(ImageButton.CommandProperty, "CancelCommand");
+			bottomBar.Children.Add(cancelButton, 0, 0);
+
+			var toDoButton = new Button
+			{
+				FontAttributes = FontAttributes.Bold,
+				BorderWidth = 0,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.FillAndExpand
+			};
+			toDoButton.SetDynamicResource(VisualElement.StyleProperty, "buttonWhiteStyle");
+			toDoButton.SetBinding(Button.TextProperty, "ArrCounter");
+			toDoButton.SetBinding(Button.CommandProperty, "ToDoCommand");
+			toDoButton.SetBinding(VisualElement.BackgroundColorProperty, "ToDoBackground");
+			toDoButton.SetBinding(Button.BorderColorProperty, "DoneBackground");
+			toDoButton.SetBinding(Button.TextColorProperty, "ToDoForeground");
+			bottomBar.Children.Add(toDoButton, 1, 0);
+
+			var doneButton = new Button
+			{
+				FontAttributes = FontAttributes.Bold,
+				BorderWidth = 0,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.FillAndExpand
+			};
+			doneButton.SetDynamicResource(VisualElement.StyleProperty, "buttonWhiteStyle");
+			doneButton.SetBinding(Button.TextProperty, "DepCounter");
+			doneButton.SetBinding(Button.CommandProperty, "DoneCommand");
+			doneButton.SetBinding(VisualElement.BackgroundColorProperty, "DoneBackground");
+			doneButton.SetBinding(Button.BorderColorProperty, "ToDoBackground");
+			doneButton.SetBinding(Button.TextColorProperty, "DoneForeground");
+			bottomBar.Children.Add(doneButton, 2, 0);
+
+			mainGrid.Children.Add(bottomBar);
+
+			var pageContent = new ContentView { Content = mainGrid };
+			pageContent.SetDynamicResource(TemplatedView.ControlTemplateProperty, "DefaultPageTemplate");
+			Content = pageContent;
+		}
+
+		protected override void OnAppearing()
+		{
+			try
+			{
+				// A single appearance can be skipped, for example when a popup is closed; the flag
+				// is reset so the next appearance reloads.
+				if (_flags.IgnoreNextOnAppearing)
+                {
+					base.OnAppearing();
+					_flags.IgnoreNextOnAppearing = false;
+					return;
+				}
+			}
+			catch { _flags.IgnoreNextOnAppearing = false; }
+
+			Animator.SpinAnimate(Mag.Front, 0, 1);
+			
+			CustomOperationCommand = null;
+			AlertAnsware = false;
+
+			base.OnAppearing();
+
+			// The page is its own binding source, so every binding path above refers to page
+			// members.
+			BindingContext = this;
+
+			FullScreen(false);
+
+			// The server calls below block, so the load runs on a separate thread; IsBusy stays
+			// true until one of the paths below clears it, and it is never cleared if an exception
+			// reaches the catch.
+			var thr = new Thread(() =>
+			{
+				string lastID = "";
+                AppData = new TableDataManager<ArrDepAppData>();
+				IsBusy = true;
+				try
+				{
+					var clerkid = App.IMSLogic.CurrentClerk.Id;
+					PortData = IMSUtilsClient.CallAPIStatic<ObjIdsMessage, List<SelectOption>>($"api/GetMagArrDepOptions", new ObjIdsMessage() { idClerk = clerkid }, true);
+					// With no gate options returned, the page cannot work: it sets the reload flag
+					// and leaves the modal page.
+					if (PortData == null || PortData.Count== 0)
+                    {
+						IsBusy = false;
+						Flags.ReloadOnAppearingVariable = true;
+						App.PopModalPage();
+						return;
+					}
+
+					if (App.IMSLogic.CurrentMag != null)
+						lastID = App.IMSLogic.CurrentMag.ID.ToString();
+					else
+					{
+						lastID = Preferences.Get(ServerPreferences.Key.KeyGateIdArrDep, lastID);
+						// A remembered gate of 7027 is replaced by 7042 before it is matched
+						// against the options from the server.
+						if (lastID == "7027")
+							lastID = "7042";
+					}
+
+					// The saved gate is reused only if it is still among the offered options;
+					// otherwise the default gate is selected.
+					var savedGate = PortData.FirstOrDefault(x => x.Value == lastID);
+					if (savedGate != null)
+						IMSUtilsClient.UpdateValue(lastID);
+					else
+						IMSUtilsClient.UpdateDefaultValue();
+
+
+					ArrDepCounter = 0;
+					DepCounter = 0;
+
+					if (ArrDepData == null)
+						ArrDepData = new DocsManager();
+
+					UpdateMagBtn();
+
+					RefreshArrDepListAsync();
+					GetArrDepCounter();
+					ResetTimer();
+					SetCounters();
+
+					// When no gate is set, the user is asked to choose one, and the current gate
+					// name is read from the button text.
+					if (!MagNotSet)
+                    {
+						var arrDeps = ArrDepData.RequestsCache.Where(x => x.TravelState == OMEnums.TravelState.InPorto || x.TravelState == OMEnums.TravelState.FuoriPorto);
+
+						if (arrDeps.Any())
+                        {
+                            // Only the first request with an associated object is highlighted,
+                            // even when several are in port or out of port.
+                            var req = arrDeps.FirstOrDefault(x => x.AssociatedOM != null);
+							if (req?.AssociatedOM != null)
+								App.HighLight(req.AssociatedOM, Color.MediumSlateBlue);
+						}
+
+						IsBusy = false;
+					}
+					else
+                    {
+						string actualMag = DisplayTextSelect();
+						IMSUtilsClient.AlertNativeRes(MagNotSetAlert(), "grayattention.png", () => {
+							ShowListaMagAlert(actualMag);
+						});
+
+						IsBusy = false;
+					}
+				}
+				catch (Exception ex)
+				{
+					var mess = string.Format(App.localize("Problemi durante la comunicazione con il server: {0}"), ex.Message);
+					LogManager.Exception(mess);
+				}
+			});
+			thr.Start();
+		}
+
+		private string DisplayTextSelect()
+		{
+			try
+			{
+				// The gate name follows the first colon in the button text; with no colon the
+				// whole text is used, and any failure shows "-".
+				int indexOfColon = Mag.Text.IndexOf(':');
+				string substring = Mag.Text.Substring(indexOfColon + 1).Trim();
+
+				var lit = IMSUtilsClient.LocalizeMag(substring);
+				return lit;
+			}
+			catch { return "-"; }
+		}
+
+		protected override bool OnBackButtonPressed()
+		{
+			try
+			{
+				// While the flag is set, the back button returns the stored behaviour without
+				// looking at popups.
+				if (_flags.IgnoreNextOnBackButtonPressed)
+					return _flags.OnBackButtonPressedBehavior;
+			}
+			catch { _flags.IgnoreNextOnBackButtonPressed = false; }
+
+            // An open alert takes the back press: the alert is closed and the page stays.
+            if (AlertIsPresented())
+            {
+				EsciDaAlert();
+				return true;
+            }
+
+			return false;
+		}
+
+		bool AlertAnsware = false;
+        private bool AlertIsPresented()
+		{
+			try
+            {
+				// With an empty popup stack topPopup is null, GetType throws and the catch reports
+				// no alert.
+				var topPopup = Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.FirstOrDefault();
+				if (topPopup.GetType() == typeof(ImsLib.Popup.IMSAlertPlugin))
+                {
+					if (topPopup.CloseWhenBackgroundIsClicked)
+						return true;
+				}
+
+				if (Device.RuntimePlatform == Device.Android)
+					return topPopup != null;
+                else
+                    return IMSUtilsClient.CurrentPopupIsVisible();
+			}
+			catch { return false; }
+		}
+
+		private void EntityDetailsButton_OnClick(object sender, EventArgs e)
+        {
+			Button btn = (Button)sender;
+			if (btn != null)
+            {
+				ArrDepRequest arrDepRequest = (ArrDepRequest)btn.CommandParameter;
+				if (arrDepRequest != null)
+				{
+					var omStatus = new ObjectModelStatus(arrDepRequest);
+
+					var popup = new requestdetailpopup(omStatus, arrDepRequest);
+					PopupNavigation.Instance.PushAsync(popup);
+				}
+			}
+		}
+        private void EntityError_OnClick(object sender, EventArgs e)
+        {
+            Button btn = (Button)sender;
+            if (btn != null)
+            {
+                ArrDepRequest arrDepRequest = (ArrDepRequest)btn.CommandParameter;
+                if (arrDepRequest != null)
+                {
+                    var omStatus = new ObjectModelStatus(arrDepRequest);
+
+                    var popup = new requestdetailpopup(omStatus, arrDepRequest, true);
+                    PopupNavigation.Instance.PushAsync(popup);
+                }
+            }
+        }
+        private void EntityPopupButton_OnClick(object sender, EventArgs e)
+        {
+			Animator.SpinAnimate(Mag.Front, 0, 1);
+
+            Button btn = (Button)sender;
+            if (btn != null)
+            {
+                ArrDepRequest arrDepRequest = (ArrDepRequest)btn.CommandParameter;
+                if (arrDepRequest != null)
+                {
+					// In block mode the button opens the request page; NormalExit stays true only
+					// if there is an object to go to.
+					if (Flags.ButtonBlockActive)
+					{
+						Flags.NormalExit = true;
+						if (arrDepRequest.AssociatedOM != null)
+							App.GoToRequest(arrDepRequest.AssociatedOM.ID, true);
+						else
+							Flags.NormalExit = false;
+					}
+					else
+					{
+						ObjectModelStatus omStatus;
+						// Requests handled in person open the popup with an empty status, not one
+						// built from the request.
+						if (arrDepRequest.TravelState == OMEnums.TravelState.Presenzialmente)
+							omStatus = new ObjectModelStatus();
+						else
+							omStatus = new ObjectModelStatus(arrDepRequest);
+
+						var popup = new arrdeppopup(omStatus, arrDepRequest);
+						PopupNavigation.Instance.PushAsync(popup);
+					}
+				}
+            }
+        }
+
+		private void ClrSearchButton_Clicked(object sender, EventArgs e)
+		{
+			// Clearing only trims the text, then the filter is applied again.
+			SearchText = SearchText?.Trim();
+			FilterVisibilityChange();
+		}
+
+		private void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
+		{
+			FilterVisibilityChange();
+		}
+	}
+}

@@ -1,0 +1,79 @@
+using IMSClient.Utilities;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+
+namespace IMSClient
+{
+    public class ContentBasePage : ContentPage, IContentBasePage
+    {
+        public bool CanNavigate { get; private set; }
+        
+        public EN_PAGE Page { get; private set; }
+
+        public ContentBasePage(EN_PAGE page)
+        {
+            Page = page;
+        }
+
+        /// <summary>
+        /// Awaits task with busy state set and returns its result, or false on cancellation or a
+        /// handled error.
+        /// </summary>
+        public async Task<bool> RunTask(
+            Task<bool> task,
+            bool handleException = true,
+            bool lockNavigation = true,
+            CancellationTokenSource token = null, [CallerMemberName] string caller = "")
+        {
+            // A token already cancelled skips the task; the token is not checked again after this
+            // point.
+            if (token != null && token.IsCancellationRequested)
+                return false;
+
+            Exception exception = null;
+            bool ret = false;
+            try
+            {
+                UpdateIsBusy(true, lockNavigation);
+                ret = await task;
+                // Reached only on success; a TaskCanceledException leaves IsBusy set to true.
+                UpdateIsBusy(false);
+            }
+            catch (TaskCanceledException) { /* Nothing to do */ }
+            catch (AggregateException aExc)
+            {
+                Exception exc;
+                // Walks down to the innermost exception so the real cause is what gets tracked or
+                // rethrown.
+                for (exc = aExc.InnerException; exc.InnerException != null; exc = exc.InnerException) { }
+                exception = exc;
+            }
+            catch (Exception exc)
+            {
+                exception = exc;
+            }
+            if (exception != null)
+            {
+                if (handleException)
+                {
+                    App.TrackError(exception);
+                }
+                else
+                    throw exception;
+                UpdateIsBusy(false);
+            }
+            return ret;
+        }
+
+        private void UpdateIsBusy(bool isBusy, bool lockNavigation = true)
+        {
+            IsBusy = isBusy;
+            // CanNavigate follows lockNavigation, not isBusy, so clearing busy with the default
+            // argument still keeps navigation locked.
+            CanNavigate = !lockNavigation;
+        }
+    }
+}

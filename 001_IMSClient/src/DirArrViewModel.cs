@@ -1,0 +1,13 @@
+namespace IMSClient
+{
+    /// <summary>
+    /// Holds no state.
+    /// </summary>
+    public class DirArrViewModel
+    {
+
+        public DirArrViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using IMSClient.Logic;
+
+using IMSCoreLib;
+using IMSCoreLib.Interaction;
+
+namespace IMSClient
+{
+    /// <summary>
+    /// Holds no state.
+    /// </summary>
+    public class HomeViewModel
+    {
+
+        public HomeViewModel()
+        {
+        }
+
+    }
+}

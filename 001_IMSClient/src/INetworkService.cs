@@ -1,0 +1,15 @@
+namespace IMSClient
+{
+    /// <summary>
+    /// Network details of the device.
+    /// </summary>
+    public interface INetworkService
+    {
+        string GetIP();
+        string GetSSID();
+
+        string GetIPAddress();
+
+        DalraRel.DevWifiInfo GetWifiInfo();
+    }
+}

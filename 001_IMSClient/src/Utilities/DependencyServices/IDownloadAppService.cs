@@ -1,0 +1,10 @@
+namespace IMSClient.Utilities.DependencyServices
+{
+    /// <summary>
+    /// Downloads an APK from the given URL.
+    /// </summary>
+    public interface IDownloadAppService
+    {
+        void DownloadApk(string url);
+    }
+}
