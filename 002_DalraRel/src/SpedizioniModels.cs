@@ -321,11 +321,11 @@ namespace DalraRel
                 // Comparisons with a null quantity are false, so null, zero and negative types are
                 // left out.
                 if (Pedane > 0) col.Add(EN_SUP_TYPE.PEDANA, (int)Math.Ceiling((double)Pedane));
-                if (Euro > 0) col.Add(EN_SUP_TYPE.BANCALE, (int)Math.Ceiling((double)Euro));
-                if (Colli > 0) col.Add(EN_SUP_TYPE.COLLI, (int)Math.Ceiling((double)Colli));
-                if (StBins > 0) col.Add(EN_SUP_TYPE.STBINS, (int)Math.Ceiling((double)StBins));
+                if (Euro > 0) col.Add(EN_SUP_TYPE.EURO, (int)Math.Ceiling((double)Euro));
+                if (Colli > 0) col.Add(EN_SUP_TYPE.COLLO, (int)Math.Ceiling((double)Colli));
+                if (StBins > 0) col.Add(EN_SUP_TYPE.STBIN, (int)Math.Ceiling((double)StBins));
                 if (Roll > 0) col.Add(EN_SUP_TYPE.ROLL, (int)Math.Ceiling((double)Roll));
-                if (Cestoni > 0) col.Add(EN_SUP_TYPE.CESTONI, (int)Math.Ceiling((double)Cestoni));
+                if (Cestoni > 0) col.Add(EN_SUP_TYPE.CESTONE, (int)Math.Ceiling((double)Cestoni));
                 return col;
             }
         }

@@ -349,15 +349,15 @@ namespace IMSCoreLib.Models
             {
                 Dictionary<EN_SUP_TYPE, Int32> retval = new Dictionary<EN_SUP_TYPE, int>();
                 if (Pallet > 0)
-                    retval.Add(EN_SUP_TYPE.Pallet, (int)Math.Ceiling(Pallet.Value));
+                    retval.Add(EN_SUP_TYPE.PEDANA, (int)Math.Ceiling(Pallet.Value));
                 if (PalletEUR > 0)
-                    retval.Add(EN_SUP_TYPE.PalletEUR, (int)Math.Ceiling(PalletEUR.Value));
+                    retval.Add(EN_SUP_TYPE.EURO, (int)Math.Ceiling(PalletEUR.Value));
                 if (Colli > 0)
-                    retval.Add(EN_SUP_TYPE.Colli, (int)Math.Ceiling(Colli.Value));
+                    retval.Add(EN_SUP_TYPE.COLLO, (int)Math.Ceiling(Colli.Value));
                 if (StBins > 0)
-                    retval.Add(EN_SUP_TYPE.StBins, (int)Math.Ceiling(StBins.Value));
+                    retval.Add(EN_SUP_TYPE.STBIN, (int)Math.Ceiling(StBins.Value));
                 if (Roll > 0)
-                    retval.Add(EN_SUP_TYPE.Roll, (int)Math.Ceiling(Roll.Value));
+                    retval.Add(EN_SUP_TYPE.ROLL, (int)Math.Ceiling(Roll.Value));
                 return retval;
             }
         }
