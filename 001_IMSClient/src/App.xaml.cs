@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using IMSClient.BarcodeReaders;
-using IMSClient.Interfaces;
 using IMSClient.Services;
 using IMSClient.Views;
 using Microsoft.AppCenter;
@@ -16,8 +15,8 @@ using Rg.Plugins.Popup.Extensions;
 using IMSCoreLib.Models;
 using IMSCoreLib;
 using IMSClient.Models;
-using IMSCoreLib.ModelsReq;
-using Honeywell.AIDC.CrossPlatform.BarcodeReader;
+using EN_PRINT_SUP_CHOICE = DalraRel.EN_PRINT_SUP_CHOICE;
+using QtaSupporti = IMSCoreLib.Models.QtaSupporti;
 using DalraRel;
 using System.Runtime.CompilerServices;
 
@@ -129,9 +128,9 @@ namespace IMSClient
         /// Waits until the popup completes its result, so the caller resumes only after the scan
         /// page closes.
         /// </summary>
-        public static async Task OpenScanPage(bool confirmationEnabled, string bc)
+        public static async Task OpenScanPage(bool confirmationEnabled, string bc = null)
         {
-            PopUpScanOpe pop = new PopUpScanOpe(EN_ARRDEP.OPEN_INBOUND_IMSDMLE0000IRCV, confirmationEnabled, bc);
+            PopUpScanOpe pop = new PopUpScanOpe(IMSCoreLib.EN_ARRDEP.NULL, confirmationEnabled, bc);
             await PopupNavigation.Instance.PushAsync(pop, true);
             await pop.Result;
         }
@@ -493,7 +492,7 @@ namespace IMSClient
         public static async Task<AskValueDateRet> PopUpAskDate(string msgVal, string msgDate, DateTime? curDate)
         {
             INavigation nav = Current.MainPage.Navigation;
-            var page = new PopUpAskValueDate(msgVal, msgDate, false, curDate);
+            var page = new PopUpAskValueDate(msgVal, msgDate, null, curDate);
 
 
             await nav.PushPopupAsync(page, ANIMATE_NAV);
@@ -501,13 +500,13 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// Returns NULL, meaning print nothing, when there is nothing to print or the user
-        /// declines. PRINT_ALL_COLLI is returned only from the two-choice prompt.
+        /// Returns NONE, meaning print nothing, when there is nothing to print or the user
+        /// declines. OK_NOCOLLI is returned only from the two-choice prompt.
         /// </summary>
         public static async Task<EN_PRINT_SUP_CHOICE> PopUpPrintSupporti(QtaSupporti supporti, int existingLabels)
         {
             if (supporti == null || supporti.TotSupporti == 0)
-                return EN_PRINT_SUP_CHOICE.NULL;
+                return EN_PRINT_SUP_CHOICE.NONE;
 
             bool okBtn = false;
             int? okBtn2 = null;
@@ -519,7 +518,7 @@ namespace IMSClient
                 if (existingLabels > 0)
                 {
                     okBtn = await PopUpAskMsg(existingLabels > 1 ? "Stampare le " + existingLabels.ToString() + " etichette?" : "Stampare l'etichetta?");
-                    return okBtn ? EN_PRINT_SUP_CHOICE.PRINT_IN_CONFIG : EN_PRINT_SUP_CHOICE.NULL;
+                    return okBtn ? EN_PRINT_SUP_CHOICE.OK_ALL : EN_PRINT_SUP_CHOICE.NONE;
                 }
 
                 // When PrintAllColli is unset or false, the second option is the supports count
@@ -530,14 +529,14 @@ namespace IMSClient
                 else
                     okBtn2 = await PopUpAsk2Values("Quante etichette stampare?", supporti.TotSupportiNoColli.ToString(), supporti.TotSupporti.ToString());
 
-                // A null result means the popup was dismissed. A result of 1 is taken as the
-                // second button, and any other value falls back to printing as configured.
+                // A null result means the popup was dismissed. A result of 1 is the first button,
+                // whose count leaves the colli out; any other value prints them all.
                 if (okBtn2 == null)
-                    return EN_PRINT_SUP_CHOICE.NULL;
+                    return EN_PRINT_SUP_CHOICE.NONE;
                 else if (okBtn2 == 1)
-                    return EN_PRINT_SUP_CHOICE.PRINT_ALL_COLLI;
+                    return EN_PRINT_SUP_CHOICE.OK_NOCOLLI;
                 else
-                    return EN_PRINT_SUP_CHOICE.PRINT_IN_CONFIG;
+                    return EN_PRINT_SUP_CHOICE.OK_ALL;
             }
             else if (supporti.TotSupportiNoColli == 0 && (supporti.Colli == 1 || SessionManager.Instance.PrintAllColli != true))
                 okBtn = await PopUpAskMsg("Stampare 1 etichetta?");
@@ -549,7 +548,7 @@ namespace IMSClient
                 okBtn = await PopUpAskMsg("Stampare " + supporti.TotSupporti + " etichette?");
 
 
-            return okBtn ? EN_PRINT_SUP_CHOICE.PRINT_IN_CONFIG : EN_PRINT_SUP_CHOICE.NULL;
+            return okBtn ? EN_PRINT_SUP_CHOICE.OK_ALL : EN_PRINT_SUP_CHOICE.NONE;
         }
 
         public static async Task<bool> SelectPrinter()

@@ -11,8 +11,6 @@ namespace IMSClient
             InitializeComponent();
 
             // Routes for pages pushed by name, on top of those declared in the flyout.
-            Routing.RegisterRoute(nameof(ItemDetailPage), typeof(ItemDetailPage));
-            Routing.RegisterRoute(nameof(NewItemPage), typeof(NewItemPage));
 
             Routing.RegisterRoute(nameof(HomePage), typeof(HomePage));
             Routing.RegisterRoute(nameof(ArrDepPage), typeof(ArrDepPage));

@@ -2,7 +2,6 @@ using IMSCoreLib.Models;
 using IMSClient.BarcodeReaders;
 using IMSClient.Helpers;
 using IMSClient.Managers;
-using IMSClient.View.Views;
 using DalraRel;
 using System;
 using System.Collections.Generic;
@@ -246,7 +245,7 @@ namespace IMSClient
             try
             {
                 var res = await Instance.Dispose();
-                if (res.Event != GenericOutcomeEvents.Success)
+                if (res.Event != OutcomeEvents.success)
                     App.TrackError(res.Error);
 
                 return await Instance.Start();
@@ -290,7 +289,7 @@ namespace IMSClient
 
             try
             {
-                rt.Add(EN_BARCODE_FIELDS.BARCODE, barcode);
+                rt.Add(EN_BARCODE_FIELDS.BUFFER, barcode);
                  
 
                 var segArr = barcode.Split((char)0x1d);
@@ -329,11 +328,11 @@ namespace IMSClient
                                     i = i + 18 + 2;
                                     break;
                                 case "01":
-                                    rt.Add(EN_BARCODE_FIELDS.GTIN, tmpBC.Substring(2, 14));
+                                    rt.Add(EN_BARCODE_FIELDS.CODPRD, tmpBC.Substring(2, 14));
                                     i = i + 14 + 2;
                                     break;
                                 case "02":
-                                    rt.Add(EN_BARCODE_FIELDS.GTINCASSA, tmpBC.Substring(2, 14));
+                                    rt.Add(EN_BARCODE_FIELDS.SSCC14, tmpBC.Substring(2, 14));
                                     i = i + 14 + 2;
                                     break;
                                 case "10":
@@ -357,25 +356,25 @@ namespace IMSClient
                                         i = seg.Length;
                                     }
                                     break;
-                                // Identifiers 17 and 15 both land in DATE_SCADENZA. If a code
+                                // Identifiers 17 and 15 both land in DATASCAD6. If a code
                                 // contains both, the second Add throws and the parse fails.
                                 case "17":
-                                    rt.Add(EN_BARCODE_FIELDS.DATE_SCADENZA, tmpBC.Substring(2, 6));
+                                    rt.Add(EN_BARCODE_FIELDS.DATASCAD6, tmpBC.Substring(2, 6));
                                     i = i + 6 + 2;
                                     break;
                                 case "15":
-                                    rt.Add(EN_BARCODE_FIELDS.DATE_SCADENZA, tmpBC.Substring(2, 6));
+                                    rt.Add(EN_BARCODE_FIELDS.DATASCAD6, tmpBC.Substring(2, 6));
                                     i = i + 6 + 2;
                                     break;
                                 case "37":
                                     // Variable-length count that runs to the end of the segment,
                                     // with leading zeros stripped. For example "37000012" gives
                                     // "12". An all-zero value gives an empty string.
-                                    rt.Add(EN_BARCODE_FIELDS.QTA, tmpBC.Substring(2).TrimStart('0'));
+                                    rt.Add(EN_BARCODE_FIELDS.COLLI, tmpBC.Substring(2).TrimStart('0'));
                                     i = seg.Length;
                                     break;
                                 case "91":
-                                    rt.Add(EN_BARCODE_FIELDS.TIPOCASSA, tmpBC.Substring(2));
+                                    rt.Add(EN_BARCODE_FIELDS.DATA1, tmpBC.Substring(2));
                                     i = seg.Length;
                                     break;
                                 default:
@@ -385,11 +384,11 @@ namespace IMSClient
                                     switch (barc4)
                                     {
                                         case "3102":
-                                            rt.Add(EN_BARCODE_FIELDS.NET_WEIGHT, tmpBC.Substring(4, 6));
+                                            rt.Add(EN_BARCODE_FIELDS.PESO2DEC, tmpBC.Substring(4, 6));
                                             i = i + 6 + 4;
                                             break;
                                         case "3103":
-                                            rt.Add(EN_BARCODE_FIELDS.NET_WEIGHT2, tmpBC.Substring(4, 6));
+                                            rt.Add(EN_BARCODE_FIELDS.PESO3DEC, tmpBC.Substring(4, 6));
                                             i = i + 6 + 4;
                                             break;
                                         default:
@@ -450,7 +449,7 @@ namespace IMSClient
                         // at all, not even as a plain barcode.
                         if (barcodeData.SymbologyName == "GS1_128" || barcodeData.SymbologyName == "EAN_128")
                         {
-                            var bcRet = ParseBarcode128(barcodeData.Vals[EN_BARCODE_FIELDS.BARCODE].ToString());
+                            var bcRet = ParseBarcode128(barcodeData.Vals[EN_BARCODE_FIELDS.BUFFER].ToString());
                             if (bcRet != null && bcRet.Count > 0)
                             {
                                 if (MessagingEnabled)
@@ -458,7 +457,7 @@ namespace IMSClient
                             }
                         }
                         else if (MessagingEnabled)
-                            MessagingCenter.Send(barcodeData.Vals[EN_BARCODE_FIELDS.BARCODE].ToString(), EN_BC_EVENTS.BARCODE.ToString());
+                            MessagingCenter.Send(barcodeData.Vals[EN_BARCODE_FIELDS.BUFFER].ToString(), EN_BC_EVENTS.BARCODE.ToString());
 
                    }
                 }
@@ -484,7 +483,7 @@ namespace IMSClient
             try
             {
                 var bentw = await PrintManager.Instance.LOC_SetPrinter(printerCode);
-                if (bentw.Element != null && bentw.Event == GenericOutcomeEvents.Success)
+                if (bentw.Element != null && bentw.Event == OutcomeEvents.success)
                 {
                     PrintManager.Instance.SetDeafaultPrinter(bentw.Element.SelectedPrinterCode);
 
@@ -494,7 +493,7 @@ namespace IMSClient
                 }
                 else
                     return null;
-                return bentw.Event == GenericOutcomeEvents.Success ? bentw.Element : null;
+                return bentw.Event == OutcomeEvents.success ? bentw.Element : null;
             }
             catch (Exception ex)
             {

@@ -7,6 +7,10 @@ using Xamarin.Forms;
 
 namespace IMSClient
 {
+    public interface IContentBasePage
+    {
+    }
+
     public class ContentBasePage : ContentPage, IContentBasePage
     {
         public bool CanNavigate { get; private set; }

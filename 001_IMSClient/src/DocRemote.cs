@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Net;
 using System.Net.Http;
+using IMSClient.Server.Client;
 using System.Threading.Tasks;
 using IMSCoreLib;
 using IMSClient.Utilities;
@@ -44,7 +45,7 @@ namespace IMSClient
                 // The request must be prepared on the shared client before SendRequest, which
                 // sends whatever was prepared last.
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 // Only a 200 counts as success; any other 2xx also throws, so a 204 with no body
                 // never reaches deserialization.
@@ -82,7 +83,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new TravelModelRequest(arrdep) { IDViaggio = idViaggio });
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -111,7 +112,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new TravelLabelModelRequest(idLabelRif, arrdep));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -140,7 +141,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new DeparturesModelRequest { LoadingDate = data });
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -169,7 +170,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new ClientsArrivalsModelRequest { LoadingDate = data });
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -199,7 +200,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new MandanteModelRequest(idMandante, dataCarico));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -228,7 +229,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new MandanteLabelModelRequest(idLabelRif));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -257,8 +258,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new StatoDocModelRequest(idDocumento, arrdep));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                // This is the only call here that is sent without the authentication token.
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: false);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -287,7 +287,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new ConfirmDocModelRequest(idDocumento, arrDep));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -316,7 +316,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new UndoDocModelRequest(idDocumento, arrDep));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -345,7 +345,7 @@ namespace IMSClient
                 String headerKey = DocAuthHeaderKey;
                 BaseActionModelRequest docRequest = ModelExtensions.Init(new LabelInfoModelRequest(idLabelRif));
                 _client.PrepareToDeviceRequest(method, uriPath, docRequest);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != DocSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);

@@ -6,6 +6,10 @@ namespace IMSClient
     /// <summary>
     /// Home menu actions; navigation goes through IHomeRouter.
     /// </summary>
+    public interface IHomeDataPresenter
+    {
+    }
+
     public interface IHomeInputActionPresenter
     {
         void Logout();

@@ -41,9 +41,9 @@ namespace IMSClient
                 var docService = RemoteDataManager.Instance.UtlDataService;
                var response = await Managers.PrintManager.Instance.LOC_GetPrinterList();
                
-                // Success needs an info event, a non-null element and its own Success flag;
+                // Success needs a success event, a non-null element and its own Success flag;
                 // anything else forwards response.Error, which may be null.
-                if (response.Event == Event.info &&  response.Element !=null && response.Element.Success)
+                if (response.Event == OutcomeEvents.success &&  response.Element !=null && response.Element.Success)
                 {
                     this._presenter.ActionGetPrinterEndedWithSuccess(new IMSCoreLib.ModelsReq.PrintersModelResponse()
                     {

@@ -10,8 +10,6 @@ using Rg.Plugins.Popup.Services;
 using DalraRel;
 using IMSCoreLib;
 using Microsoft.AppCenter.Crashes;
-using IMSClient.Logic.Login.View;
-using IMSClient.Logic.PrinterAssociation.View;
 
 
 

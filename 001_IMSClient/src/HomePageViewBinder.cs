@@ -4,16 +4,10 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using IMSClient.Managers;
 using Newtonsoft.Json.Linq;
-using IMSClient.MyUtils;
 using System.Threading.Tasks;
-using IMSClient.Widgets;
 using IMSCoreLib.Models;
-using IMSClient.Enums;
-using IMSClient.Constants;
 using IMSClient.Helpers;
-using DalraRel.Models;
-using DalraRel.Managers;
-using IMSCoreLib.Utils;
+using DalraRel;
 
 namespace IMSClient
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 
 using IMSClient;
-using IMSClient.Logic;
 
 using Xamarin.Forms;
 

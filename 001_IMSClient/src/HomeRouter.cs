@@ -5,7 +5,6 @@ using Xamarin.Forms;
 
 
 using IMSClient;
-using IMSClient.Logic;
 
 namespace IMSClient
 {

@@ -1,7 +1,5 @@
-using IMSClient.Logic;
 
 using IMSCoreLib;
-using IMSCoreLib.Interaction;
 
 namespace IMSClient
 {

@@ -1,4 +1,3 @@
-using IMSClient.Interaction.Login;
 using IMSCoreLib.ModelsReq;
 using System;
 using Xamarin.Essentials;

@@ -1,4 +1,3 @@
-using IMSClient.Interaction.Login;
 using System;
 using IMSCoreLib.Models;
 using Xamarin.Essentials;
@@ -70,7 +69,7 @@ namespace IMSClient
         {
             _view.CurrentPage.IsBusy = false;
             if (exception.Type != LoginException.Types.canceled)
-                _router.LoginErrorMessage(exception.Message);
+                _router.LoginErrorMessage(exception);
             _view.EnableLogin();
         }
 

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Net;
 using System.Net.Http;
+using IMSClient.Server.Client;
 using System.Threading.Tasks;
 using IMSCoreLib.ModelsReq;
 
@@ -34,7 +35,7 @@ namespace IMSClient
                 // A null loginVm sends a null request model instead of failing here.
                 LoginModelRequest loginAuthModel = loginVm?.GenerateLoginRequest();
                 _client.PrepareToDeviceRequest(method, uriPath, loginAuthModel);
-                HttpResponseMessage response = await _client.SendRequest(addAuthenticationToken: true);
+                HttpResponseMessage response = await _client.SendRequest();
                 int statusCode = (int)response.StatusCode;
                 if (!response.IsSuccessStatusCode || statusCode != loginSuccessCode)
                     throw new RemoteException(statusCode, response.ReasonPhrase);
@@ -51,7 +52,7 @@ namespace IMSClient
             catch (HttpRequestException)
             {
                 InternetConnectionException icExc = new InternetConnectionException(GenericExceptionErrors.DeviceInternetConnectionErrorMessage);
-                return new Outcome<LoginModelResponse, LoginException>(new IMSClient.LoginException(LoginException.Types.nointernet, message: GenericExceptionErrors.DeviceInternetConnectionErrorTitle + icExc.Message, exc: icExc));
+                return new Outcome<LoginModelResponse, LoginException>(new IMSClient.LoginException(LoginException.Types.nointernet, message: GenericExceptionErrors.DeviceInternetConnectionErrorTitle + icExc.Message, innerException: icExc));
             }
             catch (RemoteException serviceException)
             {

@@ -1,4 +1,3 @@
-using IMSClient.Interaction.Login;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

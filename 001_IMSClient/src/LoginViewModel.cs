@@ -1,7 +1,6 @@
 using IMSClient.Managers;
 using IMSCoreLib.Models;
 using IMSCoreLib.ModelsReq;
-using IMSCoreLib.Utils;
 
 namespace IMSClient
 {

@@ -1,7 +1,4 @@
 using IMSClient.Server.Client;
-using IMSClient.Server.DAO.Doc;
-using IMSClient.Server.DAO.Login;
-using IMSClient.Server.DAO.Utl;
 
 namespace IMSClient
 {

@@ -10,6 +10,10 @@ using Xamarin.Essentials;
 
 namespace IMSClient
 {
+    public interface ISessionManager : INotifyPropertyChanged
+    {
+    }
+
     /// <summary>
     /// App-wide session state. Settings live in Xamarin.Essentials Preferences, so they survive
     /// restarts. User data is kept as JSON under "UserLastSession", and all known users under

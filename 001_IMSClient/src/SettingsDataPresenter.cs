@@ -3,6 +3,10 @@ using System;
 namespace IMSClient
 {
 
+    public interface ISettingsDataPresenter
+    {
+    }
+
     public interface ISettingsInputActionPresenter
     {
         void ActionCheckServerStarted();

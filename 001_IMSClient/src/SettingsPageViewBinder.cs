@@ -2,9 +2,9 @@ namespace IMSClient
 {
     using System;
     using System.Windows.Input;
-    using IMSClient.Dialog;
     using Xamarin.Essentials;
     using Xamarin.Forms;
+    using DalraRel;
 
     /// <summary>
     /// Binds the settings page to the presenter; it is both the view the presenter reports back to
@@ -85,9 +85,9 @@ namespace IMSClient
         {
             // Rebuilding RemoteDataManager after the flag changes makes later data calls pick up
             // the new setting; callers holding the old Instance keep the old one.
-            get => SessionManager.IthingsSystemEnabled; set
+            get => SessionManager.ObterenSystemEnabled; set
             {
-                SessionManager.IthingsSystemEnabled = value;
+                SessionManager.ObterenSystemEnabled = value;
                 RemoteDataManager.NewInstance();
                 OnPropertyChanged(nameof(IthingsSystemEnabled));
             }
@@ -137,7 +137,7 @@ namespace IMSClient
         {
             get => SessionManager.ServerPort.ToString(); set
             {
-                var curPort = value.ToIntNull(true);
+                var curPort = value.ToIntN(true);
                 var modified = value != null && SessionManager.ServerPort != curPort;
                 SessionManager.ServerPort = value.ToInt(true);
                 if (modified) {

@@ -1,5 +1,9 @@
 namespace IMSClient
 {
+    public interface IUtlDataService
+    {
+    }
+
     /// <summary>
     /// Wraps an IUtlDataService and exposes no members.
     /// </summary>

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http;
+using IMSClient.Server.Client;
 
 namespace IMSClient
 {

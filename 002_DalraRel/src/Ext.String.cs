@@ -139,5 +139,22 @@ namespace DalraRel
                 return false;
             return IsNumeric(str.ToString());
         }
+
+        /// <summary>
+        /// True for an IPv4 address in dotted form, e.g. "192.168.1.10".
+        /// </summary>
+        public static bool IsValidIP(this string str)
+        {
+            return !string.IsNullOrWhiteSpace(str) && str.Split('.').Length == 4
+                && System.Net.IPAddress.TryParse(str, out var ip) && ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork;
+        }
+
+        /// <summary>
+        /// True for a real calendar date written as yyyymmdd, e.g. "20240131".
+        /// </summary>
+        public static bool IsValidDate_yyyymmdd(this string str)
+        {
+            return DateTime.TryParseExact(str, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _);
+        }
     }
 }

@@ -31,7 +31,7 @@ namespace IMSClient.Droid
                 },
                 //////// ZEBRA (MOTOROLA)
                 {
-                    EN_MANUFACTORER.MOTOROLA,
+                    EN_MANUFACTORER.ZEBRA,
                     new IntentClass
                     {
                         SOURCE_TAG = "com.motorolasolutions.emdk.datawedge.source",
@@ -48,7 +48,7 @@ namespace IMSClient.Droid
 
     //            ////// Nlscan NuLink
                 {
-                    EN_MANUFACTORER.NLSCAN,
+                    EN_MANUFACTORER.ALPS,
                     new IntentClass
                     {
                         INTENT_CATEGORY = "android.intent.category.DEFAULT",
@@ -148,7 +148,7 @@ namespace IMSClient.Droid
                 {
                     RegisterScan();
 
-                    if (App.MANUFACTORER == EN_MANUFACTORER.NLSCAN) ConfigNewLandScan();
+                    if (App.MANUFACTORER == EN_MANUFACTORER.ALPS) ConfigNewLandScan();
                 }
 
                 IsReaderReady = true;

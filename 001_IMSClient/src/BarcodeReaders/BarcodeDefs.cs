@@ -1,4 +1,3 @@
-using IMSCoreLib;
 using IMSClient.Helpers;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,7 @@ namespace IMSClient.BarcodeReaders
     public static class BarcodeDefs
     {
         /// <summary>
-        /// Returns null for blank input. Otherwise RAWDATA is always present, and prefix fields are
+        /// Returns null for blank input. Otherwise BUFFER (the raw code) is always present, and prefix fields are
         /// added on top. Strings of three characters or fewer get no prefix parsing.
         /// </summary>
         public static Dictionary<EN_BARCODE_FIELDS, object> Parse(string barcode)
@@ -27,7 +26,7 @@ namespace IMSClient.BarcodeReaders
             {
                 string pfx = barcode.Length > 3 ? barcode.Substring(0, 3) : null;
 
-                ret.Add(EN_BARCODE_FIELDS.RAWDATA, barcode);
+                ret.Add(EN_BARCODE_FIELDS.BUFFER, barcode);
 
                 if (barcode.Length > 3)
                 {
@@ -38,7 +37,7 @@ namespace IMSClient.BarcodeReaders
                         case "@IN":
                         case "@OU":
                             barcode = barcode.Remove(0, pfx.Length);
-                            // After the prefix the layout is "doctype@yyyymmdd@code". DTDOC is
+                            // After the prefix the layout is "doctype@yyyymmdd@code". DATADOC is
                             // null unless the date is valid and a code field is also present.
                             string[] values = barcode.Split('@');
                             if (values == null || values.Length == 0)
@@ -47,16 +46,16 @@ namespace IMSClient.BarcodeReaders
                             }
                             else
                             {
-                                EN_BARCODE_DOCTYPE dcType = values[0].ToEnum<EN_BARCODE_DOCTYPE>(EN_BARCODE_DOCTYPE.isPRODUCT);
+                                EN_BARCODE_DOCTYPE dcType = values[0].ToEnum<EN_BARCODE_DOCTYPE>(EN_BARCODE_DOCTYPE.NULL);
                                 int? dt = (values.Length > 2 && StringExtensions.IsValidDate_yyyymmdd(values[1])) ? (int?)int.Parse(values[1]) : null;
                                 string code = values.Length > 2 ? values[2].ToString().Trim() : "";
-                                // Document fields are added only for non-product types, and CODE
+                                // Document fields are added only for non-product types, and NDOC
                                 // is an empty string when fewer than three parts are present.
-                                if (dcType != EN_BARCODE_DOCTYPE.isPRODUCT)
+                                if (dcType != EN_BARCODE_DOCTYPE.NULL)
                                 {
                                     ret.Add(EN_BARCODE_FIELDS.DOCTYPE, dcType);
-                                    ret.Add(EN_BARCODE_FIELDS.CODE, code);
-                                    ret.Add(EN_BARCODE_FIELDS.DTDOC, dt);
+                                    ret.Add(EN_BARCODE_FIELDS.NDOC, code);
+                                    ret.Add(EN_BARCODE_FIELDS.DATADOC, dt);
                                 }
                                 else
                                 {
@@ -71,7 +70,7 @@ namespace IMSClient.BarcodeReaders
                             // Everything after "@PR", trimmed, is the printer code; for example
                             // "@PRLAB01" gives "LAB01".
                             string printerCode = barcode.Remove(0, pfx.Length).Trim();
-                            ret.Add(EN_BARCODE_FIELDS.PRTS, printerCode);
+                            ret.Add(EN_BARCODE_FIELDS.PRINTERID, printerCode);
                             break;
                     }
                 }
@@ -81,7 +80,7 @@ namespace IMSClient.BarcodeReaders
             catch (Exception ex)
             {
                 // On a parse error the fields gathered so far are still returned, at minimum
-                // RAWDATA.
+                // BUFFER.
                 App.TrackError(ex);
                 return ret;
             }
@@ -102,13 +101,13 @@ namespace IMSClient.BarcodeReaders
             {
                 switch (barcode.Substring(0, 3).ToUpper())
                 {
-                    case "@IN": return EN_BARCODE_TYPE.IN;
-                    case "@OU": return EN_BARCODE_TYPE.OUT;
-                    case "@PR": return EN_BARCODE_TYPE.PRINTER;
-                    default: return EN_BARCODE_TYPE.UNDEFINED;
+                    case "@IN": return EN_BARCODE_TYPE.BCDOCIN;
+                    case "@OU": return EN_BARCODE_TYPE.BCDOCOUT;
+                    case "@PR": return EN_BARCODE_TYPE.BCPRT;
+                    default: return EN_BARCODE_TYPE.NULL;
                 }
             }
-            return EN_BARCODE_TYPE.UNDEFINED;
+            return EN_BARCODE_TYPE.NULL;
         }
         public static Dictionary<EN_BARCODE_FIELDS, object> ParseBarcode(this string barcode)
         {

@@ -20,8 +20,8 @@ namespace IMSClient.BarcodeReaders
         /// Drops the first three characters only when the data carries a recognized type prefix.
         /// </summary>
         public string UntypedBarcode => !IsTypePrefixed ? Data : Data?.Substring(3);
-        public bool IsPrinterSet => IsParsed && Vals.ContainsKey(EN_BARCODE_FIELDS.PRTS);
-        public string ParsedPrinterCode => !IsParsed || !Vals.ContainsKey(EN_BARCODE_FIELDS.PRTS) ? null : Vals[EN_BARCODE_FIELDS.PRTS].ToString();
+        public bool IsPrinterSet => IsParsed && Vals.ContainsKey(EN_BARCODE_FIELDS.PRINTERID);
+        public string ParsedPrinterCode => !IsParsed || !Vals.ContainsKey(EN_BARCODE_FIELDS.PRINTERID) ? null : Vals[EN_BARCODE_FIELDS.PRINTERID].ToString();
 
         public ParsedBarcodeModel(BarcodeModel barcodeModel)
         {

@@ -11,19 +11,21 @@ namespace IMSClient.Helpers
         {
             switch (etiType)
             {
-                case IMSCoreLib.EN_ETI_TYPE.ARTICOLO_4_RIGHE:
-                    return DalraRel.EN_ETI_TYPE.ARTICOLO_4_RIGHE;
-                case IMSCoreLib.EN_ETI_TYPE.UDC:
-                    return DalraRel.EN_ETI_TYPE.UDC;
-                case IMSCoreLib.EN_ETI_TYPE.UDC_ALFA:
-                    return DalraRel.EN_ETI_TYPE.UDC_ALFA;
-                case IMSCoreLib.EN_ETI_TYPE.UDC_ARTICOLO:
-                    return DalraRel.EN_ETI_TYPE.UDC_ARTICOLO;
-                case IMSCoreLib.EN_ETI_TYPE.VAS13X13:
-                    return DalraRel.EN_ETI_TYPE.VAS13X13;
-                // Any value without a counterpart falls back to NONE rather than throwing.
+                case IMSCoreLib.EN_ETI_TYPE.E10x8:
+                    return DalraRel.EN_ETI_TYPE.E10x8;
+                case IMSCoreLib.EN_ETI_TYPE.E8x12:
+                    return DalraRel.EN_ETI_TYPE.E8x12;
+                case IMSCoreLib.EN_ETI_TYPE.E10x12:
+                    return DalraRel.EN_ETI_TYPE.E10x12;
+                case IMSCoreLib.EN_ETI_TYPE.E7x3:
+                    return DalraRel.EN_ETI_TYPE.E7x3;
+                case IMSCoreLib.EN_ETI_TYPE.E5x10:
+                    return DalraRel.EN_ETI_TYPE.E5x10;
+                case IMSCoreLib.EN_ETI_TYPE.E7x7:
+                    return DalraRel.EN_ETI_TYPE.E7x7;
+                // Any value without a counterpart falls back to NULL rather than throwing.
                 default:
-                    return DalraRel.EN_ETI_TYPE.NONE;
+                    return DalraRel.EN_ETI_TYPE.NULL;
             }
         }
 
@@ -31,25 +33,25 @@ namespace IMSClient.Helpers
         {
             switch (arrdep)
             {
-                case IMSCoreLib.EN_ARRDEP.Arrival:
-                    return DalraRel.EN_ARRDEP.Arrival;
-                case IMSCoreLib.EN_ARRDEP.Departure:
-                    return DalraRel.EN_ARRDEP.Departure;
+                case IMSCoreLib.EN_ARRDEP.ARR:
+                    return DalraRel.EN_ARRDEP.ARR;
+                case IMSCoreLib.EN_ARRDEP.DEP:
+                    return DalraRel.EN_ARRDEP.DEP;
                 default:
-                    return DalraRel.EN_ARRDEP.None;
+                    return DalraRel.EN_ARRDEP.NULL;
             }
         }
 
         public static IMSCoreLib.EN_LABEL_STATE GetImsLblState(this DalraRel.EN_LABEL_STATE state)
         {
-            // Every state other than ATTACHED maps to FREE.
-            if (state == EN_LABEL_STATE.ATTACHED)
+            // Every state other than CON maps to NULL.
+            if (state == EN_LABEL_STATE.CON)
             {
-                return IMSCoreLib.EN_LABEL_STATE.ATTACHED;
+                return IMSCoreLib.EN_LABEL_STATE.CON;
             }
             else
             {
-                return IMSCoreLib.EN_LABEL_STATE.FREE;
+                return IMSCoreLib.EN_LABEL_STATE.NULL;
             }
         }
     }

@@ -1,6 +1,4 @@
 using IMSClient.Helpers;
-using IMSClient.Pages;
-using IMSCoreLib.EF.BusinessLayer;
 using IMSCoreLib.Models;
 using IMSCoreLib.ModelsReq;
 using DalraRel;
@@ -9,10 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Worker.Services.Gateway.CoreLib;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static IMSCoreLib.Enums;
 
 namespace IMSClient.Managers
 {
@@ -62,7 +58,7 @@ namespace IMSClient.Managers
 
                 // Stripping CR and LF first keeps a scanner's line terminator out of the label id
                 // sent to the server.
-                var respLabelState = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, arrDep.GetRenveviaARRDEP(), DalraRel.EN_LABEL_STATE.CONFIRMED);
+                var respLabelState = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, arrDep.GetRenveviaARRDEP(), DalraRel.EN_LABEL_STATE.CON);
                 if (respLabelState.Event == OutcomeEvents.success)
                 {
                     if (respLabelState.Element.Success)
@@ -71,7 +67,7 @@ namespace IMSClient.Managers
                         int total = 0, confirmed = 0;
                         // Compares the state before this call, so a rescan of an already confirmed
                         // label counts as not confirmed now.
-                        bool confirmedNow = respLabelState.Element.LabelStateBefore != DalraRel.EN_LABEL_STATE.CONFIRMED;
+                        bool confirmedNow = respLabelState.Element.LabelStateBefore != DalraRel.EN_LABEL_STATE.CON;
 
                         // With no label list both counts stay 0, so total == confirmed holds and a
                         // new confirmation counts as the last one.
@@ -80,7 +76,7 @@ namespace IMSClient.Managers
                             // Counts cover all labels returned for the document, e.g. 5 of 5
                             // confirmed plays the full sound.
                             total = labelStates.Count();
-                            confirmed = labelStates.Where((l) => l.State == DalraRel.EN_LABEL_STATE.CONFIRMED).Count();
+                            confirmed = labelStates.Where((l) => l.State == DalraRel.EN_LABEL_STATE.CON).Count();
                         }
 
                         //si mette qui perchè errore sul metodo di estensione nel where                        

@@ -1,7 +1,4 @@
 using IMSClient.Helpers;
-using IMSCoreLib;
-using IMSCoreLib.EF.CLData;
-using IMSCoreLib.ModelsReq;
 using Newtonsoft.Json;
 using DalraRel;
 using System;
@@ -81,7 +78,7 @@ namespace IMSClient.Managers
                 {
                     IDRiferimento = idRiferimento,
                     IdUser = SessionManager.Instance.UserId,
-                    LabelsType = EN_LABEL_TYPE.SUPPORTI,
+                    LabelsType = EN_LABEL_TYPE.BCSUP,
                     Supporti = supporti,
                     PrintChoice = printChoice.ToString()
                 };
@@ -137,7 +134,7 @@ namespace IMSClient.Managers
                 {
                     IDRiferimentoList = idRiferimenti,
                     IdUser = SessionManager.Instance.UserId,
-                    LabelsType = EN_LABEL_TYPE.SUPPORTI,
+                    LabelsType = EN_LABEL_TYPE.BCSUP,
                     IDDeposito = SessionManager.IDDeposito,
                     ArrDep = arrdep
                 };

@@ -1,9 +1,7 @@
 using IMSClient.BarcodeReaders;
 using IMSClient.Helpers;
-using IMSClient.Interfaces;
 using IMSClient.Models;
 using IMSClient.Utilities;
-using IMSCoreLib;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using DalraRel;
@@ -35,8 +33,8 @@ namespace IMSClient.Managers
         /// </summary>
         private static readonly Dictionary<IMSCoreLib.EN_ETI_TYPE, string> Default_templates_ZPL = new Dictionary<IMSCoreLib.EN_ETI_TYPE, string>
         {
-            { IMSCoreLib.EN_ETI_TYPE.ARTICOLO_4_RIGHE, "^XA^FO50,130^BY3,2^BCN,100,N,N,N^FD$BARCODE#^FS^CF0,30^FO0,250^FB800,1,0,C^FD$BARCODETXT#^FS^FO30,50^GB700,280,3^FS^XZ" },
-            { IMSCoreLib.EN_ETI_TYPE.UDC_ARTICOLO, "^XA^FO50,130^BY3,2^BCN,100,N,N,N^FD$BARCODE#^FS^CF0,30^FO0,250^FB800,1,0,C^FD$BARCODETXT#^FS^FO30,50^GB700,280,3^FS^XZ" }
+            { IMSCoreLib.EN_ETI_TYPE.E10x8, "^XA^FO50,130^BY3,2^BCN,100,N,N,N^FD$BARCODE#^FS^CF0,30^FO0,250^FB800,1,0,C^FD$BARCODETXT#^FS^FO30,50^GB700,280,3^FS^XZ" },
+            { IMSCoreLib.EN_ETI_TYPE.E10x12, "^XA^FO50,130^BY3,2^BCN,100,N,N,N^FD$BARCODE#^FS^CF0,30^FO0,250^FB800,1,0,C^FD$BARCODETXT#^FS^FO30,50^GB700,280,3^FS^XZ" }
         };
         private static PrintManager _Instance = null;
         private string PrintersServerAddress;
@@ -187,14 +185,14 @@ namespace IMSClient.Managers
                 string code = "";
                 System.Net.IPEndPoint ep = null;
                 EN_PRT_PROT prot = EN_PRT_PROT.ZPL;
-                IMSCoreLib.EN_ETI_TYPE etyp = IMSCoreLib.EN_ETI_TYPE.NONE;
+                IMSCoreLib.EN_ETI_TYPE etyp = IMSCoreLib.EN_ETI_TYPE.NULL;
 
                 if (digits.Length > 3)
                 {
                     code = digits[0];
                     ep = digits[1].ToEndPoint(DefaultPort);
                     prot = digits[2].ToEnum(EN_PRT_PROT.ZPL);
-                    etyp = digits[3].ToEnum(IMSCoreLib.EN_ETI_TYPE.NONE);
+                    etyp = digits[3].ToEnum(IMSCoreLib.EN_ETI_TYPE.NULL);
                 }
                 else if (digits.Length > 2)
                 {

@@ -1,9 +1,5 @@
 using IMSCoreLib;
-using IMSCoreLib.EF.BusinessLayer;
-using IMSCoreLib.EF.CLData;
-using IMSCoreLib.Service;
 using System.Net.Sockets;
-using static IMSCoreLib.Enums;
 
 namespace IMSClient.Models
 {

@@ -1,4 +1,3 @@
-using IMSClient.Server.DAO.Utl;
 using DalraRel;
 using System;
 
@@ -29,7 +28,7 @@ namespace IMSClient.Server.Client
 
         public struct Login
         {
-            public const EN_REQ_ACTION Action = EN_REQ_ACTION.UserLogin;
+            public const EN_REQ_ACTION Action = EN_REQ_ACTION.LOGIN;
             public struct HeaderKey
             {
                 public static readonly string Authorization = "";
@@ -50,7 +49,7 @@ namespace IMSClient.Server.Client
 
         public struct Parameter
         {
-            public const EN_REQ_ACTION Action = EN_REQ_ACTION.Post;
+            public const EN_REQ_ACTION Action = EN_REQ_ACTION.GETPARAMETER;
             public struct HeaderKey
             {
                 public static readonly string Authorization = "";
