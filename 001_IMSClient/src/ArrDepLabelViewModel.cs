@@ -34,7 +34,7 @@ namespace IMSClient
                 if (ArrState == null)
                     return false;
 
-                return (ArrState.LabelState == IMSCoreLib.EN_LABEL_STATE.CONCORDATO);
+                return (ArrState.LabelState == IMSCoreLib.EN_LABEL_STATE.CON);
             }
         }
 
@@ -48,7 +48,7 @@ namespace IMSClient
                 if (DepState == null)
                     return false;
 
-                return (DepState.LabelState == IMSCoreLib.EN_LABEL_STATE.CONCORDATO);
+                return (DepState.LabelState == IMSCoreLib.EN_LABEL_STATE.CON);
             }
         }
 

@@ -125,17 +125,17 @@ namespace IMSClient
 
             base.OnAppearing();
 
-            Managers.BarcodeManager.Instance.MessagingEnabled = false;
+            BarcodeManager.Instance.MessagingEnabled = false;
             // The handler is added on every appearance and removed in OnDisappearing, so each
             // visible period has exactly one subscription; messaging is switched off while this
             // page consumes scans directly.
-            Managers.BarcodeManager.Instance.EvDataReceived += Instance_EvDataReceived;
+            BarcodeManager.Instance.EvDataReceived += Instance_EvDataReceived;
 
             // The reader is reset only on the first appearance and only when it is not already
             // open.
-            if (!this.PageInitilized && !Managers.BarcodeManager.Instance.IsReaderOpened)
+            if (!this.PageInitilized && !BarcodeManager.Instance.IsReaderOpened)
             {
-                await Managers.BarcodeManager.Instance.Reset();
+                await BarcodeManager.Instance.Reset();
             }
 
             // Raised on each appearance because the default printer may have changed while another
@@ -167,8 +167,8 @@ namespace IMSClient
         {
             base.OnDisappearing();
 
-            Managers.BarcodeManager.Instance.MessagingEnabled = true;
-            Managers.BarcodeManager.Instance.EvDataReceived -= Instance_EvDataReceived;
+            BarcodeManager.Instance.MessagingEnabled = true;
+            BarcodeManager.Instance.EvDataReceived -= Instance_EvDataReceived;
         }
 
         private void DocsListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -28,7 +28,7 @@ namespace IMSClient
         /// Static so the chosen mode survives leaving and reopening the page; a new binder resumes
         /// in whichever mode was last loaded.
         /// </summary>
-        public static EN_ARRDEP CurArrDepMode = EN_ARRDEP.arrivi;
+        public static EN_ARRDEP CurArrDepMode = EN_ARRDEP.ARR;
         /// <summary>
         /// Static last-used date, shared across binder instances; null only until the first page is
         /// built, and that null is what stops the first DateRif assignment from triggering a load.
@@ -217,7 +217,7 @@ namespace IMSClient
             // builds, which includes SearchText.
             oldfilter = ChkDocEnd.ToString() + ChkDocLock.ToString() + ChkDocToDo.ToString() + IDViaggioToFilter;
             // Always opens in arrivals mode, whatever CurArrDepMode held before.
-            ExecuteLoadArrPar(EN_ARRDEP.arrivi);
+            ExecuteLoadArrPar(EN_ARRDEP.ARR);
         }
 
         public ArrDepPage CurrentPage { get { return _currentPage; } }
@@ -238,7 +238,7 @@ namespace IMSClient
                 string num = (ArrDep == null) ? "0" : ArrDep.Count().ToString();
                 // Only the current mode's counter is updated; the other keeps its previous text,
                 // or "(?)" if that mode has never loaded.
-                if (CurArrDepMode == EN_ARRDEP.arrivi)
+                if (CurArrDepMode == EN_ARRDEP.ARR)
                     ArrCounter = $"ARRIVI ({num})";
                 else
                     DepCounter = $"PARTENZE ({num})";
@@ -272,7 +272,7 @@ namespace IMSClient
 
         void showArrivals()
         {
-            ExecuteLoadArrPar(EN_ARRDEP.arrivi);
+            ExecuteLoadArrPar(EN_ARRDEP.ARR);
             ToDoBackground = Color.Black;
             ToDoForeground = Color.White;
             DoneBackground = Color.White;
@@ -280,7 +280,7 @@ namespace IMSClient
         }
         void showDepartures()
         {
-            ExecuteLoadArrPar(EN_ARRDEP.partenze);
+            ExecuteLoadArrPar(EN_ARRDEP.DEP);
             ToDoBackground = Color.White;
             ToDoForeground = Color.Gray;
             DoneBackground = Color.Black;
@@ -312,8 +312,8 @@ namespace IMSClient
         {
             CurArrDepMode = arrdep;
             // The title follows the mode being loaded, not the mode of the data already on screen.
-            CurrentPage.Title = (CurArrDepMode == EN_ARRDEP.arrivi) ? "Arrivi" : "Partenze";
-            if (arrdep == EN_ARRDEP.arrivi)
+            CurrentPage.Title = (CurArrDepMode == EN_ARRDEP.ARR) ? "Arrivi" : "Partenze";
+            if (arrdep == EN_ARRDEP.ARR)
                 _presenter.ActionGetArrivals(DateRif.ToDBInt());
             else
                 _presenter.ActionGetDepartures(DateRif.ToDBInt());
@@ -341,11 +341,14 @@ namespace IMSClient
                 // empty.
                 List<EN_TRAVEL_STATE> states = new List<EN_TRAVEL_STATE>();
                 if (ChkDocEnd)
-                    states.Add(EN_TRAVEL_STATE.finished);
+                    states.Add(EN_TRAVEL_STATE.CON);
                 if (ChkDocLock)
-                    states.Add(EN_TRAVEL_STATE.ended);
+                    states.Add(EN_TRAVEL_STATE.BLO);
                 if (ChkDocToDo)
-                    states.Add(EN_TRAVEL_STATE.todo);
+                {
+                    states.Add(EN_TRAVEL_STATE.DACON);
+                    states.Add(EN_TRAVEL_STATE.PRO);
+                }
 
                 var l = ArrDep.Where(t => states.Contains(t.State));
                 if (id > 0)

@@ -39,7 +39,7 @@ namespace IMSClient
         public void ActionGetArrivals(int data)
         {
             busyCounter++;
-            CurArrDep = EN_ARRDEP.arrivi;
+            CurArrDep = EN_ARRDEP.ARR;
             try
             {
                 // Dismisses the doc service before a new arrival load, which may end an earlier
@@ -104,7 +104,7 @@ namespace IMSClient
         /// </summary>
         public void ActionGetDepartures(int data)
         {
-            CurArrDep = EN_ARRDEP.partenze;
+            CurArrDep = EN_ARRDEP.DEP;
             _view.CurrentPage.IsBusy = true;
             Interactor?.GetDepartures(data, SessionManager.IDDeposito);
         }
@@ -157,7 +157,7 @@ namespace IMSClient
             {
                 // A scan is searched only when a list is loaded and a direction is set, since a
                 // found trip must also be in the list.
-                if (ArrDep != null && ArrDep.Count > 0 && CurArrDep != EN_ARRDEP.none)
+                if (ArrDep != null && ArrDep.Count > 0 && CurArrDep != EN_ARRDEP.NULL)
                 {
                     _view.CurrentPage.IsBusy = true;
                     Interactor.GetTravelByLabel(label, CurArrDep);
@@ -195,7 +195,7 @@ namespace IMSClient
                 }
                 else
                 {
-                    _router.ShowMessageError("Viaggio non valido! Data " + (CurArrDep == EN_ARRDEP.arrivi ? "scarico" : "carico")
+                    _router.ShowMessageError("Viaggio non valido! Data " + (CurArrDep == EN_ARRDEP.ARR ? "scarico" : "carico")
                         + " " + travelHead.DataCarico.ToDateString() + " TARGA: "
                         + travelHead.Targa + " AUT: " + travelHead.Autista);
                 }

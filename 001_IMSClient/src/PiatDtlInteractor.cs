@@ -169,7 +169,7 @@ namespace IMSClient
                     // Line breaks from the scanner are stripped only after matching, so a code
                     // with a trailing CR/LF will not match any row.
                     label = label.Replace("\r", "").Replace("\n", "");
-                    var cresponse = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, DalraRel.EN_ARRDEP.DEP, EN_LABEL_STATE.DONE);
+                    var cresponse = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, DalraRel.EN_ARRDEP.DEP, EN_LABEL_STATE.CON);
                     if (cresponse.Event == OutcomeEvents.success)
                     {
                         if (cresponse.Element.Success)
@@ -182,11 +182,11 @@ namespace IMSClient
                                 // Counts cover the label states returned by the server, e.g. 5
                                 // states with 3 DONE give total 5 and totalDone 3.
                                 total = labels.Count();
-                                totalDone = labels.Where(l => l.State == EN_LABEL_STATE.DONE).Count();
+                                totalDone = labels.Where(l => l.State == EN_LABEL_STATE.CON).Count();
                             }
                             // The last argument is true only if the label was not DONE before, so
                             // scanning it again gives no success sound.
-                            _presenter.ActionConfirmLabelEndedWithSuccess(next is not null ? next.IDDocumento : 0, total, totalDone, cresponse.Element.LabelStateBefore != EN_LABEL_STATE.DONE);
+                            _presenter.ActionConfirmLabelEndedWithSuccess(next is not null ? next.IDDocumento : 0, total, totalDone, cresponse.Element.LabelStateBefore != EN_LABEL_STATE.CON);
                             return;
                         }
                         _presenter.ActionConfirmLabelEndedWithError(new DataException(DataException.Types.generic, "Errore conferma! " + cresponse.Element?.Message));

@@ -183,9 +183,9 @@ namespace IMSClient
 					// they never narrow the rows here.
 					List<EN_MANDOC_STATE> states = new List<EN_MANDOC_STATE>();
 					if (ChkDocEnd)
-						states.Add(EN_MANDOC_STATE.ESEGUITO);
+						states.Add(EN_MANDOC_STATE.CON);
 					if (ChkDocToDo)
-						states.Add(EN_MANDOC_STATE.DAFARE);
+						states.Add(EN_MANDOC_STATE.DACON);
 					// Rows are read without a null check, so a null row list throws here and is
 					// only tracked.
 					var docs = this.PiatDtlRows.Where(p => states.Contains(p.State));
@@ -263,7 +263,7 @@ namespace IMSClient
 				// State then throws.
 				var docType = this.PiatDtlRows.FirstOrDefault(d => d.IDRifEtichetta == idrif).State;
 
-				if(this.PiatDtl.State != EN_MAN_STATE.LOCK && docType == (EN_MANDOC_STATE.DAFARE))
+				if(this.PiatDtl.State != EN_MAN_STATE.BLO && docType == (EN_MANDOC_STATE.DACON))
 				{
 					this._presenter.ActionConfirmLabelAndDoc(label);
 				}

@@ -77,7 +77,7 @@ namespace IMSClient
                 OnPropertyChanged(nameof(STATE));
             }
         }
-        public bool IsLocked => STATE == EN_MANDOC_STATE.SAVED_LOCKED;
+        public bool IsLocked => STATE == EN_MANDOC_STATE.BLO;
 
         /// <summary>
         /// Built again on each read, so it shows the current quantities; note that Bins is mapped
@@ -124,7 +124,7 @@ namespace IMSClient
                     if (rowlabels is not null && rowlabels.Count() > 0)
                     {
                         r.TotLabels = rowlabels.Count();
-                        r.TotDoneLabels = rowlabels.Where(l => l.State == DalraRel.EN_LABEL_STATE.DONE).Count();
+                        r.TotDoneLabels = rowlabels.Where(l => l.State == DalraRel.EN_LABEL_STATE.CON).Count();
                     }
                 }
                 list.Add(r);

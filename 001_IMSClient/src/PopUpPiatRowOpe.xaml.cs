@@ -315,7 +315,7 @@ namespace IMSClient
             OnPropertyChanged(nameof(ShowLabels));
             switch (PiatRow.STATE)
             {
-                case EN_MANDOC_STATE.STATED:
+                case EN_MANDOC_STATE.DACON:
                     // When some labels are still pending, the button says it forces the
                     // confirmation.
                     if (TotLabels > 0 && DoneLabels != TotLabels)
@@ -326,19 +326,13 @@ namespace IMSClient
                     ConfLabelVisible = true;
                     OpeButtonColor = Color.FromHex(ColorUtility.ConfirmHex);
                     break;
-                case EN_MANDOC_STATE.CONFIRMED:
+                case EN_MANDOC_STATE.CON:
                     OpeButtonText = "ANNULLA";
                     OpeButtonVisible = true;
                     ConfLabelVisible = false;
                     OpeButtonColor = Color.FromHex(ColorUtility.UndoHex);
                     break;
-                case EN_MANDOC_STATE.ORDERED:
-                    // ORDERED and any other state hide the action. Only ORDERED clears the text.
-                    // Other states keep the previous text and color.
-                    OpeButtonText = "";
-                    OpeButtonVisible = false;
-                    ConfLabelVisible = false;
-                    break;
+                // Any other state hides the action and keeps the previous text and color.
                 default:
                     OpeButtonVisible = false;
                     ConfLabelVisible = false;
@@ -539,7 +533,7 @@ namespace IMSClient
             Message = null;
             switch (PiatRow.STATE)
             {
-                case EN_MANDOC_STATE.STATED:
+                case EN_MANDOC_STATE.DACON:
                     if (TotLabels > 0 && TotLabels != DoneLabels)
                     {
                         var p = await App.PopUpAskMsg("La merce non è stata confermata tutta, continuare lo stesso?", wordWrap: true);
@@ -554,7 +548,7 @@ namespace IMSClient
                     }
                     await Confirm();
                     break;
-                case EN_MANDOC_STATE.CONFIRMED:
+                case EN_MANDOC_STATE.CON:
                     await Undo();
                     break;
             }
@@ -616,7 +610,7 @@ namespace IMSClient
                 }
 
                 dati.Add("SUPPORTI",     row.Supporti?.OutSupporti);
-                dati.Add("SUPPORTO",     lbl.SupType == DalraRel.EN_SUP_TYPE.NONE ? "" : $"{lbl.SupType}");
+                dati.Add("SUPPORTO",     lbl.SupType == DalraRel.EN_SUP_TYPE.NULL ? "" : $"{lbl.SupType}");
                 // Unless COLLILABEL_ALL is set, all colli count as a single support. With 12
                 // supports of which 5 are colli, the total is 12 - 5 + 1 = 8.
                 int tot = row.Supporti.TotSupporti;
@@ -758,7 +752,7 @@ namespace IMSClient
                         {
                             // Counts only labels in DONE state as done.
                             PiatRow.TotLabels = LBLSret.Element.Labels.Count;
-                            PiatRow.TotDoneLabels = LBLSret.Element.Labels.Where(l => l.State == EN_LABEL_STATE.DONE).Count();
+                            PiatRow.TotDoneLabels = LBLSret.Element.Labels.Where(l => l.State == EN_LABEL_STATE.CON).Count();
                         }
                 }
                 Refresh();

@@ -87,7 +87,7 @@ namespace IMSClient
                 // The user chooses which supports to print, given the row quantities and the label
                 // total.
                 EN_PRINT_SUP_CHOICE choice = await App.PopUpPrintSupporti(TravelRow.QtaSup, TotLabels);
-                if (choice != EN_PRINT_SUP_CHOICE.CANCEL)
+                if (choice != EN_PRINT_SUP_CHOICE.NONE)
                 {
                     await PrintLabels(choice);
                 }
@@ -306,7 +306,7 @@ namespace IMSClient
                 OnPropertyChanged(nameof(ShowLabels));
                 switch (TravelRow.RowState)
                 {
-                    case EN_TRAVELROW_STATE.CONFIRMING:
+                    case EN_TRAVELROW_STATE.DACON:
                         // When not every label is done, the button offers a forced confirm. A row
                         // with no labels gets the plain "CONFERMA".
                         if (TravelRow.TotLabels > 0 && TravelRow.TotDoneLabels != TravelRow.TotLabels)
@@ -318,19 +318,14 @@ namespace IMSClient
                         PrintButtonVisible = true;
                         ConfLabelVisible = true;
                         break;
-                    case EN_TRAVELROW_STATE.CHECKED:
+                    case EN_TRAVELROW_STATE.CON:
                         OpeButtonText = "ANNULLA CONFERMA";
                         OpeButtonVisible = true;
                         OpeButtonColor = Color.FromHex(ColorUtility.UndoHex);
                         PrintButtonVisible = true;
                         ConfLabelVisible = false;
                         break;
-                    case EN_TRAVELROW_STATE.LOADED:
-                        PrintButtonVisible = true;
-                        OpeButtonVisible = false;
-                        ConfLabelVisible = false;
-                        break;
-                    // Every other state, like LOADED, only allows printing.
+                    // Every other state only allows printing.
                     default:
                         PrintButtonVisible = true;
                         OpeButtonVisible = false;
@@ -444,7 +439,7 @@ namespace IMSClient
                             // The local label states are cleared before the shared label store is
                             // reset and the row reloaded, so the progress counts drop to zero
                             // straight away.
-                            TravelRow.Labels.ForEach(l => l.State = EN_LABEL_STATE.NONE);
+                            TravelRow.Labels.ForEach(l => l.State = EN_LABEL_STATE.NULL);
                             await LabelsManager.Instance.ResetLabelState(TravelRow.IDRifEtichetta, SessionManager.Instance.CurrentMag.IDDeposito, TravelRow.ArrDep.GetRenveviaARRDEP());
                             ReloadData();
                             ShowOk("Annullato!");
@@ -520,7 +515,7 @@ namespace IMSClient
                     dict.Add("CLIENTE2", "");
                 }
                 dict.Add("SUPPORTI", travelRow.QtaSup?.OutSupporti);
-                dict.Add("SUPPORTO", lbl.SupType == EN_SUP_TYPE.NONE ? "" : lbl.SupType.ToString());
+                dict.Add("SUPPORTO", lbl.SupType == EN_SUP_TYPE.NULL ? "" : lbl.SupType.ToString());
                 // Unlike SUPPORTI above, QtaSup is read without a null check here. A null throws,
                 // and the catch then returns the dictionary holding only the keys added so far.
                 int totSups = travelRow.QtaSup.TotSupporti;
@@ -610,7 +605,7 @@ namespace IMSClient
                 {
                     // The template is chosen by the label type of the default printer.
                     // PrintCommand makes sure a printer is selected before getting here.
-                    Outcome<GetLabelTemplateModelResponse, DataException> retTempl = await LBL.GetLabelTemplate(EN_ETI_MODEL.TRAVEL, PRT.DefaultPrinter.EtiType.GetRenveviaEtiType());
+                    Outcome<GetLabelTemplateModelResponse, DataException> retTempl = await LBL.GetLabelTemplate(EN_ETI_MODEL.TRV, PRT.DefaultPrinter.EtiType.GetRenveviaEtiType());
                     if (retTempl.Event == OutcomeEvents.success)
                     {
                         // An empty server template falls back to the built-in template for the
@@ -755,7 +750,7 @@ namespace IMSClient
                     // Confirming the label without confirming the document is treated as a problem
                     // and asks for a retry. The row is reloaded anyway to show what the server
                     // holds.
-                    if (retCon.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED || retCon.Element == EN_CONFIRM_RESPONSE.ERROR)
+                    if (retCon.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED)
                     {
                         await App.PopUpErrMsg("Problema nella conferma, riprovare!");
                     }
@@ -806,7 +801,7 @@ namespace IMSClient
             Message = null;
             switch (TravelRow.RowState)
             {
-                case EN_TRAVELROW_STATE.CONFIRMING:
+                case EN_TRAVELROW_STATE.DACON:
                     // Same condition as in Refresh. Incomplete labels ask a stronger question
                     // before confirming. States other than CONFIRMING and CHECKED do nothing.
                     if (TravelRow.TotLabels > 0 && TravelRow.TotLabels != TravelRow.TotDoneLabels)
@@ -821,7 +816,7 @@ namespace IMSClient
                     }
                     await Confirm();
                     break;
-                case EN_TRAVELROW_STATE.CHECKED:
+                case EN_TRAVELROW_STATE.CON:
                     await Undo();
                     break;
             }

@@ -376,11 +376,11 @@ namespace IMSClient
                             lsd.StateDateInt = ls.Data;
                             lsd.StateTimeInt = ls.Ora;
                             lsd.LabelState = state.GetImsLblState();
-                            if (ad == EN_ARRDEP.Arrivo)
+                            if (ad == EN_ARRDEP.ARR)
                             {
                                 lsInfo.ArrState = lsd;
                             }
-                            else if (ad == EN_ARRDEP.Partenza)
+                            else if (ad == EN_ARRDEP.DEP)
                             {
                                 lsInfo.DepState = lsd;
                             }

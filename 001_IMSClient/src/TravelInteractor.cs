@@ -123,7 +123,7 @@ namespace IMSClient
                     if (resp.Event == OutcomeEvents.success) {
                         // A label confirmed while its document is not still counts as a failure,
                         // so the user is asked to try again.
-                        if (resp.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED || resp.Element == EN_CONFIRM_RESPONSE.ERROR) {
+                        if (resp.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED) {
                             _presenter.ActionConfirmLabelEndedWithError(new DataException(DataException.Types.generic, "Problema nella conferma, riprovare!"), arrDep);
                         }
                         else {
@@ -158,7 +158,7 @@ namespace IMSClient
                     // Scanners may append CR/LF; they are stripped only after the match against
                     // the row labels, so that match uses the raw scanned text.
                     label = label.Replace("\r", "").Replace("\n", "");
-                    var resp = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, arrDep.GetRenveviaARRDEP(), DalraRel.EN_LABEL_STATE.SCARICATA);
+                    var resp = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, arrDep.GetRenveviaARRDEP(), DalraRel.EN_LABEL_STATE.CON);
                     if (resp.Event == OutcomeEvents.success) {
                         if (resp.Element.Success) {
                             var labelStatesResp = resp.Element.LabelStates;
@@ -168,7 +168,7 @@ namespace IMSClient
                                 // tot and done count every label state returned by the server,
                                 // e.g. 4 returned with 3 SCARICATA gives tot 4 and done 3.
                                 tot = labelStatesResp.Count();
-                                done = labelStatesResp.Where(l => l.State == DalraRel.EN_LABEL_STATE.SCARICATA).Count();
+                                done = labelStatesResp.Where(l => l.State == DalraRel.EN_LABEL_STATE.CON).Count();
                             }
                             var labelStates = new List<LabelStateModel>();
                             labelStatesResp.ForEach(l =>
@@ -183,7 +183,7 @@ namespace IMSClient
                             // The last flag is true only when the label was not already SCARICATA
                             // before this call, which the presenter uses to tell a new
                             // confirmation from a repeated scan.
-                            _presenter.ActionConfirmLabelEndedWithSuccess(resp.Element.IDRifEtichetta, tot, done, labelStates, arrDep, resp.Element.LabelStateBefore != DalraRel.EN_LABEL_STATE.SCARICATA);
+                            _presenter.ActionConfirmLabelEndedWithSuccess(resp.Element.IDRifEtichetta, tot, done, labelStates, arrDep, resp.Element.LabelStateBefore != DalraRel.EN_LABEL_STATE.CON);
                         }
                         else {
                             _presenter.ActionConfirmLabelEndedWithError(new DataException(DataException.Types.generic, "Errore conferma! " + resp.Element?.Message), arrDep);

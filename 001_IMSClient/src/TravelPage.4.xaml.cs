@@ -31,7 +31,7 @@ namespace IMSClient
         {
             await App.ScanLabel((label) =>
             {
-                if (ArrDep != IMSCoreLib.EN_ARRDEP.NONE)
+                if (ArrDep != IMSCoreLib.EN_ARRDEP.NULL)
                 {
                     Presenter.ExecuteConfirmLabelAndDoc(label);
                 }
@@ -114,7 +114,7 @@ namespace IMSClient
 		}
 		void BarCodeReceived(object sender, Honeywell.AIDC.CrossPlatform.BarcodeDataReceivedEventArgs e)
         {
-            if (ArrDep != IMSCoreLib.EN_ARRDEP.NONE)
+            if (ArrDep != IMSCoreLib.EN_ARRDEP.NULL)
             {
                 Presenter.ExecuteConfirmLabelAndDoc(e.Data);
             }

@@ -102,7 +102,7 @@ namespace IMSClient
         /// <summary>
         /// A missing or unparsable ArrDep falls back to ARRIVO.
         /// </summary>
-        public EN_ARRDEP ArrDep => StrArrDep?.ToEnum(EN_ARRDEP.ARRIVO) ?? EN_ARRDEP.ARRIVO;
+        public EN_ARRDEP ArrDep => StrArrDep?.ToEnum(EN_ARRDEP.ARR) ?? EN_ARRDEP.ARR;
         public TravelPage() : base(EN_PAGE.TRAVEL)
         {                           
             InitializeComponent();

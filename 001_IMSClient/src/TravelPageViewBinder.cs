@@ -187,7 +187,7 @@ namespace IMSClient
                 var row = Travel.Rows.FirstOrDefault(d => d.ContainLabel(label));
                 // Confirms only on an open trip and a row still in ASSIGNATO state; anything
                 // already confirmed or closed just plays a notification.
-                if (Travel.State != EN_TRAVEL_STATE.CHIUSO && row?.RowState == EN_TRAVELROW_STATE.ASSEGNATO)
+                if (Travel.State != EN_TRAVEL_STATE.BLO && row?.RowState == EN_TRAVELROW_STATE.DACON)
                 {
                     _presenter.ActionConfirmLabelAndDoc(label, ArrDep);
                 }

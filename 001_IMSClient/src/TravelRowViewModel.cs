@@ -45,7 +45,7 @@ namespace IMSClient
                 if (Labels == null) return 0;
                 // Counts only labels in the SCANNED state, so TotDoneLabels never exceeds
                 // TotLabels.
-                return Labels.Where(l => l.State == EN_LABEL_STATE.SCANNED).Count();
+                return Labels.Where(l => l.State == EN_LABEL_STATE.CON).Count();
             }
         }        
         public string LabelRif3
@@ -72,7 +72,7 @@ namespace IMSClient
             get 
             { 
                 // Locking either the row or the whole trip is enough to lock the row.
-                return RowState == EN_TRAVELROW_STATE.LOCKED || TravelState == EN_TRAVEL_STATE.LOCKED;
+                return RowState == EN_TRAVELROW_STATE.BLO || TravelState == EN_TRAVEL_STATE.BLO;
             }
         }
         public String TargaPre { get; set; }

@@ -20,16 +20,16 @@ namespace IMSClient
                 EN_TRAVEL_STATE state = value.ToString().ToEnum<EN_TRAVEL_STATE>(default(EN_TRAVEL_STATE));
                 switch (state)
                 {
-                    case EN_TRAVEL_STATE.stamp: //viaggio con bolle tutte confermate
+                    case EN_TRAVEL_STATE.CON: //viaggio con bolle tutte confermate
                         retVal = Xamarin.Forms.Color.Green;
                         break;
-                    case EN_TRAVEL_STATE.nonstamp: //viaggio con bolle completamente non confermate
+                    case EN_TRAVEL_STATE.DACON: //viaggio con bolle completamente non confermate
                         retVal = Xamarin.Forms.Color.Red;
                         break;
-                    case EN_TRAVEL_STATE.sysstamp: //viaggio con bolle di sistema (da non visualizzare x i mandanti)
+                    case EN_TRAVEL_STATE.BLO: //viaggio con bolle di sistema (da non visualizzare x i mandanti)
                         retVal = Xamarin.Forms.Color.Yellow;
                         break;
-                    case EN_TRAVEL_STATE.somestamp: //viaggio con bolle parzialmente confermate
+                    case EN_TRAVEL_STATE.PRO: //viaggio con bolle parzialmente confermate
                         retVal = Xamarin.Forms.Color.Blue;
                         break;
                     default: //viaggio di sistema x completezza
