@@ -19,7 +19,7 @@ namespace Android.Content
             new List<(BroadcastReceiver, IntentFilter, Context)>();
         static readonly WifiManager wifi = new WifiManager();
 
-        public virtual string PackageName => "imsclient.droid";
+        public virtual string PackageName => "com.companyname.imsclient";
 
         /// <summary>"wifi" gives the WifiManager; any other name null, as for an unknown service.</summary>
         public virtual Java.Lang.Object GetSystemService(string name) => name == WifiService ? wifi : null;
