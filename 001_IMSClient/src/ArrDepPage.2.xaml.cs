@@ -13,17 +13,8 @@ using Xamarin.Forms.Xaml;
 
 namespace IMSClient
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ArrDepPage : ContentBasePage
 	{
-		private Flags3DockArrDep _flags = new Flags3DockArrDep();
-		private ClrButton _mag = null;
-		private IDocsManager _ArrDepData = null;
-		public ObjectModelDocument AssociatedOm { get; set; } = null;
-		public Flags3DockArrDep Flags { get { return _flags; } set { _flags = value; } }
-        public ClrButton Mag { get => _mag; set => _mag = value; }
-        public IDocsManager ArrDepData { get => _ArrDepData; set => _ArrDepData = value; }
-
 		private ArrDepPage ArrDepPageControl;
 		private ToolbarItem cmdToolbarItem;
 		private DatePicker DatePicketCtrl;
@@ -31,26 +22,13 @@ namespace IMSClient
 		private ImageButton MenuFilterClearButton;
 		private ImageButton MenuFilterStateButton;
 
-        public ArrDepPage()
-		{
-			InitializeComponent();
-
-			cmdToolbarItem.Text = App.localize("Menu: Filtro");
-			DateCommand = new Command((obj) => { ChangeDate(); });
-		}
-
 		private void InitializeComponent()
 		{
 			ArrDepPageControl = this;
 
 			Resources = new ResourceDictionary();
-			Resources.Add("outDateConverter", new OutDateConverter());
-			Resources.Add("inverseBoolConverter", new InverseBoolConverter());
 			Resources.Add("travelStateToColorConverter", new TravelStateToColorConverter());
 			Resources.Add("travelStateToImageConverter", new TravelStateToImageConverter());
-			Resources.Add("docStateToColorConverter", new DocStateToColorConverter());
-			Resources.Add("objIsNullToBoolConverter", new ObjIsNullToBoolConverter());
-			Resources.Add("objNotNullToBoolConverter", new ObjNotNullToBoolConverter());
 
 			NavigationPage.SetHasNavigationBar(this, false);
 
@@ -123,7 +101,7 @@ namespace IMSClient
 				VerticalOptions = LayoutOptions.StartAndExpand,
 				SeparatorColor = Color.Black,
 				IsPullToRefreshEnabled = true,
-				ItemTemplate = new DataTemplate(new ArrDepItemTemplate { root = this }.LoadDataTemplate)
+				ItemTemplate = new DataTemplate(LoadTravelTemplate)
 			};
 			Grid.SetRow(docsListView, 1);
 			docsListView.SetBinding(ListView.ItemsSourceProperty, "ArrDepToShow");
@@ -392,262 +370,6 @@ namespace IMSClient
 			var pageContent = new ContentView { Content = mainGrid };
 			pageContent.SetDynamicResource(TemplatedView.ControlTemplateProperty, "DefaultPageTemplate");
 			Content = pageContent;
-		}
-
-		protected override void OnAppearing()
-		{
-			try
-			{
-				// A single appearance can be skipped, for example when a popup is closed; the flag
-				// is reset so the next appearance reloads.
-				if (_flags.IgnoreNextOnAppearing)
-                {
-					base.OnAppearing();
-					_flags.IgnoreNextOnAppearing = false;
-					return;
-				}
-			}
-			catch { _flags.IgnoreNextOnAppearing = false; }
-
-			Animator.SpinAnimate(Mag.Front, 0, 1);
-			
-			CustomOperationCommand = null;
-			AlertAnsware = false;
-
-			base.OnAppearing();
-
-			// The page is its own binding source, so every binding path above refers to page
-			// members.
-			BindingContext = this;
-
-			FullScreen(false);
-
-			// The server calls below block, so the load runs on a separate thread; IsBusy stays
-			// true until one of the paths below clears it, and it is never cleared if an exception
-			// reaches the catch.
-			var thr = new Thread(() =>
-			{
-				string lastID = "";
-                AppData = new TableDataManager<ArrDepAppData>();
-				IsBusy = true;
-				try
-				{
-					var clerkid = App.IMSLogic.CurrentClerk.Id;
-					PortData = IMSUtilsClient.CallAPIStatic<ObjIdsMessage, List<SelectOption>>($"api/GetMagArrDepOptions", new ObjIdsMessage() { idClerk = clerkid }, true);
-					// With no gate options returned, the page cannot work: it sets the reload flag
-					// and leaves the modal page.
-					if (PortData == null || PortData.Count== 0)
-                    {
-						IsBusy = false;
-						Flags.ReloadOnAppearingVariable = true;
-						App.PopModalPage();
-						return;
-					}
-
-					if (App.IMSLogic.CurrentMag != null)
-						lastID = App.IMSLogic.CurrentMag.ID.ToString();
-					else
-					{
-						lastID = Preferences.Get(ServerPreferences.Key.KeyGateIdArrDep, lastID);
-						// A remembered gate of 7027 is replaced by 7042 before it is matched
-						// against the options from the server.
-						if (lastID == "7027")
-							lastID = "7042";
-					}
-
-					// The saved gate is reused only if it is still among the offered options;
-					// otherwise the default gate is selected.
-					var savedGate = PortData.FirstOrDefault(x => x.Value == lastID);
-					if (savedGate != null)
-						IMSUtilsClient.UpdateValue(lastID);
-					else
-						IMSUtilsClient.UpdateDefaultValue();
-
-
-					ArrDepCounter = 0;
-					DepCounter = 0;
-
-					if (ArrDepData == null)
-						ArrDepData = new DocsManager();
-
-					UpdateMagBtn();
-
-					RefreshArrDepListAsync();
-					GetArrDepCounter();
-					ResetTimer();
-					SetCounters();
-
-					// When no gate is set, the user is asked to choose one, and the current gate
-					// name is read from the button text.
-					if (!MagNotSet)
-                    {
-						var arrDeps = ArrDepData.RequestsCache.Where(x => x.TravelState == OMEnums.TravelState.InPorto || x.TravelState == OMEnums.TravelState.FuoriPorto);
-
-						if (arrDeps.Any())
-                        {
-                            // Only the first request with an associated object is highlighted,
-                            // even when several are in port or out of port.
-                            var req = arrDeps.FirstOrDefault(x => x.AssociatedOM != null);
-							if (req?.AssociatedOM != null)
-								App.HighLight(req.AssociatedOM, Color.MediumSlateBlue);
-						}
-
-						IsBusy = false;
-					}
-					else
-                    {
-						string actualMag = DisplayTextSelect();
-						IMSUtilsClient.AlertNativeRes(MagNotSetAlert(), "grayattention.png", () => {
-							ShowListaMagAlert(actualMag);
-						});
-
-						IsBusy = false;
-					}
-				}
-				catch (Exception ex)
-				{
-					var mess = string.Format(App.localize("Problemi durante la comunicazione con il server: {0}"), ex.Message);
-					LogManager.Exception(mess);
-				}
-			});
-			thr.Start();
-		}
-
-		private string DisplayTextSelect()
-		{
-			try
-			{
-				// The gate name follows the first colon in the button text; with no colon the
-				// whole text is used, and any failure shows "-".
-				int indexOfColon = Mag.Text.IndexOf(':');
-				string substring = Mag.Text.Substring(indexOfColon + 1).Trim();
-
-				var lit = IMSUtilsClient.LocalizeMag(substring);
-				return lit;
-			}
-			catch { return "-"; }
-		}
-
-		protected override bool OnBackButtonPressed()
-		{
-			try
-			{
-				// While the flag is set, the back button returns the stored behaviour without
-				// looking at popups.
-				if (_flags.IgnoreNextOnBackButtonPressed)
-					return _flags.OnBackButtonPressedBehavior;
-			}
-			catch { _flags.IgnoreNextOnBackButtonPressed = false; }
-
-            // An open alert takes the back press: the alert is closed and the page stays.
-            if (AlertIsPresented())
-            {
-				EsciDaAlert();
-				return true;
-            }
-
-			return false;
-		}
-
-		bool AlertAnsware = false;
-        private bool AlertIsPresented()
-		{
-			try
-            {
-				// With an empty popup stack topPopup is null, GetType throws and the catch reports
-				// no alert.
-				var topPopup = Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.FirstOrDefault();
-				if (topPopup.GetType() == typeof(ImsLib.Popup.IMSAlertPlugin))
-                {
-					if (topPopup.CloseWhenBackgroundIsClicked)
-						return true;
-				}
-
-				if (Device.RuntimePlatform == Device.Android)
-					return topPopup != null;
-                else
-                    return IMSUtilsClient.CurrentPopupIsVisible();
-			}
-			catch { return false; }
-		}
-
-		private void EntityDetailsButton_OnClick(object sender, EventArgs e)
-        {
-			Button btn = (Button)sender;
-			if (btn != null)
-            {
-				ArrDepRequest arrDepRequest = (ArrDepRequest)btn.CommandParameter;
-				if (arrDepRequest != null)
-				{
-					var omStatus = new ObjectModelStatus(arrDepRequest);
-
-					var popup = new requestdetailpopup(omStatus, arrDepRequest);
-					PopupNavigation.Instance.PushAsync(popup);
-				}
-			}
-		}
-        private void EntityError_OnClick(object sender, EventArgs e)
-        {
-            Button btn = (Button)sender;
-            if (btn != null)
-            {
-                ArrDepRequest arrDepRequest = (ArrDepRequest)btn.CommandParameter;
-                if (arrDepRequest != null)
-                {
-                    var omStatus = new ObjectModelStatus(arrDepRequest);
-
-                    var popup = new requestdetailpopup(omStatus, arrDepRequest, true);
-                    PopupNavigation.Instance.PushAsync(popup);
-                }
-            }
-        }
-        private void EntityPopupButton_OnClick(object sender, EventArgs e)
-        {
-			Animator.SpinAnimate(Mag.Front, 0, 1);
-
-            Button btn = (Button)sender;
-            if (btn != null)
-            {
-                ArrDepRequest arrDepRequest = (ArrDepRequest)btn.CommandParameter;
-                if (arrDepRequest != null)
-                {
-					// In block mode the button opens the request page; NormalExit stays true only
-					// if there is an object to go to.
-					if (Flags.ButtonBlockActive)
-					{
-						Flags.NormalExit = true;
-						if (arrDepRequest.AssociatedOM != null)
-							App.GoToRequest(arrDepRequest.AssociatedOM.ID, true);
-						else
-							Flags.NormalExit = false;
-					}
-					else
-					{
-						ObjectModelStatus omStatus;
-						// Requests handled in person open the popup with an empty status, not one
-						// built from the request.
-						if (arrDepRequest.TravelState == OMEnums.TravelState.Presenzialmente)
-							omStatus = new ObjectModelStatus();
-						else
-							omStatus = new ObjectModelStatus(arrDepRequest);
-
-						var popup = new arrdeppopup(omStatus, arrDepRequest);
-						PopupNavigation.Instance.PushAsync(popup);
-					}
-				}
-            }
-        }
-
-		private void ClrSearchButton_Clicked(object sender, EventArgs e)
-		{
-			// Clearing only trims the text, then the filter is applied again.
-			SearchText = SearchText?.Trim();
-			FilterVisibilityChange();
-		}
-
-		private void SearchBar_TextChanged(object sender, TextChangedEventArgs e)
-		{
-			FilterVisibilityChange();
 		}
 	}
 }

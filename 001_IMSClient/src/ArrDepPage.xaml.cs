@@ -27,12 +27,6 @@ namespace IMSClient
             this.TopBarTitle = "DOCUMENTI";
             PageExtensions.SetUseSafeArea(this, true);
 
-            // menu commands
-            var MenuItems = new List<ToolbarItemModel>();
-
-            MenuItems.Add(new ToolbarItemModel { ImagePath = "circlered.png", MenuText = "First Menu Item" });
-            MenuItems.Add(new ToolbarItemModel { ImagePath = "circlegreen.png", MenuText = "Second Menu Item" });
-
             // Toggles the filter panel; closing it this way applies the filter with false, while
             // the filter buttons and the entry apply it with true.
             this.cmdToolbarItem.Command = new Command(() =>

@@ -8,10 +8,8 @@ using IMSClient;
 using IMSCoreLib;
 using IMSCoreLib.Models;
 using IMSCoreLib.ModelsReq;
-using DalraRel;
 
 using IMSClient.Managers;
-using IMSClient.MyCustomeControl;
 
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Extensions;

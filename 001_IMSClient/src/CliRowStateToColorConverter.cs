@@ -1,6 +1,6 @@
 using System;
 using Xamarin.Forms;
-using IMSClient.Logic;
+using DalraRel;
 
 
 //usato per avere gli exception logic

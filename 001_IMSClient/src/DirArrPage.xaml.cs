@@ -36,10 +36,6 @@ namespace IMSClient
             TopBarTitle = "DOCUMENTI";
             this.SetUseSafeArea(true);
 
-            List<ToolbarItemModel> itemList = new List<ToolbarItemModel>();
-            itemList.Add(new ToolbarItemModel() { ImagePath = "circlered.png", MenuText = "First Menu Item" });
-            itemList.Add(new ToolbarItemModel() { ImagePath = "circlegreen.png", MenuText = "Second Menu Item" });
-
             MenuFilterStateButton.Clicked += MenuFilterStateButton_Clicked;
         }
 

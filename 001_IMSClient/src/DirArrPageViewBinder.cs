@@ -1,7 +1,6 @@
 using System;
 
 using IMSClient;
-using IMSClient.Logic;
 
 using Xamarin.Forms;
 using System.Collections.ObjectModel;

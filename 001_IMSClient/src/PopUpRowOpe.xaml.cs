@@ -16,6 +16,12 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using LabelModel = DalraRel.LabelModel;
+using EN_PRINT_SUP_CHOICE = DalraRel.EN_PRINT_SUP_CHOICE;
+using EN_ARRDEP = IMSCoreLib.EN_ARRDEP;
+using QtaSupporti = DalraRel.QtaSupporti;
+using EN_LABEL_STATE = IMSCoreLib.EN_LABEL_STATE;
+using EN_SUP_TYPE = DalraRel.EN_SUP_TYPE;
 
 namespace IMSClient
 {
@@ -803,7 +809,7 @@ namespace IMSClient
             {
                 case EN_TRAVELROW_STATE.DACON:
                     // Same condition as in Refresh. Incomplete labels ask a stronger question
-                    // before confirming. States other than CONFIRMING and CHECKED do nothing.
+                    // before confirming. States other than DACON and CON do nothing.
                     if (TravelRow.TotLabels > 0 && TravelRow.TotLabels != TravelRow.TotDoneLabels)
                     {
                         if (await App.PopUpAskMsg("La merce non è stata confermata tutta, continuare lo stesso?", true) == false)

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static IMSCoreLib.RemoteDataManager;
 
 namespace IMSClient
 {
@@ -331,7 +330,7 @@ namespace IMSClient
 
                 // A successful result with null LabelStates also falls into the error branch. In
                 // that branch Labels is still set, to an empty list.
-                if (res.Event == IMSCoreLib.Outcome<DalraRel.LabelsInfoModelResponse, IMSCoreLib.DataException>.Events.Success && res.Element.LabelStates != null)
+                if (res.Event == OutcomeEvents.success && res.Element.LabelStates != null)
                 {
                     var listStatus = new List<LSInfoViewModel>();
                     // States are sorted by Data and then Ora. When several rows hit the same label
@@ -422,7 +421,7 @@ namespace IMSClient
             // Any exception thrown here is not caught by GetInfo's catch.
             var res = await RemoteDataManager.Instance.DocDataService.GetLabelInfo(idLabelRif);
             
-            if (res.Event == IMSCoreLib.Outcome<IMSCoreLib.ModelsReq.LabelInfoModelResponse, IMSCoreLib.DataException>.Events.Success)
+            if (res.Event == OutcomeEvents.success)
                 if(res.Element != null)
                 { 
                     foreach (var doc in res.Element.Documenti)
