@@ -90,4 +90,50 @@ namespace IMSClient
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
+
+    /// <summary>
+    /// The row's colour from its state: to confirm red, confirmed green, locked yellow.
+    /// </summary>
+    public class TravelRowStateToColorConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            switch ((value as TravelRowViewModel)?.RowState)
+            {
+                case EN_TRAVELROW_STATE.DACON:
+                    return Color.Red;
+                case EN_TRAVELROW_STATE.CON:
+                    return Color.Green;
+                case EN_TRAVELROW_STATE.BLO:
+                    return Color.Yellow;
+                default:
+                    return Color.Transparent;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// The document's colour from its state: to confirm red, confirmed green, locked yellow.
+    /// </summary>
+    public class ManDocStateToColorConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            switch (value)
+            {
+                case EN_MANDOC_STATE.DACON:
+                    return Color.Red;
+                case EN_MANDOC_STATE.CON:
+                    return Color.Green;
+                case EN_MANDOC_STATE.BLO:
+                    return Color.Yellow;
+                default:
+                    return Color.Transparent;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
 }

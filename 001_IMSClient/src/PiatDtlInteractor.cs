@@ -5,6 +5,7 @@ using IMSClient.Managers;
 using IMSCoreLib;
 using IMSCoreLib.Models;
 using DalraRel;
+using EN_LABEL_STATE = DalraRel.EN_LABEL_STATE;
 using Xamarin.Essentials;
 
 namespace IMSClient
@@ -120,7 +121,7 @@ namespace IMSClient
                     {
                         // Only a full confirmation counts as success here; a label confirmed
                         // without its document is treated as a failure to retry.
-                        if (cresponse.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED || cresponse.Element == EN_CONFIRM_RESPONSE.NONE)
+                        if (cresponse.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED || cresponse.Element == EN_CONFIRM_RESPONSE.NOT_CONFIRMED)
                         {
                             _presenter.ActionConfirmLabelEndedWithError(new DataException(DataException.Types.generic, "Problema nella conferma, riprovare!"));
                             return;

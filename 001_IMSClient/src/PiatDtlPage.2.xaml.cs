@@ -8,11 +8,15 @@ using Xamarin.Forms.Xaml;
 
 namespace IMSClient
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [QueryProperty(nameof(IDMandante), nameof(IDMandante))]
-    [QueryProperty(nameof(DateRif), nameof(DateRif))]
     public partial class PiatDtlPage : ContentBasePage
     {
+        private PiatDtlPage PiatDtlPageControl;
+        private ToolbarItem cmdToolbarItem;
+        private CollectionView PiatRowsCV;
+        private Frame SecondaryToolbarListView;
+        private ImageButton MenuFilterClearButton;
+        private ImageButton MenuFilterStateButton;
+
         /// <summary>
         /// Builds the page in code; named controls are assigned here, so handlers using them must
         /// run after this.
@@ -25,14 +29,9 @@ namespace IMSClient
 
             Resources = new ResourceDictionary
             {
-                { "outDateConverter", new OutDateConverter() },
                 { "inverseBoolConverter", new InverseBoolConverter() },
                 { "objIsNullToBoolConverter", new ObjIsNullToBoolConverter() },
-                { "objNotNullToBoolConverter", new ObjNotNullToBoolConverter() },
-                { "docStateToColorConverter", new DocStateToColorConverter() },
-                { "rowStateToColorConverter", new ManDocStateToColorConverter() },
-                { "doubleToBoolConverter", new DoubleToBoolConverter() },
-                { "intToBoolConverter", new IntToBoolConverter() }
+                { "objNotNullToBoolConverter", new ObjNotNullToBoolConverter() }
             };
 
             Title = "Arrivo da cliente";
@@ -237,5 +236,10 @@ namespace IMSClient
 
             Content = pageView;
         }
+
+        /// <summary>
+        /// One row of the list, laid out in PiatDtlRowView.xaml.
+        /// </summary>
+        private object CreatePiatRowTemplate() => new PiatDtlRowView();
     }
 }

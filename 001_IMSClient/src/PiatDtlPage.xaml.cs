@@ -9,18 +9,18 @@ using IMSCoreLib;
 using DalraRel;
 using IMSClient.Managers;
 using Honeywell.AIDC.CrossPlatform;
-using IMSClient.StandardMenu.Services;
-using IMSCoreLib.Messages;
 using Newtonsoft.Json;
 using IMSClient.BarcodeReaders;
 
 namespace IMSClient
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [QueryProperty(nameof(IDMandante), nameof(IDMandante))]
     [QueryProperty(nameof(DateRif), nameof(DateRif))]
+    [QueryProperty(nameof(IDMandante), nameof(IDMandante))]
     public partial class PiatDtlPage : ContentBasePage
     {
+        public const string PiatDtlPageRoute = nameof(PiatDtlPage);
+
         private PiatDtlPageViewBinder _viewBinder;
         private bool PageInitilized = false;
 

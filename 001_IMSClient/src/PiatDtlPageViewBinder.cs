@@ -62,11 +62,11 @@ namespace IMSClient
 
 
 		/// <summary>
-		/// Both values are parsed from the page's text properties on each read, keeping only their
-		/// digits.
+		/// Both values are parsed from the page's text properties on each read; text that is not a
+		/// whole number gives 0.
 		/// </summary>
-		private int IDMandante { get { return this.CurrentPage.IDMandante.ToInt(searchDigits: true); } }
-		private int DateRif { get { return this.CurrentPage.DateRif.ToInt(searchDigits: true); } }
+		private int IDMandante { get { return this.CurrentPage.IDMandante.ToInt(checkNumeric: true); } }
+		private int DateRif { get { return this.CurrentPage.DateRif.ToInt(checkNumeric: true); } }
 
 		#endregion Commands
 

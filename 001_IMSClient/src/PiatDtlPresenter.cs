@@ -25,7 +25,7 @@ namespace IMSClient
         private int DateRif;
         private int IDCliente;
 
-        public EN_DOC_TYPE DocType { get; set; }
+        public IMSCoreLib.EN_DOC_TYPE DocType { get; set; }
         public List<ManDocModel> PiatDtlRows { get; set; }
         public PiatDtlViewModel PiatDtl { get; set; }
         public List<LabelState> Labels { get; set; }

@@ -1,5 +1,6 @@
 using IMSCoreLib;
 using IMSCoreLib.Models;
+using DalraRel;
 
 namespace IMSClient
 {

@@ -1,10 +1,11 @@
 using IMSClient.Helpers;
 using IMSClient.Managers;
 using IMSCoreLib;
-using IMSCoreLib.DTOs;
 using IMSCoreLib.ModelsReq;
 using Newtonsoft.Json;
 using DalraRel;
+using EN_PRINT_SUP_CHOICE = DalraRel.EN_PRINT_SUP_CHOICE;
+using EN_LABEL_STATE = DalraRel.EN_LABEL_STATE;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;
@@ -432,7 +433,7 @@ namespace IMSClient
                         {
                             // Label states are reset before the reload, so the reload counts the
                             // labels as not done.
-                            await LabelsManager.Instance.ResetLabelState(PiatRow.IDEtichetta, SessionManager.Instance.CurrentMag.IDDeposito);
+                            await LabelsManager.Instance.ResetLabelState(PiatRow.IDEtichetta, SessionManager.Instance.CurrentMag.IDDeposito, DalraRel.EN_ARRDEP.DEP);
                             ReloadData();
                             ShowOk("Annullato!");
                             // These are set after ReloadData starts. The reload is not awaited, so
@@ -474,10 +475,9 @@ namespace IMSClient
                 var ret = await ConfirmManager.Instance.ConfirmLabel(idLabel, IMSCoreLib.EN_ARRDEP.DEP, idDocumento, true);
                 if (ret.Event == OutcomeEvents.success)
                 {
-                    // The label may be confirmed while the document is not, or the document may
-                    // fail to read back. The user is asked to retry, and the data is still
-                    // reloaded.
-                    if (ret.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED || ret.Element == EN_CONFIRM_RESPONSE.DOC_READ_ERROR)
+                    // The label may be confirmed while the document is not. The user is asked to
+                    // retry, and the data is still reloaded.
+                    if (ret.Element == EN_CONFIRM_RESPONSE.LABEL_CONFIRMED_DOC_NOT_CONFIRMED)
                         await App.PopUpErrMsg("Problema nella conferma, riprovare!");
                     ReloadData();
                 }
@@ -536,7 +536,7 @@ namespace IMSClient
                 case EN_MANDOC_STATE.DACON:
                     if (TotLabels > 0 && TotLabels != DoneLabels)
                     {
-                        var p = await App.PopUpAskMsg("La merce non è stata confermata tutta, continuare lo stesso?", wordWrap: true);
+                        var p = await App.PopUpAskMsg("La merce non è stata confermata tutta, continuare lo stesso?");
                         if (!p)
                             return;
                     }

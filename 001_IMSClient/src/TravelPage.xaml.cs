@@ -1,9 +1,6 @@
 using IMSClient.BarcodeReaders;
-using IMSClient.Logic.OldDocument.ViewModel;
-using IMSClient.Logic.ViewBinders;
 using IMSClient.Managers;
 using IMSCoreLib;
-using IMSCoreLib.ModelsReq;
 using System;
 using System.Windows.Input;
 using Xamarin.Essentials;
@@ -162,7 +159,7 @@ namespace IMSClient
             // updates.
             if (!PageInitilized)
             {
-                MessagingCenter.Subscribe<PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
+                MessagingCenter.Subscribe<DalraRel.PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
                 {
                     OnPropertyChanged(nameof(PrinterSet));
                 });
@@ -204,7 +201,7 @@ namespace IMSClient
             base.OnDisappearing();
             BarcodeManager.Instance.MessagingEnabled = true;
             BarcodeManager.Instance.EvDataReceived -= Instance_EvDataReceived;
-            MessagingCenter.Unsubscribe<PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString());
+            MessagingCenter.Unsubscribe<DalraRel.PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString());
         }
         private void MovListView_ItemSelected(object sender, SelectionChangedEventArgs e)
         {

@@ -5,8 +5,6 @@ using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using System.Linq;
-using IMSClient.DataIntf;
-using IMSClient.VendorSvc;
 
 namespace IMSClient
 {

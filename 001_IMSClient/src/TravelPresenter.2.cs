@@ -1,6 +1,5 @@
 using IMSCoreLib;
 using IMSCoreLib.Models;
-using DalraRel;
 using System.Collections.Generic;
 
 namespace IMSClient
@@ -44,7 +43,7 @@ namespace IMSClient
 
     public interface ITravelOutputActionPresenter
     {
-        void ActionGetTravelEndedWithSuccess(TravelDocHeadModel travel, List<TravelDocModel> travelRows, List<LabelState> labels, EN_ARRDEP arrdep);
+        void ActionGetTravelEndedWithSuccess(TravelDocHeadModel travel, List<TravelDocModel> travelRows, List<DalraRel.LabelState> labels, EN_ARRDEP arrdep);
         void ActionGetTravelEndedWithError(DataException e);
         void ActionConfirmLabelAndDocEndedWithSuccess(EN_ARRDEP arrdep);
         /// <summary>
