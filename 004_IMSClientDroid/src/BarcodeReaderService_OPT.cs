@@ -16,7 +16,7 @@ namespace IMSClient.Droid
         static Context _context = null;
         public static BarcodeReaderService_OPT SCANNER;
 
-        private static BarcodeManager BMOpticon;
+        private static Com.Extbcr.Scannersdk.BarcodeManager BMOpticon;
         private static BarcodeScannerEvents bcrScannerEvents;
 
         public bool bcrServerConnect = false;
@@ -94,7 +94,7 @@ namespace IMSClient.Droid
 
         public BarcodeReaderService_OPT()
         {
-            BMOpticon = new BarcodeManager(_context);
+            BMOpticon = new Com.Extbcr.Scannersdk.BarcodeManager(_context);
             bcrScannerEvents = new BarcodeScannerEvents();
 
             bcrScannerEvents.OnTimeoutEvent += _bcrScannerEvents_OnTimeoutEvent;

@@ -25,6 +25,7 @@ namespace IMSClient.Droid
         public void DownloadApk(string url)
         {
             var localIntent = new Intent(Context, typeof(ShowNote));
+            localIntent.PutExtra(ShowNote.UrlExtra, url);
             localIntent.AddFlags(ActivityFlags.NewTask);
             Context.StartActivity(localIntent);
         }

@@ -6,6 +6,25 @@ namespace IMSClient.Droid {
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		
+		public partial class Raw {
+			
+			// aapt resource value: 0x7f100000
+			public const int error1 = 2131755008;
+			
+			// aapt resource value: 0x7f100001
+			public const int notify6 = 2131755009;
+			
+			// aapt resource value: 0x7f100002
+			public const int success1 = 2131755010;
+			
+			static Raw() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Raw() {
+			}
+		}
+		
 		public partial class Styleable {
 			
 			private Styleable() {
