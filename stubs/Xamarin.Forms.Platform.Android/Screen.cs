@@ -241,7 +241,7 @@ namespace Xamarin.Forms.Platform.Android
             if (!string.IsNullOrEmpty(page.Title))
                 shown.Add(new Shown("title", page.Title));
             foreach (var item in page.ToolbarItems)
-                shown.Add(new Shown("toolbar", item.Text ?? ImageName(item.IconImageSource), item.IsEnabled ? () => ((IMenuItemController)item).Activate() : (Action)null));
+                shown.Add(new Shown("toolbar", (item.Text + " " + ImageName(item.IconImageSource)).Trim(), item.IsEnabled ? () => ((IMenuItemController)item).Activate() : (Action)null));
             Walk(page, shown, null);
             return shown;
         }
@@ -276,14 +276,11 @@ namespace Xamarin.Forms.Platform.Android
                 case ImageButton imageButton:
                     shown.Add(new Shown("button", ImageName(imageButton.Source), imageButton.IsEnabled ? imageButton.SendClicked : (Action)null, imageButton, printed));
                     return;
-                case Entry entry:
-                    shown.Add(new Shown("entry", $"{entry.Placeholder} [{(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "***" : entry.Text)}]", tap, entry, printed));
-                    return;
-                case Editor editor:
-                    shown.Add(new Shown("entry", $"{editor.Placeholder} [{editor.Text}]", tap, editor, printed));
-                    return;
                 case SearchBar search:
-                    shown.Add(new Shown("search", $"{search.Placeholder} [{search.Text}]", tap, search, printed));
+                    shown.Add(new Shown("search", $"{Caption(search, shown)} [{search.Text}]", tap, search, printed));
+                    return;
+                case InputView input:
+                    shown.Add(new Shown("entry", $"{Caption(input, shown)} [{(input is Entry entry && entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "***" : input.Text)}]", tap, input, printed));
                     return;
                 case CheckBox check:
                     var caption = (check.Parent as Layout<View>)?.Children.OfType<Label>().Select(Text).FirstOrDefault();
@@ -392,10 +389,12 @@ namespace Xamarin.Forms.Platform.Android
         /// FIELD; "FIELD" alone presses the keyboard's enter.</summary>
         string Type(string rest)
         {
-            var fields = Capture().Where(s => s.Element is InputView || s.Element is DatePicker).Select(s => s.Element).Distinct().ToList();
-            foreach (var field in fields.OrderByDescending(f => Placeholder(f)?.Length ?? 0))
+            var fields = Capture().Where(s => s.Element is InputView || s.Element is DatePicker)
+                .Select(s => (Field: s.Element, Caption: s.Text.Substring(0, Math.Max(0, s.Text.LastIndexOf(" [")))))
+                .OrderByDescending(f => f.Caption.Length).ToList();
+            foreach (var (field, caption) in fields)
             {
-                string name = new[] { Placeholder(field), NameOf(field, rest), field.AutomationId }
+                string name = new[] { caption, NameOf(field, rest), field.AutomationId }
                     .FirstOrDefault(n => !string.IsNullOrEmpty(n) && (rest == n || rest.StartsWith(n + " ")));
                 if (name == null)
                     continue;
@@ -423,7 +422,9 @@ namespace Xamarin.Forms.Platform.Android
             return "no field: " + rest;
         }
 
-        static string Placeholder(Element field) => (field as InputView)?.Placeholder;
+        /// <summary>What names a field: its placeholder, else the label shown just before it.</summary>
+        static string Caption(InputView field, List<Shown> shown) =>
+            !string.IsNullOrEmpty(field.Placeholder) ? field.Placeholder : shown.LastOrDefault(s => s.Kind == "label")?.Text;
 
         /// <summary>The x:Name of the field when it is the first word of the command.</summary>
         static string NameOf(Element field, string rest)
