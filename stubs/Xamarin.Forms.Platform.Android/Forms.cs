@@ -49,6 +49,7 @@ namespace Xamarin.Forms.Platform.Android
             new BlockingCollection<(SendOrPostCallback, object)>();
         readonly Thread thread;
         int pending;
+        int operations;
 
         public MainThread()
         {
@@ -62,6 +63,14 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>No work queued or running.</summary>
         public bool IsIdle => Volatile.Read(ref pending) == 0;
+
+        /// <summary>The app's async void handlers started here and not finished: work still going on
+        /// elsewhere, or waiting for the user.</summary>
+        public int Operations => Volatile.Read(ref operations);
+
+        public override void OperationStarted() => Interlocked.Increment(ref operations);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref operations);
 
         void Loop()
         {

@@ -17,7 +17,8 @@ namespace Xamarin.Forms.Platform.Android
 {
     public sealed class Screen
     {
-        static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(150);
+        static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(100);
+        static readonly TimeSpan QuietWhileHandling = TimeSpan.FromSeconds(1);
         static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(20);
 
         readonly List<object> dialogs = new List<object>();
@@ -128,7 +129,8 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>Until the main thread has been idle, with no request in flight, for a quiet
-        /// moment; at most MaxWait.</summary>
+        /// moment: a longer one while a handler of the app has not finished and nothing asks the user;
+        /// at most MaxWait.</summary>
         void Settle()
         {
             var clock = Stopwatch.StartNew();
@@ -139,7 +141,8 @@ namespace Xamarin.Forms.Platform.Android
                 if (MainThread.Current.IsIdle && http.InFlight == 0)
                 {
                     idleSince = idleSince ?? clock.Elapsed;
-                    if (clock.Elapsed - idleSince > Quiet)
+                    bool handling = MainThread.Current.Operations > 0 && dialogs.Count == 0;
+                    if (clock.Elapsed - idleSince > (handling ? QuietWhileHandling : Quiet))
                         return;
                 }
                 else

@@ -67,6 +67,10 @@ namespace IMSClient.Tests
             return Screen;
         }
 
+        /// <summary>Signs in through the login page; returns the screen after LOGIN.</summary>
+        public string SignIn(string user = "mario", string password = "1234") =>
+            Run("type user " + user, "type password " + password, "tap LOGIN");
+
         /// <summary>Calls a static method of the app on its main thread, as the app itself would.</summary>
         public object OnMainThread(string assembly, string type, string method, params object[] args)
         {

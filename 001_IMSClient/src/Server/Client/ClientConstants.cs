@@ -11,7 +11,7 @@ namespace IMSClient.Server.Client
             {
                 get
                 {
-                    return "https://api-server.example/api/ims";
+                    return Xamarin.Essentials.Preferences.Get("BaseApi", "https://api-server.example/api/ims");
                 }
             }
             public static readonly string AuthenticationApi = "TODO";
