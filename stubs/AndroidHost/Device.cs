@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Android.Content;
+using IMSClient;
 using IMSClient.Droid;
 using Xamarin.Essentials;
 using Xamarin.Forms.Platform.Android;
@@ -35,6 +37,7 @@ namespace AndroidHost
                 Preferences.Set(pref.Substring(0, eq), pref.Substring(eq + 1));
             }
             var device = new Device();
+            Screen.Current.Commands["scan"] = Scan;
             var activity = new MainActivity();
             MainThread.Current.Send(_ =>
             {
@@ -43,6 +46,44 @@ namespace AndroidHost
                 activity.PerformResume();
             }, null);
             return device;
+        }
+
+        /// <summary>"CODE [SYMBOLOGY]": the device's scanner reads the code and hands it on as that
+        /// maker's device does: Zebra's and Alps' wedge broadcast the intent of the app's scan profile,
+        /// Honeywell's reader and Opticon's scanner service call the app's listener.</summary>
+        static void Scan(string args)
+        {
+            string[] words = args.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                throw new ArgumentException("scan takes CODE [SYMBOLOGY]");
+            string code = words[0], symbology = words.Length > 1 ? words[1] : null;
+            switch (App.MANUFACTORER)
+            {
+                case EN_MANUFACTORER.ZEBRA:
+                case EN_MANUFACTORER.ALPS:
+                    if (BarcodeScanReceiver.IntentAction == null)
+                        throw new InvalidOperationException("the scanner's wedge has no profile for the app");
+                    var intent = new Intent(BarcodeScanReceiver.IntentAction);
+                    if (!string.IsNullOrEmpty(BarcodeScanReceiver.IntentCategory))
+                        intent.AddCategory(BarcodeScanReceiver.IntentCategory);
+                    if (!string.IsNullOrEmpty(BarcodeScanReceiver.SOURCE_TAG))
+                        intent.PutExtra(BarcodeScanReceiver.SOURCE_TAG, "scanner");
+                    intent.PutExtra(BarcodeScanReceiver.DATA_STRING_TAG, code);
+                    if (symbology != null)
+                        intent.PutExtra(BarcodeScanReceiver.LABEL_TYPE_TAG, symbology);
+                    Android.App.Application.Context.SendBroadcast(intent);
+                    break;
+                case EN_MANUFACTORER.HONEYWELL:
+                    if (Honeywell.AIDC.CrossPlatform.BarcodeReader.Trigger(code, symbology ?? "Code128") == 0)
+                        throw new InvalidOperationException("the scanner is not open");
+                    break;
+                case EN_MANUFACTORER.OPTICON:
+                    if (Com.Extbcr.Scannersdk.ScannerDevice.Scan(code, symbology ?? "CODE128") == 0)
+                        throw new InvalidOperationException("the scanner service has no listener");
+                    break;
+                default:
+                    throw new InvalidOperationException("this device has no scanner that the app reads");
+            }
         }
 
         /// <summary>What the screen shows once the app has settled.</summary>

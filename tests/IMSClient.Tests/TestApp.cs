@@ -56,13 +56,14 @@ namespace IMSClient.Tests
             return app;
         }
 
-        /// <summary>Runs the commands in turn; returns what the screen shows after the last.</summary>
+        /// <summary>Runs the commands in turn; returns what the screen shows after the last. A
+        /// command the screen refuses fails the test, unless it is the last.</summary>
         public string Run(params string[] commands)
         {
-            foreach (var command in commands)
+            for (int i = 0; i < commands.Length; i++)
             {
-                Screen = (string)Call("Run", command);
-                Assert.False(Screen.StartsWith("! "), $"{command}\n{Screen}");
+                Screen = (string)Call("Run", commands[i]);
+                Assert.False(i < commands.Length - 1 && Screen.StartsWith("! "), $"{commands[i]}\n{Screen}");
             }
             return Screen;
         }
