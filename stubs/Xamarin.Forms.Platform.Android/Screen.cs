@@ -221,7 +221,8 @@ namespace Xamarin.Forms.Platform.Android
             if (popups.Count > 0)
             {
                 var popup = popups[popups.Count - 1];
-                shown.Add(new Shown("popup", popup.GetType().Name, popup.SendBackgroundClick));
+                shown.Add(new Shown("popup", popup.GetType().Name));
+                shown.Add(new Shown("popup", "outside", popup.SendBackgroundClick, popup, false));
                 Walk(popup, shown, null);
                 return shown;
             }
@@ -355,7 +356,7 @@ namespace Xamarin.Forms.Platform.Android
                     }
                     else
                         parts.Add(new Shown("label", items[i]?.ToString(), tap, owner, false));
-                    shown.Add(new Shown("row", string.Join(" | ", parts.Where(p => p.Kind != "check" || p.Text.StartsWith("[")).Select(p => p.Kind == "button" ? "(" + p.Text + ")" : p.Text).Where(t => !string.IsNullOrWhiteSpace(t))), tap, owner, printed));
+                    shown.Add(new Shown("row", string.Join(" | ", parts.Where(p => p.Kind != "check" || p.Text.StartsWith("[")).Where(p => !string.IsNullOrWhiteSpace(p.Text)).Select(p => p.Kind == "button" ? "(" + p.Text + ")" : p.Text)), tap, owner, printed));
                     shown.AddRange(parts);
                 }
             }
