@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;
 using IMSCoreLib.Models;
 using IMSClient.Helpers;
-using DalraRel;
 
 namespace IMSClient
 {
@@ -292,7 +291,7 @@ namespace IMSClient
                 try
                 {
                     // Battery.ChargeLevel is a fraction from 0 to 1, so 0.47 shows as "47%".
-                    return StringExtensions.ToInt(Battery.ChargeLevel * 100, true) + "%";
+                    return (int)(Battery.ChargeLevel * 100) + "%";
                 }
                 catch (Exception)
                 {

@@ -154,15 +154,14 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// Wipes the current session, the saved sessions list and the "IdMag" key. IDDeposito,
-        /// stored under its own key, is left untouched.
+        /// Wipes the current session, the saved sessions list and the selected depot.
         /// </summary>
         public void CleanSessionData()
         {
             this.UserData = null;
             Preferences.Remove("UserLastSession");
             Preferences.Remove("UsersSessions");
-            Preferences.Remove("IdMag");
+            Preferences.Remove("IDDeposito");
             Preferences.Get("UserLastSession", null);
         }
 

@@ -186,7 +186,7 @@ namespace Xamarin.Forms.Platform.Android
             public Shown(string kind, string text, Action tap = null, Element element = null, bool printed = true)
             {
                 Kind = kind;
-                Text = text ?? "";
+                Text = text?.Trim() ?? "";
                 Tap = tap;
                 Element = element;
                 Printed = printed;
