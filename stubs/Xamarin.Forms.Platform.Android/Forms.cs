@@ -22,8 +22,6 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init(Context activity, Bundle bundle)
         {
             Device.PlatformServices = new AndroidPlatformServices();
@@ -32,7 +30,6 @@ namespace Xamarin.Forms
             Device.SetFlags(new List<string>());
             Ticker.SetDefault(new AndroidTicker());
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
-            IsInitialized = true;
         }
     }
 }
