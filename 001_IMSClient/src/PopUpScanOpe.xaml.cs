@@ -21,7 +21,7 @@ namespace IMSClient
         private TaskCompletionSource<bool> _taskCompletionSource = null;
         /// <summary>
         /// Every read creates a new TaskCompletionSource, so only the Task from the latest read is
-        /// tied to this popup. Nothing in this class ever completes it.
+        /// tied to this popup. It completes when the popup closes.
         /// </summary>
         public Task<bool> Result
         {
@@ -507,19 +507,19 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// The popup is removed before the completion source is dropped.
+        /// The popup is removed; OnDisappearing completes the result.
         /// </summary>
         async Task Exit()
         {
             await Navigation.PopPopupAsync(true);
-            if (_taskCompletionSource != null)
-            {
-                _taskCompletionSource = null;
-            }
         }
 
         protected override void OnDisappearing()
         {
+            if (_taskCompletionSource != null)
+            {
+                _taskCompletionSource.TrySetResult(true);
+            }
             Initialized = false;
             BarcodeManager.Instance.MessagingEnabled = true;
             BarcodeManager.Instance.EvDataReceived -= Instance_EvDataReceived;
