@@ -39,6 +39,9 @@ namespace Rg.Plugins.Popup.Pages
     {
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
 
+        /// <summary>The back key closes a popup unless the popup handles it.</summary>
+        protected override bool OnBackButtonPressed() => false;
+
         /// <summary>A tap outside the popup's content.</summary>
         public void SendBackgroundClick()
         {
