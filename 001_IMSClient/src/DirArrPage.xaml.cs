@@ -42,6 +42,15 @@ namespace IMSClient
         private void MenuFilterStateButton_Clicked(object sender, EventArgs e)
         {
             SecondaryToolbarListView.IsVisible = false;
+            _viewBinder.Refresh();
+        }
+
+        private void FilterToolbarItem_Clicked(object sender, EventArgs e)
+        {
+            // Closing the filter panel applies the filter, as its check button does.
+            SecondaryToolbarListView.IsVisible = !SecondaryToolbarListView.IsVisible;
+            if (!SecondaryToolbarListView.IsVisible)
+                _viewBinder.Refresh();
         }
 
         public void OpenDatePicker()

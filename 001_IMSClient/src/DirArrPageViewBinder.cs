@@ -4,6 +4,7 @@ using IMSClient;
 
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 
 
@@ -178,13 +179,15 @@ namespace IMSClient
 
 
         /// <summary>
-        /// Called when arrivals have loaded. Records the loaded date first so later date changes
-        /// are compared against it, then publishes the list and toggles the empty message.
+        /// Called when arrivals have loaded, and when the filter is applied. Records the loaded date
+        /// first so later date changes are compared against it, then publishes the clients the
+        /// filter keeps (Completati: none left to confirm; Da Fare: some) and toggles the empty
+        /// message.
         /// </summary>
         public void Refresh()
         {
             DateRifOld = DateRif;
-            DirArrToShow = DirArr;
+            DirArrToShow = DirArr == null ? null : new ObservableCollection<ManDocHeadModel>(DirArr.Where(m => m.DataDiff == 0 ? ChkDocEnd : ChkDocToDo));
             OnPropertyChanged("ChangeListButtonText");
             // A null list counts as empty, so the empty message shows instead of the list.
             ListVisible = DirArrToShow != null && DirArrToShow.Count > 0;

@@ -67,6 +67,7 @@ namespace IMSClient
 		/// </summary>
 		private int IDMandante { get { return this.CurrentPage.IDMandante.ToInt(checkNumeric: true); } }
 		private int DateRif { get { return this.CurrentPage.DateRif.ToInt(checkNumeric: true); } }
+		public string CurrentDateOut => DateRif.ToDateString();
 
 		#endregion Commands
 
@@ -149,6 +150,7 @@ namespace IMSClient
 				this.PiatDtlToShow = PiatDtlRows != null ? new ObservableCollection<PiatDtlRowViewModel>(PiatDtlRowViewModel.GetViewRows(this.PiatDtlRows, this.Labels)) : null;
 				this.ApplyFilter(true);
 				this.OnPropertyChanged("PiatDtl");
+				this.OnPropertyChanged("CurrentDateOut");
 				this.OnPropertyChanged("ChangeListButtonText");
 				this.MovsAreRefreshing = false;
 			}

@@ -62,7 +62,8 @@ namespace IMSClient
         {
             _view.CurrentPage.IsBusy = false;
 
-            // Canceled shows nothing and empty shows nothing; only other types produce a message.
+            // Canceled shows nothing and empty shows nothing; generic shows its own message, other
+            // types a fixed one.
             if (exception is not null)
             {
                 if (exception.Type == DataException.Types.canceled)
@@ -73,6 +74,7 @@ namespace IMSClient
                 {
                     _router.ShowMessageError("Errore di connessione");
                 }
+                else if (exception.Type == DataException.Types.generic) _router.ShowMessageError(exception.Message);
                 else if (exception.Type != DataException.Types.empty) _router.ShowMessageError("Errore nei dati");
             }
             else _router.ShowMessageError("Errore caricamento arrivi");
@@ -94,8 +96,9 @@ namespace IMSClient
 
         public async void ActionGoToRowConfirmPage(PiatDtlRowViewModel row)
         {
-            // Reloads only if the popup opened and then completed.
-            if(await _router.GoToRowConfirmPage(row, Labels?.Select(l => l.IDLabel)?.ToList()))
+            // Reloads only if the popup opened and then completed. The popup accepts only this
+            // row's labels.
+            if(await _router.GoToRowConfirmPage(row, Labels?.Where(l => l.IDRif == row.IDEtichetta).Select(l => l.IDLabel)?.ToList()))
             {
                 ActionLoadPiatDetail(this.DateRif, this.IDCliente);
             }
@@ -161,6 +164,7 @@ namespace IMSClient
                 {
                     _router.ShowMessageError("Errore di connessione");
                 }
+                else if (exception.Type == DataException.Types.generic) _router.ShowMessageError(exception.Message);
                 else if (exception.Type != DataException.Types.empty) _router.ShowMessageError("Errore nei dati");
             }
             else _router.ShowMessageError("Errore caricamento arrivi");

@@ -494,7 +494,8 @@ namespace IMSClient
 
         /// <summary>
         /// Removes every subscription added by this instance, so a closed popup stops reloading and
-        /// is no longer kept alive by the messenger or the barcode manager.
+        /// is no longer kept alive by the messenger or the barcode manager. The result is reported
+        /// here too, so a popup closed by a tap outside it completes Result as well.
         /// </summary>
         protected override void OnDisappearing()
         {
@@ -502,6 +503,7 @@ namespace IMSClient
             Initialized = false;
             MessagingCenter.Unsubscribe<string>(this, "DOCCONFIRMED");
             MessagingCenter.Unsubscribe<string>(this, "LABELCONFIRMED");
+            SetResult(UpdateData);
             base.OnDisappearing();
 
         }
