@@ -55,7 +55,9 @@ namespace IMSClient
                 BorderWidth = 0,
                 HeightRequest = 20,
                 CornerRadius = 10,
-                HorizontalOptions = LayoutOptions.Center
+                HorizontalOptions = LayoutOptions.Center,
+                // A marker: a touch on it selects the row.
+                InputTransparent = true
             };
             // If the converter key is found nowhere, FindConverter returns null and the binding
             // falls back to the raw State value.

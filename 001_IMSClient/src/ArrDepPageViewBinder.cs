@@ -325,6 +325,8 @@ namespace IMSClient
             if (ChkDocEnd && ChkDocLock && ChkDocToDo && string.IsNullOrWhiteSpace(IDViaggioToFilter) && string.IsNullOrWhiteSpace(SearchText))
             {
                 ArrDepToShow = ArrDep;
+                // Recorded here too, so setting the same filter again later rebuilds the list.
+                oldfilter = str;
                 return;
             }
 
@@ -348,11 +350,13 @@ namespace IMSClient
                     states.Add(EN_TRAVEL_STATE.PRO);
                 }
 
-                var l = ArrDep.Where(t => states.Contains(t.State));
+                // A failed or empty load leaves no list: nothing to show.
+                var l = (ArrDep ?? Enumerable.Empty<TravelDocHeadModel>()).Where(t => states.Contains(t.State));
                 if (id > 0)
                     l = l.Where(t => (t.IDViaggio == id));
+                // A trip may have no plate or no driver.
                 if (!string.IsNullOrWhiteSpace(SearchText))
-                    l = l.Where(t => (t.Targa.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0) || (t.Autista.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0));
+                    l = l.Where(t => (t.Targa?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0) || (t.Autista?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0));
 
                 ArrDepToShow = new ObservableCollection<TravelDocHeadModel>(l);
             }

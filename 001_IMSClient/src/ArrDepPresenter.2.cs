@@ -140,7 +140,7 @@ namespace IMSClient
             }
             else
             {
-                _router.ShowMessageError("Errore caricamento arrivi");
+                _router.ShowMessageError("Errore caricamento partenze");
             }
             ArrDep = null;
             _view.Refresh();

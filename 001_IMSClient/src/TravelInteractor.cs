@@ -189,6 +189,10 @@ namespace IMSClient
                             _presenter.ActionConfirmLabelEndedWithError(new DataException(DataException.Types.generic, "Errore conferma! " + resp.Element?.Message), arrDep);
                         }
                     }
+                    else {
+                        // The label server did not answer: said, and the page is no longer busy.
+                        _presenter.ActionConfirmLabelEndedWithError(resp.Error ?? new DataException(DataException.Types.generic, "Errore conferma!"), arrDep);
+                    }
                 }
                 else {
                     _presenter.ActionConfirmLabelEndedWithError(new DataException(DataException.Types.generic, "Barcode non valido!"), arrDep);

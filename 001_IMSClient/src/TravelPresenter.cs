@@ -74,9 +74,9 @@ namespace IMSClient
                             if (row.Labels == null) {
                                 row.Labels = new List<LabelStateModel>();
                             }
-                            // Matched by reference id as a string, so the row id is converted with
-                            // ToString to compare.
-                            var rlbls = labels.Where(l => l.IDRif == row.IDRifEtichetta.ToString());
+                            // Matched by reference id; a row without one has no labels (and
+                            // does not stop the rows after it from getting theirs).
+                            var rlbls = row.IDRifEtichetta == null ? Enumerable.Empty<DalraRel.LabelState>() : labels.Where(l => l.IDRif == row.IDRifEtichetta);
                             if (rlbls != null && rlbls.Count() > 0) {
                                 foreach (var rlbl in rlbls) {
                                     row.Labels.Add(new LabelStateModel()

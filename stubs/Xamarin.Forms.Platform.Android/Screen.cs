@@ -1,8 +1,9 @@
 // Stand-in for Xamarin.Forms' Android renderer: the device's screen and touch, as text. After each
 // command, once the main thread is idle and no request is in flight, it prints what is shown: a
-// pending alert or action sheet, else the top popup, else the open flyout, else the shell's current
-// page, one "kind: text" line per visible element. The commands act on what is shown, as a finger
-// would: tap, type, answer, menu, back, sleep, resume; the host adds its own (scan).
+// pending alert, action sheet or date dialog (a date picker focused), else the top popup, else the
+// open flyout, else the shell's current page, one "kind: text" line per visible element (a button
+// with neither text nor image is a coloured marker: its colour). The commands act on what is shown,
+// as a finger would: tap, type, answer, menu, pull, back, sleep, resume; the host adds its own (scan).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace Xamarin.Forms.Platform.Android
         static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(20);
 
         readonly List<object> dialogs = new List<object>();
+        readonly System.Runtime.CompilerServices.ConditionalWeakTable<DatePicker, object> hooked = new System.Runtime.CompilerServices.ConditionalWeakTable<DatePicker, object>();
         readonly HttpWatch http = new HttpWatch();
         global::Android.App.Activity activity;
         Application application;
@@ -107,6 +109,8 @@ namespace Xamarin.Forms.Platform.Android
                         return "no menu here";
                     shell.FlyoutIsPresented = true;
                     return null;
+                case "pull":
+                    return Pull();
                 case "back":
                     activity.OnBackPressed();
                     return null;
@@ -217,6 +221,12 @@ namespace Xamarin.Forms.Platform.Android
                     foreach (var button in (sheet.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(b => b != null))
                         shown.Add(new Shown("button", button, () => Close(sheet, () => sheet.SetResult(button))));
                     return shown;
+                case DateDialog date:
+                    shown.Add(new Shown("dialog", "date"));
+                    shown.Add(new Shown("date", "date [" + date.Picker.Date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "]", null, date.Picker));
+                    shown.Add(new Shown("button", "OK", () => Close(date, () => date.Picker.Unfocus())));
+                    shown.Add(new Shown("button", "Annulla", () => Close(date, () => date.Picker.Unfocus())));
+                    return shown;
             }
             if (popups.Count > 0)
             {
@@ -260,6 +270,8 @@ namespace Xamarin.Forms.Platform.Android
         /// tappable container).</summary>
         void Walk(Element element, List<Shown> shown, Action tap, bool printed = true)
         {
+            if (element is DatePicker datePicker)
+                Hook(datePicker);
             if (element is VisualElement visual && !visual.IsVisible)
                 return;
             if (element is View view && view.IsEnabled)
@@ -275,10 +287,13 @@ namespace Xamarin.Forms.Platform.Android
                         shown.Add(new Shown("label", Text(label), tap, label, printed));
                     return;
                 case Button button:
-                    shown.Add(new Shown("button", button.Text ?? ImageName(button.ImageSource), button.IsEnabled ? () => ((IButtonController)button).SendClicked() : (Action)null, button, printed));
+                    string buttonText = !string.IsNullOrEmpty(button.Text) ? button.Text : button.ImageSource != null ? ImageName(button.ImageSource) : ColorName(button.BackgroundColor);
+                    shown.Add(new Shown("button", buttonText, button.IsEnabled ? () => ((IButtonController)button).SendClicked() : (Action)null, button, printed));
                     return;
                 case ImageButton imageButton:
-                    shown.Add(new Shown("button", ImageName(imageButton.Source), imageButton.IsEnabled ? imageButton.SendClicked : (Action)null, imageButton, printed));
+                    // a turned image reads differently (an arrow back turned round points forward)
+                    string turned = imageButton.Rotation % 360 != 0 ? " turned " + imageButton.Rotation % 360 : "";
+                    shown.Add(new Shown("button", ImageName(imageButton.Source) + turned, imageButton.IsEnabled ? imageButton.SendClicked : (Action)null, imageButton, printed));
                     return;
                 case SearchBar search:
                     shown.Add(new Shown("search", $"{Caption(search, shown)} [{search.Text}]", tap, search, printed));
@@ -371,6 +386,40 @@ namespace Xamarin.Forms.Platform.Android
         static string Text(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
+        /// <summary>A colour as a person names it: the Color field of that value (Red, Green...),
+        /// else its hex; nothing for no colour (a button with neither text nor image is a coloured
+        /// marker).</summary>
+        static string ColorName(Color color)
+        {
+            if (color.IsDefault || color.A == 0)
+                return "";
+            var field = typeof(Color).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+                .FirstOrDefault(f => f.FieldType == typeof(Color) && ((Color)f.GetValue(null)).Equals(color));
+            return field?.Name ?? color.ToHex();
+        }
+
+        /// <summary>Focusing a date picker opens Android's date dialog.</summary>
+        void Hook(DatePicker picker)
+        {
+            if (hooked.TryGetValue(picker, out _))
+                return;
+            hooked.Add(picker, null);
+            picker.FocusChangeRequested += (s, e) =>
+            {
+                if (!e.Focus || dialogs.OfType<DateDialog>().Any(d => d.Picker == picker))
+                    return;
+                dialogs.Add(new DateDialog(picker));
+                e.Result = true;
+            };
+        }
+
+        sealed class DateDialog
+        {
+            public DateDialog(DatePicker picker) => Picker = picker;
+
+            public DatePicker Picker { get; }
+        }
+
         static string ImageName(ImageSource source) =>
             source is FileImageSource file ? "[" + file.File + "]" : source != null ? "[image]" : "";
 
@@ -419,6 +468,7 @@ namespace Xamarin.Forms.Platform.Android
                         if (!DateTime.TryParseExact(value, new[] { "dd/MM/yyyy", "yyyy-MM-dd" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out var day))
                             return "not a date: " + value;
                         date.Date = day;
+                        dialogs.RemoveAll(d => d is DateDialog dialog && dialog.Picker == date);
                         break;
                 }
                 return null;
@@ -438,6 +488,36 @@ namespace Xamarin.Forms.Platform.Android
                 if (NameScope.GetNameScope(e)?.FindByName(word) == field)
                     return word;
             return null;
+        }
+
+        /// <summary>Pulls the shown list down: the first visible refresh view or pull-to-refresh
+        /// list of the top popup or page starts refreshing.</summary>
+        string Pull()
+        {
+            var popups = PopupNavigation.Instance.PopupStack;
+            Element root = dialogs.Count > 0 ? null : popups.Count > 0 ? popups[popups.Count - 1] : ShownPage();
+            var target = root == null ? null : Pullable(root);
+            switch (target)
+            {
+                case RefreshView refresh:
+                    refresh.IsRefreshing = true;
+                    return null;
+                case ListView list:
+                    list.BeginRefresh();
+                    return null;
+                default:
+                    return "nothing to pull";
+            }
+        }
+
+        static Element Pullable(Element element)
+        {
+            if (element is VisualElement visual && (!visual.IsVisible || !visual.IsEnabled))
+                return null;
+            if (element is RefreshView refresh && refresh.Command != null
+                || element is ListView list && list.IsPullToRefreshEnabled && list.RefreshCommand != null)
+                return element;
+            return ((IElementController)element).LogicalChildren.Select(Pullable).FirstOrDefault(e => e != null);
         }
 
         string Answer(string text)
