@@ -249,6 +249,9 @@ namespace IMSClient
         /// not fail.
         /// </summary>
         public int TotLabels => TravelRow == null ? 0 : TravelRow.TotLabels;
+        /// <summary>The document's state as its row on the trip shows it: to confirm red,
+        /// confirmed green, locked yellow.</summary>
+        public Color RowStateColor => (Color)new TravelRowStateToColorConverter().Convert(TravelRow, typeof(Color), null, null);
         public int DoneLabels => TravelRow == null ? 0 : TravelRow.TotDoneLabels;
         public bool ShowLabels => TravelRow != null && TravelRow.TotLabels > 0;
 
@@ -310,6 +313,7 @@ namespace IMSClient
                 OnPropertyChanged(nameof(TotLabels));
                 OnPropertyChanged(nameof(DoneLabels));
                 OnPropertyChanged(nameof(ShowLabels));
+                OnPropertyChanged(nameof(RowStateColor));
                 switch (TravelRow.RowState)
                 {
                     case EN_TRAVELROW_STATE.DACON:
@@ -605,14 +609,22 @@ namespace IMSClient
                 };
 
                 // Labels are created on the server for the chosen supports before anything is
-                // printed. If this call fails, the method ends silently.
+                // printed; a refusal or a failed call is said.
                 Outcome<AddLabelsModelResponse, DataException> retLbl = await LBL.AddLabels(TravelRow.IDRifEtichetta, qtaSup, choice);
-                if (retLbl.Event == OutcomeEvents.success)
+                if (retLbl.Event != OutcomeEvents.success || retLbl.Element == null || !retLbl.Element.Success)
+                {
+                    ShowError("Errore stampa. " + (retLbl.Event == OutcomeEvents.success ? retLbl.Element?.Message : retLbl.Error?.Message));
+                }
+                else
                 {
                     // The template is chosen by the label type of the default printer.
                     // PrintCommand makes sure a printer is selected before getting here.
                     Outcome<GetLabelTemplateModelResponse, DataException> retTempl = await LBL.GetLabelTemplate(EN_ETI_MODEL.TRV, PRT.DefaultPrinter.EtiType.GetRenveviaEtiType());
-                    if (retTempl.Event == OutcomeEvents.success)
+                    if (retTempl.Event != OutcomeEvents.success)
+                    {
+                        ShowError("Errore stampa. " + retTempl.Error?.Message);
+                    }
+                    else
                     {
                         // An empty server template falls back to the built-in template for the
                         // printer's label type. If there is none either, nothing is printed, but
@@ -799,6 +811,9 @@ namespace IMSClient
             // the constructor.
             MessagingCenter.Unsubscribe<string>(this, "DOCCONFIRMED");
             MessagingCenter.Unsubscribe<string>(this, "LABELCONFIRMED");
+            // However the popup closes (a tap outside it too), its result is given, so the trip
+            // is reloaded.
+            SetResult(UpdateData);
             base.OnDisappearing();
         }
 
@@ -846,7 +861,8 @@ namespace IMSClient
 
         private void ConfLabelButton_Clicked(object sender, EventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(LabelToConf))
+            // Both parts are needed: LabelToConf alone is never blank (".").
+            if (!string.IsNullOrWhiteSpace(Label1ToConf) && !string.IsNullOrWhiteSpace(Label2ToConf))
                 ConfirmLabel(LabelToConf, TravelRow.ArrDep, TravelRow.IDDocumento);
         }
     }

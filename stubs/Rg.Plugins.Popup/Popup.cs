@@ -72,8 +72,10 @@ namespace Rg.Plugins.Popup.Services
 
         public Task PushAsync(PopupPage page, bool animate = true)
         {
+            // the main page, as the package's Android platform sets it: a popup is no page of the
+            // application's own, so a back key it does not handle closes it
             if (page.Parent == null && Application.Current != null)
-                page.Parent = Application.Current;
+                page.Parent = (Element)Application.Current.MainPage ?? Application.Current;
             stack.Add(page);
             page.SendAppearing();
             StackChanged?.Invoke(this, EventArgs.Empty);

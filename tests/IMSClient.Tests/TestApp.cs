@@ -37,17 +37,19 @@ namespace IMSClient.Tests
 
         public string AppData => Path.Combine(folder, "app");
 
-        public static async Task<TestApp> StartAsync(string manufacturer = "Zebra Technologies", bool server = true, params string[] prefs)
+        /// <summary>data, when given, edits the server's data (JSON text) before it starts.</summary>
+        public static async Task<TestApp> StartAsync(string manufacturer = "Zebra Technologies", bool server = true, Func<string, string> data = null, params string[] prefs)
         {
             var app = new TestApp();
             var allPrefs = prefs.ToList();
             if (server)
             {
-                string data = Path.Combine(app.folder, "data.json");
-                File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json"))
+                string dataFile = Path.Combine(app.folder, "data.json");
+                string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json"))
                     .Replace("20261215", Tomorrow).Replace("20261214", Today)
-                    .Replace("\"port\": 9100", "\"port\": 0").Replace("\"port\": 9101", "\"port\": 0"));
-                app.Server = await ImsServerHost.StartAsync(0, data, Path.Combine(app.folder, "prints.zpl"));
+                    .Replace("\"port\": 9100", "\"port\": 0").Replace("\"port\": 9101", "\"port\": 0");
+                File.WriteAllText(dataFile, data == null ? text : data(text));
+                app.Server = await ImsServerHost.StartAsync(0, dataFile, Path.Combine(app.folder, "prints.zpl"));
                 allPrefs.InsertRange(0, new[] { "BaseApi=" + app.Server.BaseApi, "ServerIP=127.0.0.1", "ServerPort=" + app.Server.Port });
             }
             var type = app.context.LoadFromAssemblyName(new AssemblyName("AndroidHost")).GetType("AndroidHost.Device");

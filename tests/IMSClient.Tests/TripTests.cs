@@ -16,9 +16,9 @@ namespace IMSClient.Tests
         static readonly string Tomorrow = DateTime.Today.AddDays(1).ToString("dd/MM/yy");
 
         /// <summary>Signs in, chooses depot 1 and opens ARRIVI/PARTENZE from home.</summary>
-        internal static async Task<TestApp> ArrivalsAsync()
+        internal static async Task<TestApp> ArrivalsAsync(Func<string, string> data = null)
         {
-            var app = await TestApp.StartAsync();
+            var app = await TestApp.StartAsync(data: data);
             app.SignIn();
             app.Run("tap SELEZIONARE MAG", "answer 1", "tap ARRIVI/PARTENZE");
             return app;
