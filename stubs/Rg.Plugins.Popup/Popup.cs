@@ -39,6 +39,9 @@ namespace Rg.Plugins.Popup.Pages
     {
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
 
+        /// <summary>The back key closes a popup unless the popup handles it.</summary>
+        protected override bool OnBackButtonPressed() => false;
+
         /// <summary>A tap outside the popup's content.</summary>
         public void SendBackgroundClick()
         {
@@ -72,10 +75,8 @@ namespace Rg.Plugins.Popup.Services
 
         public Task PushAsync(PopupPage page, bool animate = true)
         {
-            // the main page, as the package's Android platform sets it: a popup is no page of the
-            // application's own, so a back key it does not handle closes it
             if (page.Parent == null && Application.Current != null)
-                page.Parent = (Element)Application.Current.MainPage ?? Application.Current;
+                page.Parent = Application.Current;
             stack.Add(page);
             page.SendAppearing();
             StackChanged?.Invoke(this, EventArgs.Empty);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -24,7 +25,9 @@ namespace IMSClient.Tests
             return app;
         }
 
-        static string[] Rows(string screen) => screen.Split('\n').Where(l => l.StartsWith("row: ")).ToArray();
+        /// <summary>The list rows shown, each with its spaces collapsed.</summary>
+        static string[] Rows(string screen) =>
+            screen.Split('\n').Where(l => l.StartsWith("row: ")).Select(l => Regex.Replace(l, " +", " ")).ToArray();
 
         [Fact]
         public async Task ListShowsTheDaysTripsAndTheFiltersNarrowIt()
@@ -108,7 +111,7 @@ namespace IMSClient.Tests
             Assert.Equal(new[]
             {
                 "row: (Red) | Alimentari Rossi S.p.A. | ...001 | 0/3 | CI Alimentari Rossi S.p.A. Firenze | Cr Deposito 2 Bologna > Sc Deposito 1 Milano | DF Supermercato Stella Como | ped:2 cl:3",
-                "row: (Red) | Dolciaria Bianchi S.r.l. | ...002 | 0/2 | CI Dolciaria Bianchi S.r.l. Torino | Cr Deposito 2 Bologna > Sc Deposito 1 Milano | DF Market Aurora Varese |  eu:2",
+                "row: (Red) | Dolciaria Bianchi S.r.l. | ...002 | 0/2 | CI Dolciaria Bianchi S.r.l. Torino | Cr Deposito 2 Bologna > Sc Deposito 1 Milano | DF Market Aurora Varese | eu:2",
                 "row: (Red) | Cartiere Verdi S.n.c. | CI Cartiere Verdi S.n.c. Lucca | Cr Deposito 2 Bologna > Sc Deposito 1 Milano | DF Emporio Sole Bergamo | ped:1 cl:4",
             }, Rows(trip));
 
