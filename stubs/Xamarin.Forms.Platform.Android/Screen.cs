@@ -1,9 +1,9 @@
 // Stand-in for Xamarin.Forms' Android renderer: the device's screen and touch, as text. After each
 // command, once the main thread is idle and no request is in flight, it prints what is shown: a
 // pending alert, action sheet or date dialog (a date picker focused), else the top popup, else the
-// open flyout, else the shell's current page, one "kind: text" line per visible element. The
-// commands act on what is shown, as a finger would: tap, type, answer, menu, pull, back, sleep,
-// resume; the host adds its own (scan).
+// open flyout, else the shell's current page, one "kind: text" line per visible element (a button
+// with neither text nor image is a coloured marker: its colour). The commands act on what is shown,
+// as a finger would: tap, type, answer, menu, pull, back, sleep, resume; the host adds its own (scan).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -287,10 +287,13 @@ namespace Xamarin.Forms.Platform.Android
                         shown.Add(new Shown("label", Text(label), tap, label, printed));
                     return;
                 case Button button:
-                    shown.Add(new Shown("button", button.Text ?? ImageName(button.ImageSource), button.IsEnabled ? () => ((IButtonController)button).SendClicked() : (Action)null, button, printed));
+                    string buttonText = !string.IsNullOrEmpty(button.Text) ? button.Text : button.ImageSource != null ? ImageName(button.ImageSource) : ColorName(button.BackgroundColor);
+                    shown.Add(new Shown("button", buttonText, button.IsEnabled ? () => ((IButtonController)button).SendClicked() : (Action)null, button, printed));
                     return;
                 case ImageButton imageButton:
-                    shown.Add(new Shown("button", ImageName(imageButton.Source), imageButton.IsEnabled ? imageButton.SendClicked : (Action)null, imageButton, printed));
+                    // a turned image reads differently (an arrow back turned round points forward)
+                    string turned = imageButton.Rotation % 360 != 0 ? " turned " + imageButton.Rotation % 360 : "";
+                    shown.Add(new Shown("button", ImageName(imageButton.Source) + turned, imageButton.IsEnabled ? imageButton.SendClicked : (Action)null, imageButton, printed));
                     return;
                 case SearchBar search:
                     shown.Add(new Shown("search", $"{Caption(search, shown)} [{search.Text}]", tap, search, printed));
@@ -382,6 +385,18 @@ namespace Xamarin.Forms.Platform.Android
 
         static string Text(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+
+        /// <summary>A colour as a person names it: the Color field of that value (Red, Green...),
+        /// else its hex; nothing for no colour (a button with neither text nor image is a coloured
+        /// marker).</summary>
+        static string ColorName(Color color)
+        {
+            if (color.IsDefault || color.A == 0)
+                return "";
+            var field = typeof(Color).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+                .FirstOrDefault(f => f.FieldType == typeof(Color) && ((Color)f.GetValue(null)).Equals(color));
+            return field?.Name ?? color.ToHex();
+        }
 
         /// <summary>Focusing a date picker opens Android's date dialog.</summary>
         void Hook(DatePicker picker)
