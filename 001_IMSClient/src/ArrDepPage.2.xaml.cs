@@ -65,7 +65,6 @@ namespace IMSClient
 			var searchLayout = new StackLayout { Orientation = StackOrientation.Horizontal };
 			var searchBar = new SearchBar
 			{
-				Placeholder = "targa o autista",
 				FontSize = Device.GetNamedSize(NamedSize.Large, typeof(SearchBar)),
 				HeightRequest = 50,
 				MinimumWidthRequest = 200,
@@ -215,11 +214,9 @@ namespace IMSClient
 				return checkBox;
 			}
 
-			// Each box has the colour of its trips' marker (travelStateToColorConverter); partly
-			// confirmed trips (blue) are to do as well.
 			filterGrid.Children.Add(CreateFilterCheckBox(0, "Completati", Color.Green, "BindingContext.ChkDocEnd"));
-			filterGrid.Children.Add(CreateFilterCheckBox(1, "Bloccati", Color.Yellow, "BindingContext.ChkDocLock"));
-			filterGrid.Children.Add(CreateFilterCheckBox(2, "Da fare", Color.Red, "BindingContext.ChkDocToDo"));
+			filterGrid.Children.Add(CreateFilterCheckBox(1, "Bloccati", Color.Red, "BindingContext.ChkDocLock"));
+			filterGrid.Children.Add(CreateFilterCheckBox(2, "Da fare", Color.Yellow, "BindingContext.ChkDocToDo"));
 
 			var idLabel = new Label
 			{

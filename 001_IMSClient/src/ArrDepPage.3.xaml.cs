@@ -55,9 +55,7 @@ namespace IMSClient
                 BorderWidth = 0,
                 HeightRequest = 20,
                 CornerRadius = 10,
-                HorizontalOptions = LayoutOptions.Center,
-                // A marker: a touch on it selects the row.
-                InputTransparent = true
+                HorizontalOptions = LayoutOptions.Center
             };
             // If the converter key is found nowhere, FindConverter returns null and the binding
             // falls back to the raw State value.

@@ -350,13 +350,11 @@ namespace IMSClient
                     states.Add(EN_TRAVEL_STATE.PRO);
                 }
 
-                // A failed or empty load leaves no list: nothing to show.
-                var l = (ArrDep ?? Enumerable.Empty<TravelDocHeadModel>()).Where(t => states.Contains(t.State));
+                var l = ArrDep.Where(t => states.Contains(t.State));
                 if (id > 0)
                     l = l.Where(t => (t.IDViaggio == id));
-                // A trip may have no plate or no driver.
                 if (!string.IsNullOrWhiteSpace(SearchText))
-                    l = l.Where(t => (t.Targa?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0) || (t.Autista?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0));
+                    l = l.Where(t => (t.Targa.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0) || (t.Autista.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0));
 
                 ArrDepToShow = new ObservableCollection<TravelDocHeadModel>(l);
             }

@@ -249,9 +249,6 @@ namespace IMSClient
         /// not fail.
         /// </summary>
         public int TotLabels => TravelRow == null ? 0 : TravelRow.TotLabels;
-        /// <summary>The document's state as its row on the trip shows it: to confirm red,
-        /// confirmed green, locked yellow.</summary>
-        public Color RowStateColor => (Color)new TravelRowStateToColorConverter().Convert(TravelRow, typeof(Color), null, null);
         public int DoneLabels => TravelRow == null ? 0 : TravelRow.TotDoneLabels;
         public bool ShowLabels => TravelRow != null && TravelRow.TotLabels > 0;
 
@@ -313,7 +310,6 @@ namespace IMSClient
                 OnPropertyChanged(nameof(TotLabels));
                 OnPropertyChanged(nameof(DoneLabels));
                 OnPropertyChanged(nameof(ShowLabels));
-                OnPropertyChanged(nameof(RowStateColor));
                 switch (TravelRow.RowState)
                 {
                     case EN_TRAVELROW_STATE.DACON:
@@ -609,22 +605,14 @@ namespace IMSClient
                 };
 
                 // Labels are created on the server for the chosen supports before anything is
-                // printed; a refusal or a failed call is said.
+                // printed. If this call fails, the method ends silently.
                 Outcome<AddLabelsModelResponse, DataException> retLbl = await LBL.AddLabels(TravelRow.IDRifEtichetta, qtaSup, choice);
-                if (retLbl.Event != OutcomeEvents.success || retLbl.Element == null || !retLbl.Element.Success)
-                {
-                    ShowError("Errore stampa. " + (retLbl.Event == OutcomeEvents.success ? retLbl.Element?.Message : retLbl.Error?.Message));
-                }
-                else
+                if (retLbl.Event == OutcomeEvents.success)
                 {
                     // The template is chosen by the label type of the default printer.
                     // PrintCommand makes sure a printer is selected before getting here.
                     Outcome<GetLabelTemplateModelResponse, DataException> retTempl = await LBL.GetLabelTemplate(EN_ETI_MODEL.TRV, PRT.DefaultPrinter.EtiType.GetRenveviaEtiType());
-                    if (retTempl.Event != OutcomeEvents.success)
-                    {
-                        ShowError("Errore stampa. " + retTempl.Error?.Message);
-                    }
-                    else
+                    if (retTempl.Event == OutcomeEvents.success)
                     {
                         // An empty server template falls back to the built-in template for the
                         // printer's label type. If there is none either, nothing is printed, but
@@ -861,8 +849,7 @@ namespace IMSClient
 
         private void ConfLabelButton_Clicked(object sender, EventArgs e)
         {
-            // Both parts are needed: LabelToConf alone is never blank (".").
-            if (!string.IsNullOrWhiteSpace(Label1ToConf) && !string.IsNullOrWhiteSpace(Label2ToConf))
+            if (!string.IsNullOrWhiteSpace(LabelToConf))
                 ConfirmLabel(LabelToConf, TravelRow.ArrDep, TravelRow.IDDocumento);
         }
     }

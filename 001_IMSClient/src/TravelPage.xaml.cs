@@ -178,12 +178,11 @@ namespace IMSClient
                 // Type-prefixed scans are ignored without sound.
                 if (string.IsNullOrWhiteSpace(data) == false && isTypePrefixed == false)
                 {
-                    // A label of no document of this trip (another trip's, or any scan before the
-                    // trip is loaded) is rejected with an error tone and said.
+                    // Until the trip is loaded AllTravelLabels is null, so every scan is rejected
+                    // with an error tone.
                     if (_viewBinder.AllTravelLabels == null || _viewBinder.AllTravelLabels.Contains(data) == false)
                     {
                         App.PlayError();
-                        _ = App.PopUpErrMsg("Barcode non valido!");
                         return;
                     }
                     _viewBinder.ExecuteConfirmLabelAndDoc(data);

@@ -438,16 +438,16 @@ namespace Xamarin.Forms.Platform.Android
             return null;
         }
 
-        /// <summary>"FIELD TEXT" sets the text of the entry (or date) whose placeholder or name is
-        /// FIELD; "FIELD" alone presses the keyboard's enter.</summary>
+        /// <summary>"FIELD TEXT" sets the text of the entry (or date) whose caption, name or kind
+        /// (search, entry, date) is FIELD; "FIELD" alone presses the keyboard's enter.</summary>
         string Type(string rest)
         {
             var fields = Capture().Where(s => s.Element is InputView || s.Element is DatePicker)
-                .Select(s => (Field: s.Element, Caption: s.Text.Substring(0, Math.Max(0, s.Text.LastIndexOf(" [")))))
+                .Select(s => (Field: s.Element, Caption: s.Text.Substring(0, Math.Max(0, s.Text.LastIndexOf(" ["))), s.Kind))
                 .OrderByDescending(f => f.Caption.Length).ToList();
-            foreach (var (field, caption) in fields)
+            foreach (var (field, caption, kind) in fields)
             {
-                string name = new[] { caption, NameOf(field, rest), field.AutomationId }
+                string name = new[] { caption, NameOf(field, rest), field.AutomationId, kind }
                     .FirstOrDefault(n => !string.IsNullOrEmpty(n) && (rest == n || rest.StartsWith(n + " ")));
                 if (name == null)
                     continue;

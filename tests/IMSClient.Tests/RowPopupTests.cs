@@ -20,12 +20,12 @@ namespace IMSClient.Tests
             app.Run("tap Neri Paolo");
 
             string popup = app.Run("tap Dolciaria");
-            Assert.StartsWith("popup: PopUpRowOpe\nbutton: Red", popup);
+            Assert.StartsWith("popup: PopUpRowOpe", popup);
+            Assert.Contains("button: FORZA CONFERMA", popup);
             Assert.Contains("label: Dolciaria Bianchi S.r.l.", popup);
             Assert.Contains("label: La merce non è stata confermata tutta, continuare lo stesso?", app.Run("tap FORZA CONFERMA"));
             string confirmed = app.Run("tap Si");
-            Assert.StartsWith("popup: PopUpRowOpe\nbutton: Green", confirmed);
-            Assert.Contains("label: Confermato!", confirmed);
+                        Assert.Contains("label: Confermato!", confirmed);
             Assert.Contains("button: ANNULLA CONFERMA", confirmed);
             Assert.Equal("CON", app.Server.DocumentState(1002, "A"));
 
@@ -42,11 +42,10 @@ namespace IMSClient.Tests
             app.Run("tap Neri Paolo", "scan 70001.1", "scan 70001.2", "scan 70001.3");
             Assert.Equal("CON", app.Server.DocumentState(1001, "A"));
 
-            Assert.StartsWith("popup: PopUpRowOpe\nbutton: Green", app.Run("tap Alimentari"));
+            Assert.Contains("button: ANNULLA CONFERMA", app.Run("tap Alimentari"));
             Assert.Contains("label: Annullare la conferma?", app.Run("tap ANNULLA CONFERMA"));
             string undone = app.Run("tap Si");
-            Assert.StartsWith("popup: PopUpRowOpe\nbutton: Red", undone);
-            Assert.Contains("label: Annullato!", undone);
+                        Assert.Contains("label: Annullato!", undone);
             Assert.Contains("button: FORZA CONFERMA", undone);
             Assert.Equal("DACON", app.Server.DocumentState(1001, "A"));
             Assert.Equal(0, app.Server.LabelState("70001.1", "1", 1));

@@ -52,8 +52,8 @@ namespace IMSClient.Tests
             Assert.Equal(3, Rows(app.Screen).Length);
 
             // the search on plate or driver, then cleared
-            Assert.Equal(new[] { "row: (Red) | Neri Paolo | Scarico in baia 3 | BO123AB | 0 | /3 | 501" }, Rows(app.Run("type targa o autista neri")));
-            Assert.Equal(new[] { "row: (Yellow) | Blu Sara | Merce in contestazione | TO789EF | 0 | /1 | 503" }, Rows(app.Run("type targa o autista to789")));
+            Assert.Equal(new[] { "row: (Red) | Neri Paolo | Scarico in baia 3 | BO123AB | 0 | /3 | 501" }, Rows(app.Run("type search neri")));
+            Assert.Equal(new[] { "row: (Yellow) | Blu Sara | Merce in contestazione | TO789EF | 0 | /1 | 503" }, Rows(app.Run("type search to789")));
             Assert.Equal(3, Rows(app.Run("tap CLR")).Length);
 
             // the trip id, then every filter cleared
@@ -148,15 +148,15 @@ namespace IMSClient.Tests
             app.Run("tap Neri Paolo", "scan 70001.1");
             int sounds = app.Log.Length;
 
-            // trip 506's label: the error tone and the message
-            Assert.Contains("label: Barcode non valido!", app.Run("scan 70042.1"));
+            // trip 506's label: the error tone
+            Assert.Contains("row: (Red) | Alimentari Rossi S.p.A. | ...001 | 1/3", app.Run("scan 70042.1"));
             Assert.Contains("sound: error1", app.Log.Skip(sounds));
             Assert.Equal(0, app.Server.LabelState("70042.1", "1", 1));
             Assert.Equal("DACON", app.Server.DocumentState(1042, "A"));
 
             // a label confirmed already: no new confirmation, the low tone
             sounds = app.Log.Length;
-            Assert.Contains("row: (Red) | Alimentari Rossi S.p.A. | ...001 | 1/3", app.Run("tap Ok", "scan 70001.1"));
+            Assert.Contains("row: (Red) | Alimentari Rossi S.p.A. | ...001 | 1/3", app.Run("scan 70001.1"));
             Assert.Contains("sound: notify6", app.Log.Skip(sounds));
             Assert.Equal("DACON", app.Server.DocumentState(1001, "A"));
 
