@@ -11,7 +11,7 @@ namespace Xamarin.Essentials
     {
         /// <summary>The app's private folder; the host sets it before the app starts.</summary>
         public static string AppDataDirectory { get; set; } =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppInfo.PackageName);
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), AppInfo.PackageName);
     }
 
     static class AppStore
