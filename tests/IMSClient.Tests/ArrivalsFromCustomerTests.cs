@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -16,9 +14,7 @@ namespace IMSClient.Tests
 
         static async Task<TestApp> CustomersAsync()
         {
-            var app = await TestApp.StartAsync();
-            app.SignIn();
-            app.Run("tap SELEZIONARE MAG", "answer 1");
+            var app = await TestApp.AtHomeAsync();
             app.Run("tap ARRIVI DA CLIENTE");
             return app;
         }
@@ -61,7 +57,7 @@ namespace IMSClient.Tests
             Assert.Contains("label: doc: 2", list);
 
             // another handheld confirms document 802; pulling the list down shows it
-            await ConfirmElsewhereAsync(app, 802);
+            await app.OtherDeviceAsync("{\"action\":\"confermaDocumento\",\"IDDocumento\":802,\"tipoViaggio\":\"P\",\"IDDeposito\":\"1\",\"idUser\":\"100004\"}");
             Assert.Contains("row: Alimentari Rossi S.p.A. | 2 | 1 | 1 | / | 2", app.Run("pull"));
         }
 
@@ -85,7 +81,7 @@ namespace IMSClient.Tests
             await using var app = await CustomersAsync();
             app.Run("tap Alimentari");
 
-            await ConfirmElsewhereAsync(app, 802);
+            await app.OtherDeviceAsync("{\"action\":\"confermaDocumento\",\"IDDocumento\":802,\"tipoViaggio\":\"P\",\"IDDeposito\":\"1\",\"idUser\":\"100004\"}");
             app.Run("pull", "tap FILTRO", "tap Completati");
             string list = app.Run("tap [check]");
             Assert.Contains("Supermercato Stella", list);
@@ -168,13 +164,5 @@ namespace IMSClient.Tests
         }
 
         /// <summary>Another device confirms a document on the departure side, through the API.</summary>
-        static async Task ConfirmElsewhereAsync(TestApp app, long idDocumento)
-        {
-            using var http = new HttpClient();
-            string request = $"{{\"action\":\"confermaDocumento\",\"IDDocumento\":{idDocumento},\"tipoViaggio\":\"P\",\"IDDeposito\":\"1\",\"idUser\":\"100004\"}}";
-            var answer = await http.PostAsync(app.Server.BaseApi + "/api.php",
-                new FormUrlEncodedContent(new Dictionary<string, string> { ["fromDevice"] = request }));
-            answer.EnsureSuccessStatusCode();
-        }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
@@ -13,9 +11,7 @@ namespace IMSClient.Tests
 
         static async Task<TestApp> StartOnInfoAsync()
         {
-            var app = await TestApp.StartAsync();
-            app.SignIn();
-            app.Run("tap SELEZIONARE MAG", "answer 1");
+            var app = await TestApp.AtHomeAsync();
             Assert.StartsWith("popup: PopUpScanOpe", app.Run("tap INFO SUPPORTO"));
             return app;
         }
@@ -44,11 +40,7 @@ namespace IMSClient.Tests
         {
             await using var app = await StartOnInfoAsync();
             // another device confirms 70001.1 on arrival at depot 2
-            using (var http = new HttpClient())
-            {
-                var body = "{\"IDLabel\":\"70001.1\",\"State\":1,\"magId\":\"2\",\"ArrDep\":1,\"idUser\":\"100004\",\"ACTION_REQ_CODE\":21}";
-                (await http.PostAsync($"http://127.0.0.1:{app.Server.Port}/", new StringContent(body, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
-            }
+            await app.OtherDeviceAsync("{\"IDLabel\":\"70001.1\",\"State\":1,\"magId\":\"2\",\"ArrDep\":1,\"idUser\":\"100004\",\"ACTION_REQ_CODE\":21}", labelServer: true);
             Assert.Equal(1, app.Server.LabelState("70001.1", "2", 1));
 
             string info = app.Run("scan 70001.3");
@@ -81,9 +73,7 @@ namespace IMSClient.Tests
         [Fact]
         public async Task ClosingThePopupReturnsFromOpenScanPage()
         {
-            await using var app = await TestApp.StartAsync();
-            app.SignIn();
-            app.Run("tap SELEZIONARE MAG", "answer 1");
+            await using var app = await TestApp.AtHomeAsync();
 
             var open = (Task)app.OnMainThread("IMSClient", "IMSClient.App", "OpenScanPage", false, null);
             Assert.StartsWith("popup: PopUpScanOpe", app.Run(""));

@@ -30,9 +30,8 @@ namespace IMSClient.Tests
         [Fact]
         public async Task ClearDataForgetsTheSessionAndTheDepot()
         {
-            await using var app = await TestApp.StartAsync();
-            app.SignIn();
-            app.Run("tap SELEZIONARE MAG", "answer 1", "menu", "tap Impostazioni");
+            await using var app = await TestApp.AtHomeAsync();
+            app.Run("menu", "tap Impostazioni");
 
             Assert.Contains("label: Dati cancellati!", app.Run("tap CANCELLA DATI"));
             Assert.StartsWith("page: LoginPage", app.Run("tap OK"));

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text;
 using System.Threading.Tasks;
 using ImsServer;
 using Xunit;
@@ -73,6 +75,26 @@ namespace IMSClient.Tests
         /// <summary>Signs in through the login page; returns the screen after LOGIN.</summary>
         public string SignIn(string user = "mario", string password = "1234") =>
             Run("type user " + user, "type password " + password, "tap LOGIN");
+
+        /// <summary>Started with the server, signed in as mario, depot 1 chosen: the home page.</summary>
+        public static async Task<TestApp> AtHomeAsync(Func<string, string> data = null)
+        {
+            var app = await StartAsync(data: data);
+            app.SignIn();
+            app.Run("tap SELEZIONARE MAG", "answer 1");
+            return app;
+        }
+
+        /// <summary>Another handheld's request: to the API server (the form field fromDevice), or
+        /// with labelServer to the label server (JSON).</summary>
+        public async Task OtherDeviceAsync(string json, bool labelServer = false)
+        {
+            using var http = new HttpClient();
+            var content = labelServer
+                ? (HttpContent)new StringContent(json, Encoding.UTF8, "application/json")
+                : new FormUrlEncodedContent(new Dictionary<string, string> { ["fromDevice"] = json });
+            (await http.PostAsync(labelServer ? $"http://127.0.0.1:{Server.Port}/" : Server.BaseApi + "/api.php", content)).EnsureSuccessStatusCode();
+        }
 
         /// <summary>Calls a static method of the app on its main thread, as the app itself would.</summary>
         public object OnMainThread(string assembly, string type, string method, params object[] args)

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
@@ -19,9 +17,8 @@ namespace IMSClient.Tests
         /// <summary>Signs in, chooses depot 1 and opens ARRIVI/PARTENZE from home.</summary>
         internal static async Task<TestApp> ArrivalsAsync(Func<string, string> data = null)
         {
-            var app = await TestApp.StartAsync(data: data);
-            app.SignIn();
-            app.Run("tap SELEZIONARE MAG", "answer 1", "tap ARRIVI/PARTENZE");
+            var app = await TestApp.AtHomeAsync(data);
+            app.Run("tap ARRIVI/PARTENZE");
             return app;
         }
 
@@ -174,22 +171,13 @@ namespace IMSClient.Tests
             Assert.Contains("toolbar: PRT01 [printer.png]", app.Run("tap Neri Paolo"));
 
             // another handheld confirms document 1002: the pulled trip shows it
-            await ApiAsync(app, "{\"action\":\"confermaDocumento\",\"IDDocumento\":1002,\"tipoViaggio\":\"A\",\"IDDeposito\":\"1\",\"userName\":\"luca\"}");
+            await app.OtherDeviceAsync("{\"action\":\"confermaDocumento\",\"IDDocumento\":1002,\"tipoViaggio\":\"A\",\"IDDeposito\":\"1\",\"userName\":\"luca\"}");
             Assert.Contains("row: (Red) | Dolciaria Bianchi", app.Screen);
             Assert.Contains("row: (Green) | Dolciaria Bianchi", app.Run("pull"));
 
             Assert.Contains("sheet: STAMPANTI", app.Run("tap PRT01"));
             Assert.Contains("toolbar: PRT02 [printer.png]", app.Run("answer PRT02"));
             Assert.Equal("PRT02", app.Server.SelectedPrinter("100003"));
-        }
-
-        /// <summary>Posts one request to the API server, as another client would.</summary>
-        internal static async Task ApiAsync(TestApp app, string json)
-        {
-            using var http = new HttpClient();
-            var reply = await http.PostAsync(app.Server.BaseApi + "/api.php",
-                new FormUrlEncodedContent(new Dictionary<string, string> { ["fromDevice"] = json }));
-            reply.EnsureSuccessStatusCode();
         }
     }
 }
