@@ -6,10 +6,6 @@ namespace IMSClient
     /// <summary>
     /// Home menu actions; navigation goes through IHomeRouter.
     /// </summary>
-    public interface IHomeDataPresenter
-    {
-    }
-
     public interface IHomeInputActionPresenter
     {
         void Logout();
@@ -19,6 +15,10 @@ namespace IMSClient
         void GoToDirArrPage();
         void ActionGetPrinter();
         void ActionGetMagList();
+    }
+
+    public interface IHomeDataPresenter
+    {
     }
     /// <summary>
     /// Results come back through IHomeOutputActionPresenter.

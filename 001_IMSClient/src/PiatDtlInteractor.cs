@@ -142,7 +142,7 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// Marks only the scanned label as DONE, using the row found by the same search as
+        /// Marks only the scanned label as CON, using the row found by the same search as
         /// ConfirmLabelAndDoc.
         /// </summary>
         public async void ConfirmLabel(string label, List<ManDocModel> PiatDtlRows)
@@ -181,11 +181,11 @@ namespace IMSClient
                             if (labels != null)
                             {
                                 // Counts cover the label states returned by the server, e.g. 5
-                                // states with 3 DONE give total 5 and totalDone 3.
+                                // states with 3 CON give total 5 and totalDone 3.
                                 total = labels.Count();
                                 totalDone = labels.Where(l => l.State == EN_LABEL_STATE.CON).Count();
                             }
-                            // The last argument is true only if the label was not DONE before, so
+                            // The last argument is true only if the label was not CON before, so
                             // scanning it again gives no success sound.
                             _presenter.ActionConfirmLabelEndedWithSuccess(next is not null ? next.IDDocumento : 0, total, totalDone, cresponse.Element.LabelStateBefore != EN_LABEL_STATE.CON);
                             return;

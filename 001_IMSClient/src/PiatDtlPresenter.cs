@@ -62,8 +62,7 @@ namespace IMSClient
         {
             _view.CurrentPage.IsBusy = false;
 
-            // Canceled shows nothing and empty shows nothing; generic shows its own message, other
-            // types a fixed one.
+            // Canceled shows nothing and empty shows nothing; only other types produce a message.
             if (exception is not null)
             {
                 if (exception.Type == DataException.Types.canceled)
@@ -74,7 +73,6 @@ namespace IMSClient
                 {
                     _router.ShowMessageError("Errore di connessione");
                 }
-                else if (exception.Type == DataException.Types.generic) _router.ShowMessageError(exception.Message);
                 else if (exception.Type != DataException.Types.empty) _router.ShowMessageError("Errore nei dati");
             }
             else _router.ShowMessageError("Errore caricamento arrivi");

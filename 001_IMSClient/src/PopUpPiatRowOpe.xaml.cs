@@ -752,7 +752,7 @@ namespace IMSClient
                     if (LBLSret.Event == OutcomeEvents.success)
                         if (LBLSret.Element.Labels != null)
                         {
-                            // Counts only labels in DONE state as done.
+                            // Counts only labels in CON state as done.
                             PiatRow.TotLabels = LBLSret.Element.Labels.Count;
                             PiatRow.TotDoneLabels = LBLSret.Element.Labels.Where(l => l.State == EN_LABEL_STATE.CON).Count();
                         }

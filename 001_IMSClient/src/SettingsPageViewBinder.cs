@@ -109,21 +109,19 @@ namespace IMSClient
 
         public string PrinterCode => Managers.PrintManager.Instance.DefaultPrinter?.Code;
 
-        string _ServerIp;
         /// <summary>
-        /// Only a changed, non-blank, valid IP is stored, and the managers are told to update;
-        /// until then the page keeps what was typed.
+        /// The address is always stored, even when blank or not a valid IP, but the managers are
+        /// told to update only for a changed, non-blank, valid IP.
         /// </summary>
         public string ServerIp
         {
-            get => _ServerIp ?? SessionManager.ServerIP;
+            get => SessionManager.ServerIP;
             set
             {
                 var curV = value;
                 var modified = value != null && SessionManager.ServerIP != curV;
-                _ServerIp = value;
+                SessionManager.ServerIP = value;
                 if (modified && !string.IsNullOrWhiteSpace(value) && value.IsValidIP()) {
-                    SessionManager.ServerIP = value;
                     Managers.LabelsManager.Instance.UpdateServerAddress();
                     Managers.PrintManager.Instance.UpdateServerAddress();
                 }

@@ -166,7 +166,7 @@ namespace IMSClient
                             var done = 0;
                             if (labelStatesResp != null) {
                                 // tot and done count every label state returned by the server,
-                                // e.g. 4 returned with 3 SCARICATA gives tot 4 and done 3.
+                                // e.g. 4 returned with 3 CON gives tot 4 and done 3.
                                 tot = labelStatesResp.Count();
                                 done = labelStatesResp.Where(l => l.State == DalraRel.EN_LABEL_STATE.CON).Count();
                             }
@@ -180,7 +180,7 @@ namespace IMSClient
                                    State = l.State.GetImsLblState()
                                });
                            });
-                            // The last flag is true only when the label was not already SCARICATA
+                            // The last flag is true only when the label was not already CON
                             // before this call, which the presenter uses to tell a new
                             // confirmation from a repeated scan.
                             _presenter.ActionConfirmLabelEndedWithSuccess(resp.Element.IDRifEtichetta, tot, done, labelStates, arrDep, resp.Element.LabelStateBefore != DalraRel.EN_LABEL_STATE.CON);
@@ -190,8 +190,7 @@ namespace IMSClient
                         }
                     }
                     else {
-                        // The label server did not answer: said, and the page is no longer busy.
-                        _presenter.ActionConfirmLabelEndedWithError(resp.Error ?? new DataException(DataException.Types.generic, "Errore conferma!"), arrDep);
+                        _presenter.ActionConfirmLabelEndedWithError(resp.Error, arrDep);
                     }
                 }
                 else {

@@ -97,7 +97,7 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// A missing or unparsable ArrDep falls back to ARRIVO.
+        /// A missing or unparsable ArrDep falls back to ARR.
         /// </summary>
         public EN_ARRDEP ArrDep => StrArrDep?.ToEnum(EN_ARRDEP.ARR) ?? EN_ARRDEP.ARR;
         public TravelPage() : base(EN_PAGE.TRAVEL)

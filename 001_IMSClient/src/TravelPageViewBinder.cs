@@ -183,7 +183,7 @@ namespace IMSClient
                 // The first row holding the label is used; a label found in no row gives null and
                 // falls to the notification sound.
                 var row = Travel.Rows.FirstOrDefault(d => d.ContainLabel(label));
-                // Confirms only on an open trip and a row still in ASSIGNATO state; anything
+                // Confirms only on an open trip and a row still in DACON state; anything
                 // already confirmed or closed just plays a notification.
                 if (Travel.State != EN_TRAVEL_STATE.BLO && row?.RowState == EN_TRAVELROW_STATE.DACON)
                 {

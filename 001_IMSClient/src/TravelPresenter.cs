@@ -74,9 +74,9 @@ namespace IMSClient
                             if (row.Labels == null) {
                                 row.Labels = new List<LabelStateModel>();
                             }
-                            // Matched by reference id; a row without one has no labels (and
-                            // does not stop the rows after it from getting theirs).
-                            var rlbls = row.IDRifEtichetta == null ? Enumerable.Empty<DalraRel.LabelState>() : labels.Where(l => l.IDRif == row.IDRifEtichetta);
+                            // Matched by reference id; the row id is a string already, so it is
+                            // compared as it is.
+                            var rlbls = labels.Where(l => l.IDRif == row.IDRifEtichetta);
                             if (rlbls != null && rlbls.Count() > 0) {
                                 foreach (var rlbl in rlbls) {
                                     row.Labels.Add(new LabelStateModel()

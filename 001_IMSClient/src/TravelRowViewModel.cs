@@ -43,7 +43,7 @@ namespace IMSClient
             get
             {
                 if (Labels == null) return 0;
-                // Counts only labels in the SCANNED state, so TotDoneLabels never exceeds
+                // Counts only labels in the CON state, so TotDoneLabels never exceeds
                 // TotLabels.
                 return Labels.Where(l => l.State == EN_LABEL_STATE.CON).Count();
             }

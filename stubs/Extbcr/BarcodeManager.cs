@@ -38,9 +38,7 @@ namespace Com.Extbcr.Scannersdk
         public void RemoveListener() => listener = null;
 
         /// <summary>The stand-in has no engine to switch: reads come only from ScannerDevice.Scan.</summary>
-        public void StartDecode() { }
         public void StopDecode() { }
-        public void StartTrigger() { }
         public void StopTrigger() { }
 
         bool IsInitialised { get { lock (initialised) return initialised.Contains(this); } }

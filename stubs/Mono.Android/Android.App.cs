@@ -3,7 +3,6 @@
 // through the public Perform* methods as Android's ActivityThread would.
 using System;
 using Android.Content;
-using Android.Content.PM;
 using Android.OS;
 using Android.Util;
 
@@ -24,9 +23,6 @@ namespace Android.App
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
-        protected virtual void OnDestroy() { }
-
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults) { }
 
         /// <summary>Android finishes the activity; here that is written to the host log.</summary>
         public virtual void OnBackPressed() => HostLog.Write($"activity: finish {GetType().FullName}");
@@ -36,7 +32,6 @@ namespace Android.App
         public void PerformResume() => OnResume();
         public void PerformPause() => OnPause();
         public void PerformStop() => OnStop();
-        public void PerformDestroy() => OnDestroy();
 
         /// <summary>For an explicit intent: creates the activity (parameterless ctor), sets its Intent and
         /// runs OnCreate(null), OnStart and OnResume.</summary>
@@ -58,25 +53,6 @@ namespace Android.App
     {
         public string Name { get; set; }
         public string Label { get; set; }
-        public string Icon { get; set; }
-        public string RoundIcon { get; set; }
-        public string Theme { get; set; }
         public bool MainLauncher { get; set; }
-        public bool Exported { get; set; }
-        public bool NoHistory { get; set; }
-        public LaunchMode LaunchMode { get; set; }
-        public ConfigChanges ConfigurationChanges { get; set; }
-        public ScreenOrientation ScreenOrientation { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class IntentFilterAttribute : Attribute
-    {
-        public IntentFilterAttribute(string[] actions) => Actions = actions;
-
-        public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataMimeType { get; set; }
     }
 }

@@ -64,9 +64,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Name { get; set; }
     }
 
     [Flags]
@@ -119,8 +116,6 @@ namespace Android.Content
 
         /// <summary>Null when the extra is missing or not a string, as on Android.</summary>
         public string GetStringExtra(string name) => name != null && extras.TryGetValue(name, out var v) ? v as string : null;
-
-        public int GetIntExtra(string name, int defaultValue) => name != null && extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;
 
         /// <summary>Like Android's: "Intent { act=... dat=... typ=... cat=[...] flg=0x... cmp=... (has extras) }".</summary>
         public override string ToString()

@@ -24,10 +24,6 @@ namespace Android.Runtime
         public bool DoNotGenerateAcw { get; set; }
     }
 
-    /// <summary>Marks an int parameter or return that Java declares and the binding exposes as an enum.</summary>
-    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
-    public sealed class GeneratedEnumAttribute : Attribute { }
-
     public interface IJavaObject : IDisposable
     {
         IntPtr Handle { get; }

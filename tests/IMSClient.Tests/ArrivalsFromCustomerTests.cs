@@ -109,7 +109,7 @@ namespace IMSClient.Tests
         }
 
         [Fact]
-        public async Task ConfirmThatFailsShowsItsOwnMessageNotAGenericOne()
+        public async Task LabelThatCannotBeLookedUpSaysBarcodeNonValido()
         {
             await using var app = await CustomersAsync();
             app.Run("tap Alimentari");
@@ -162,7 +162,5 @@ namespace IMSClient.Tests
             Assert.Contains("label: Etichetta non valida!", app.Run("tap OK"));
             Assert.Equal("DACON", app.Server.DocumentState(801, "P"));
         }
-
-        /// <summary>Another device confirms a document on the departure side, through the API.</summary>
     }
 }

@@ -25,7 +25,7 @@ namespace IMSClient.Tests
             Assert.Contains("label: Dolciaria Bianchi S.r.l.", popup);
             Assert.Contains("label: La merce non è stata confermata tutta, continuare lo stesso?", app.Run("tap FORZA CONFERMA"));
             string confirmed = app.Run("tap Si");
-                        Assert.Contains("label: Confermato!", confirmed);
+            Assert.Contains("label: Confermato!", confirmed);
             Assert.Contains("button: ANNULLA CONFERMA", confirmed);
             Assert.Equal("CON", app.Server.DocumentState(1002, "A"));
 
@@ -45,7 +45,7 @@ namespace IMSClient.Tests
             Assert.Contains("button: ANNULLA CONFERMA", app.Run("tap Alimentari"));
             Assert.Contains("label: Annullare la conferma?", app.Run("tap ANNULLA CONFERMA"));
             string undone = app.Run("tap Si");
-                        Assert.Contains("label: Annullato!", undone);
+            Assert.Contains("label: Annullato!", undone);
             Assert.Contains("button: FORZA CONFERMA", undone);
             Assert.Equal("DACON", app.Server.DocumentState(1001, "A"));
             Assert.Equal(0, app.Server.LabelState("70001.1", "1", 1));

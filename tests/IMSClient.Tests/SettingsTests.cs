@@ -10,14 +10,13 @@ namespace IMSClient.Tests
         static string Prefs(TestApp app) => File.ReadAllText(Path.Combine(app.AppData, "essentials.json"));
 
         [Fact]
-        public async Task AddressIsKeptOnlyWhenValidAndTestConnectsToIt()
+        public async Task AddressAndPortAreStoredTestConnectsToThemAndLocalServerSwitchIsStored()
         {
-            await using var app = await TestApp.StartAsync();
+            await using var app = await TestApp.StartAsync(prefs: "ServerIP=10.0.0.1");
             app.Run("tap Add");
 
-            app.Run("type IP 10.1.2");
-            Assert.Contains("\"ServerIP\": \"127.0.0.1\"", Prefs(app));
             app.Run("type IP 127.0.0.1", "type Port 9");
+            Assert.Contains("\"ServerIP\": \"127.0.0.1\"", Prefs(app));
             Assert.Contains("\"ServerPort\": 9", Prefs(app));
             Assert.DoesNotContain("label: OK", app.Run("tap TEST"));
             app.Run("type Port " + app.Server.Port);
