@@ -263,15 +263,15 @@ namespace IMSClient
 
         /// <summary>
         /// Uses raw pixel sizes, not density-scaled ones, so the result depends on the panel
-        /// resolution rather than the physical size. The width is read into h and the height into
-        /// w, so the check is width &lt;= 2000 and height &lt;= 1000.
+        /// resolution rather than the physical size. The check is height &lt;= 2000 and width
+        /// &lt;= 1000.
         /// </summary>
         public static bool IsASmallDevice()
         {
             var disp = DeviceDisplay.MainDisplayInfo;
 
-            var h = disp.Width;
-            var w = disp.Height;
+            var h = disp.Height;
+            var w = disp.Width;
             return (h <= 2000 && w <= 1000);
 
         }
@@ -317,10 +317,8 @@ namespace IMSClient
 
             Resources["buttonBaseStyle"] = buttonBaseStyle;
 
-            // This is the same Style object as buttonBaseStyle, not a copy, so the width setter
-            // added next also applies wherever buttonBaseStyle is used; both keys end up with a
-            // 120 width.
-            Style buttonStyle = buttonBaseStyle;
+            // Based on buttonBaseStyle, so the width setter added next applies only to buttonStyle.
+            Style buttonStyle = new Style(typeof(Button)) { BasedOn = buttonBaseStyle };
             buttonStyle.Setters.Add(new Setter { Property = Button.WidthRequestProperty, Value = 120d });
 
             Resources["buttonStyle"] = buttonStyle;

@@ -170,6 +170,7 @@ namespace IMSClient
             }
             catch (Exception e)
             {
+                _view.CurrentPage.IsBusy = false;
                 App.TrackError(e);
             }
         }

@@ -59,12 +59,12 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// Replaces the instance without unhooking the old one. The reader fields are static and
-        /// get overwritten, but a previous reader's event subscription stays attached to the old
-        /// instance.
+        /// Replaces the instance. The old one's reader is released first; the reader fields are
+        /// static and get overwritten by the new one.
         /// </summary>
         public static void NewInstance()
         {
+            _Instance?.Dispose();
             _Instance = new BarcodeManager();
         }
 
@@ -274,8 +274,7 @@ namespace IMSClient
         /// <summary>
         /// Splits a GS1-128 string into fields keyed by application identifier. Segments are
         /// separated by the FNC1 group separator (0x1d). Returns null on any exception, for example
-        /// Substring past the end on a short or truncated code, or a duplicate key when the same
-        /// field appears twice.
+        /// Substring past the end on a truncated code.
         /// </summary>
         private Dictionary<EN_BARCODE_FIELDS, object> ParseBarcode128(string barcode)
         {
@@ -302,14 +301,12 @@ namespace IMSClient
                         if (em > 10)
                             break;
                         tmpBC = seg.Substring(i);
-                        // A tail shorter than 4 characters throws here, before any length check,
-                        // so the whole parse returns null.
                         barc = tmpBC.Substring(0, 2);
-                        var barc3 = tmpBC.Substring(0, 3);
-                        var barc4 = tmpBC.Substring(0, 4);
+                        var barc3 = tmpBC.PadRight(3).Substring(0, 3);
+                        var barc4 = tmpBC.PadRight(4).Substring(0, 4);
 
                         // interpreto i barcode pre AI table
-                        if (tmpBC.Length == 18)
+                        if (tmpBC.Length == 18 && barcode.Length == 18)
                         {
                             rt.Add(EN_BARCODE_FIELDS.SSCC, tmpBC);
                             i = i + 18;
@@ -357,13 +354,14 @@ namespace IMSClient
                                     }
                                     break;
                                 // Identifiers 17 and 15 both land in DATASCAD6. If a code
-                                // contains both, the second Add throws and the parse fails.
+                                // contains both, the expiry date (17) is kept.
                                 case "17":
-                                    rt.Add(EN_BARCODE_FIELDS.DATASCAD6, tmpBC.Substring(2, 6));
+                                    rt[EN_BARCODE_FIELDS.DATASCAD6] = tmpBC.Substring(2, 6);
                                     i = i + 6 + 2;
                                     break;
                                 case "15":
-                                    rt.Add(EN_BARCODE_FIELDS.DATASCAD6, tmpBC.Substring(2, 6));
+                                    if (!rt.ContainsKey(EN_BARCODE_FIELDS.DATASCAD6))
+                                        rt.Add(EN_BARCODE_FIELDS.DATASCAD6, tmpBC.Substring(2, 6));
                                     i = i + 6 + 2;
                                     break;
                                 case "37":
@@ -402,8 +400,9 @@ namespace IMSClient
                 }
                 return rt;
             }
-            catch
+            catch (Exception ex)
             {
+                App.TrackError(ex);
                 return null;
             }
         }

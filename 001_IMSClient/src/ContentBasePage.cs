@@ -3,6 +3,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
 using Xamarin.Forms;
 
 namespace IMSClient
@@ -43,8 +44,6 @@ namespace IMSClient
             {
                 UpdateIsBusy(true, lockNavigation);
                 ret = await task;
-                // Reached only on success; a TaskCanceledException leaves IsBusy set to true.
-                UpdateIsBusy(false);
             }
             catch (TaskCanceledException) { /* Nothing to do */ }
             catch (AggregateException aExc)
@@ -59,6 +58,11 @@ namespace IMSClient
             {
                 exception = exc;
             }
+            finally
+            {
+                // Cleared however the task ends: success, cancellation or error.
+                UpdateIsBusy(false);
+            }
             if (exception != null)
             {
                 if (handleException)
@@ -66,8 +70,7 @@ namespace IMSClient
                     App.TrackError(exception);
                 }
                 else
-                    throw exception;
-                UpdateIsBusy(false);
+                    ExceptionDispatchInfo.Capture(exception).Throw();
             }
             return ret;
         }
@@ -75,9 +78,8 @@ namespace IMSClient
         private void UpdateIsBusy(bool isBusy, bool lockNavigation = true)
         {
             IsBusy = isBusy;
-            // CanNavigate follows lockNavigation, not isBusy, so clearing busy with the default
-            // argument still keeps navigation locked.
-            CanNavigate = !lockNavigation;
+            // Navigation is locked only while busy with lockNavigation.
+            CanNavigate = !(isBusy && lockNavigation);
         }
     }
 }

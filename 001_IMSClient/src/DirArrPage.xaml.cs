@@ -71,18 +71,18 @@ namespace IMSClient
 
             
             
-            // The reader reset and the printer subscription run only once, because the page
-            // instance is reused across returns from the detail.
+            // The reader reset runs only once, because the page instance is reused across returns
+            // from the detail. The printer subscription is renewed on every appearance, as
+            // OnDisappearing removes it.
             if (!PageInitilized)
             {
                 if (!BarcodeManager.Instance.IsReaderOpened)
                     await BarcodeManager.Instance.Reset();
-                
-                MessagingCenter.Subscribe<PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
-                {
-                    OnPropertyChanged(nameof(PrinterSet));
-                });
             }
+            MessagingCenter.Subscribe<PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
+            {
+                OnPropertyChanged(nameof(PrinterSet));
+            });
 
             // Raised on every appearance because the default printer may have changed while
             // another page was shown.

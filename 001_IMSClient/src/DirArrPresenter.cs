@@ -53,6 +53,7 @@ namespace IMSClient
                 // Undoes the increment when the call itself throws, since no callback will arrive
                 // to do it.
                 busyCounter--;
+                _view.CurrentPage.IsBusy = busyCounter > 0;
             }
         }
         public ObservableCollection<ManDocHeadModel> DirArr { get; set; }

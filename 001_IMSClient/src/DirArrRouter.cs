@@ -31,11 +31,12 @@ namespace IMSClient
             try
             {
                 // Passes the date and client id as query parameters of the detail route;
-                // navigation errors are swallowed.
+                // navigation errors are tracked.
                 await Xamarin.Forms.Shell.Current.GoToAsync($"/{PiatDtlPage.PiatDtlPageRoute}?DateRif={dateRif}&IDMandante={idMandante}");
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                App.TrackError(e);
             }
         }
 

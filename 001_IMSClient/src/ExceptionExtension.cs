@@ -42,7 +42,7 @@ namespace IMSClient
             else if (e.GetType().FullName == "Java.Net.SocketException")//server not reachable
                 return new Outcome<T, DataException>(new DataException(DataException.Types.canceled, "Richiesta cancellata"));
             else if (e.GetType().FullName == "Java.Net.ProtocolException")//server not reachable
-                return new Outcome<T, DataException>((DataException)null);
+                return new Outcome<T, DataException>(new DataException(DataException.Types.generic, "Errore di connessione"));
             else return new Outcome<T, DataException>(new DataException(DataException.Types.generic, "Errore di connessione"));
         }
     }

@@ -35,14 +35,13 @@ namespace IMSClient
 
 
         /// <summary>
-        /// The duplicate check looks at NavigationStack, not ModalStack, so an identical modal
-        /// already on screen does not prevent a second one.
+        /// Pushes the modal unless the top of the modal stack already shows the same page type.
         /// </summary>
         public static async Task PushModalSingleAsync(this INavigation nav, Page page)
         {
-            if (nav.NavigationStack.Count > 0)
+            if (nav.ModalStack.Count > 0)
             {
-                Type topType = nav.NavigationStack[nav.NavigationStack.Count - 1].GetType();
+                Type topType = nav.ModalStack[nav.ModalStack.Count - 1].GetType();
                 Type toTipe = page.GetType();
                 if (toTipe == typeof(NavigationPage))
                 {
@@ -51,7 +50,7 @@ namespace IMSClient
                 }
                 if (topType == typeof(NavigationPage))
                 {
-                    topType = ((NavigationPage)nav.NavigationStack[nav.NavigationStack.Count - 1])?.RootPage?.GetType();
+                    topType = ((NavigationPage)nav.ModalStack[nav.ModalStack.Count - 1])?.RootPage?.GetType();
                 }
                 if (toTipe == topType)
                     return;

@@ -388,7 +388,7 @@ namespace IMSClient
         /// </summary>
         public void CheckMagList()
         {
-            if (SessionManager.Instance.UserData.MagList == null || SessionManager.Instance.UserData.MagList.Count == 0)
+            if (SessionManager.Instance.UserData?.MagList == null || SessionManager.Instance.UserData.MagList.Count == 0)
                 _presenter.ActionGetMagList();
         }
 
@@ -399,7 +399,7 @@ namespace IMSClient
 
         /// <summary>
         /// async void so callers can fire it and carry on; the opacity goes back to 1 about 300 ms
-        /// later on a background continuation.
+        /// later, set on the main thread.
         /// </summary>
         private async void changeChkInOpacity()
         {
@@ -407,26 +407,26 @@ namespace IMSClient
 
             // Task.Run returns as soon as the delay is scheduled, so this await does not wait the
             // 300 ms.
-            await Task.Run(() => { Task.Delay(300).ContinueWith(t => ChekinButtonOpacity = 1); });
+            await Task.Run(() => { Task.Delay(300).ContinueWith(t => Device.BeginInvokeOnMainThread(() => ChekinButtonOpacity = 1)); });
         }
 
         private async void changeInfoOpacity()
         {
             InfoButtonOpacity = 0.3;
-            await Task.Run(() => { Task.Delay(300).ContinueWith(t => InfoButtonOpacity = 1); });
+            await Task.Run(() => { Task.Delay(300).ContinueWith(t => Device.BeginInvokeOnMainThread(() => InfoButtonOpacity = 1)); });
         }
 
         private async void changeDirArrOpacity()
         {
             ArrDirButtonOpacity = 0.3;
 
-            await Task.Run(() => { Task.Delay(300).ContinueWith(t => ArrDirButtonOpacity = 1); });
+            await Task.Run(() => { Task.Delay(300).ContinueWith(t => Device.BeginInvokeOnMainThread(() => ArrDirButtonOpacity = 1)); });
         }
 
         private async void changeInvOpacity()
         {
             InvButtonOpacity = 0.3;
-            await Task.Run(() => { Task.Delay(300).ContinueWith(t => InvButtonOpacity = 1); });
+            await Task.Run(() => { Task.Delay(300).ContinueWith(t => Device.BeginInvokeOnMainThread(() => InvButtonOpacity = 1)); });
         }
 
         private async void changePickOpacity()

@@ -40,9 +40,7 @@ namespace IMSClient
         {
             if (await ((Page)_view.CurrentPage).DisplayAlert("Logout", "Sei sicuro di voler effettuare il logout?", "Sì", "Annulla"))
             {
-                IMSClient.App.Logout();
-                // The router's GoToLoginPage calls App.Logout as well, so logout runs twice on
-                // this path.
+                // The router's GoToLoginPage calls App.Logout.
                 _router.GoToLoginPage();
             }
         }

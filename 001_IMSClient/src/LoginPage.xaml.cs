@@ -28,10 +28,11 @@ namespace IMSClient
             _viewBinder = new LoginPageViewBinder(this);
             BindingContext = _viewBinder;
 
-            // Finishing the PIN entry starts the login directly, alongside the LOGIN button's
-            // bound command.
+            // Finishing the PIN entry starts the login, as the LOGIN button's bound command does,
+            // unless a login is already running.
             LoginPinEntry.Completed += (sender, e) => {
-                _viewBinder.ExecuteLogin();
+                if (_viewBinder.LoginEnabled)
+                    _viewBinder.ExecuteLogin();
             };
 
             // This replaces the Title set in the XAML.

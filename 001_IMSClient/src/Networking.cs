@@ -33,9 +33,8 @@ namespace IMSClient
             }
             finally
             {
-                // The client is closed only when connected, so a timed-out or failed client is
-                // left undisposed.
-                if (tcpClient != null && tcpClient.Connected)
+                // The client is closed whether or not it connected.
+                if (tcpClient != null)
                 {
                     tcpClient.Close();
                 }

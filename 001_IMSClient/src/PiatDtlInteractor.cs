@@ -150,6 +150,9 @@ namespace IMSClient
             try
             {
                 ManDocModel next = null;
+                // Line breaks from the scanner are stripped before matching, so a code with a
+                // trailing CR/LF matches its row.
+                label = label.Replace("\r", "").Replace("\n", "");
                 foreach (var piat in PiatDtlRows)
                 {
                     if (piat.IDRifEtichetta is not null)
@@ -167,9 +170,6 @@ namespace IMSClient
                 }
                 if (next is not null)
                 {
-                    // Line breaks from the scanner are stripped only after matching, so a code
-                    // with a trailing CR/LF will not match any row.
-                    label = label.Replace("\r", "").Replace("\n", "");
                     var cresponse = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, DalraRel.EN_ARRDEP.DEP, EN_LABEL_STATE.CON);
                     if (cresponse.Event == OutcomeEvents.success)
                     {

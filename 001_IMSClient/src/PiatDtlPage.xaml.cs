@@ -144,16 +144,14 @@ namespace IMSClient
             {
                 if (!BarcodeManager.Instance.IsReaderOpened)
                     await BarcodeManager.Instance.Reset();
-
-                // The subscription is made only on the first appearance, but OnDisappearing always
-                // unsubscribes. After returning to the page, printer changes reach it only through
-                // the refresh below.
-                MessagingCenter.Subscribe<PrintersModelResponse>
-                (this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
-                {
-                    OnPropertyChanged(nameof(PrinterSet));
-                });
             }
+
+            // Subscribed on every appearance, as OnDisappearing always unsubscribes.
+            MessagingCenter.Subscribe<PrintersModelResponse>
+            (this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
+            {
+                OnPropertyChanged(nameof(PrinterSet));
+            });
 
             // Refreshes on every appearance because the default printer may have changed on
             // another page.

@@ -149,6 +149,10 @@ namespace IMSClient
 				// null list to show rather than an empty one.
 				this.PiatDtlToShow = PiatDtlRows != null ? new ObservableCollection<PiatDtlRowViewModel>(PiatDtlRowViewModel.GetViewRows(this.PiatDtlRows, this.Labels)) : null;
 				this.ApplyFilter(true);
+				// The list scrolls to the document just confirmed, when it is shown.
+				int idx = PiatDtlToShow?.ToList().FindIndex(r => r.IDDocumento == idDocScrollTo) ?? -1;
+				if (idDocScrollTo > 0 && idx >= 0)
+					this.CurrentPage.ScrollTo(idx);
 				this.OnPropertyChanged("PiatDtl");
 				this.OnPropertyChanged("CurrentDateOut");
 				this.OnPropertyChanged("ChangeListButtonText");
@@ -181,11 +185,12 @@ namespace IMSClient
 				}
 				if (force || s != oldfilter)
 				{
-					// ChkDocLock and IDViaggioToFilter change the signature but add no state, so
-					// they never narrow the rows here.
+					// IDViaggioToFilter changes the signature but never narrows the rows here.
 					List<EN_MANDOC_STATE> states = new List<EN_MANDOC_STATE>();
 					if (ChkDocEnd)
 						states.Add(EN_MANDOC_STATE.CON);
+					if (ChkDocLock)
+						states.Add(EN_MANDOC_STATE.BLO);
 					if (ChkDocToDo)
 						states.Add(EN_MANDOC_STATE.DACON);
 					// Rows are read without a null check, so a null row list throws here and is
@@ -261,9 +266,9 @@ namespace IMSClient
 			if (this.Labels != null && this.Labels.Any(l => l.IDLabel == label))
 			{
 				var idrif = this.Labels.First(l => l.IDLabel == label).IDRif;
-				// FirstOrDefault gives null when no row has this label's reference, and reading
-				// State then throws.
-				var docType = this.PiatDtlRows.FirstOrDefault(d => d.IDRifEtichetta == idrif).State;
+				// FirstOrDefault gives null when no row has this label's reference, and so does
+				// docType, which then only sounds the notification.
+				var docType = this.PiatDtlRows.FirstOrDefault(d => d.IDRifEtichetta == idrif)?.State;
 
 				if(this.PiatDtl.State != EN_MAN_STATE.BLO && docType == (EN_MANDOC_STATE.DACON))
 				{

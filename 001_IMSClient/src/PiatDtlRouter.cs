@@ -65,7 +65,9 @@ namespace IMSClient
             }
             catch (System.Exception)
             {
-                s?.Release();
+                // Released only if the throw came before the release above.
+                if (s?.CurrentCount == 0)
+                    s.Release();
                 return false;
             }
         }

@@ -358,10 +358,10 @@ namespace IMSClient
                 ShowError("Connessione assente!");
                 return;
             }
+            if (IsBusy)
+                return;
             try
             {
-                if (IsBusy)
-                    return;
                 IsBusy = true;
                 var ret = await RemoteDataManager.Instance.DocDataService.ConfirmDoc(PiatRow.IDDocumento, IMSCoreLib.EN_ARRDEP.DEP);
                 UpdateData = true;
@@ -730,7 +730,9 @@ namespace IMSClient
                         // created on the server.
                         ReloadData();
                     }
+                    else ShowError("Errore stampa. " + retTemplate.Error?.Message);
                 }
+                else ShowError("Errore stampa. " + retLbl.Error?.Message);
             }
             catch (Exception e) { ShowError("Errore stampa. " + e.Message); }
             finally { IsBusy = false; }
@@ -779,7 +781,7 @@ namespace IMSClient
 
         private void ConfLabelButton_Clicked(object sender, EventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(LabelToConf))
+            if (!string.IsNullOrWhiteSpace(Label1ToConf) && !string.IsNullOrWhiteSpace(Label2ToConf))
                 ConfirmLabel(LabelToConf, PiatRow.IDDocumento);
         }
     }

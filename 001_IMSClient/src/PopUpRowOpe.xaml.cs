@@ -605,7 +605,7 @@ namespace IMSClient
                 };
 
                 // Labels are created on the server for the chosen supports before anything is
-                // printed. If this call fails, the method ends silently.
+                // printed. If this call fails, the error is shown.
                 Outcome<AddLabelsModelResponse, DataException> retLbl = await LBL.AddLabels(TravelRow.IDRifEtichetta, qtaSup, choice);
                 if (retLbl.Event == OutcomeEvents.success)
                 {
@@ -650,7 +650,9 @@ namespace IMSClient
                         // because AddLabels has already created the labels.
                         ReloadData();
                     }
+                    else ShowError("Errore stampa. " + retTempl.Error?.Message);
                 }
+                else ShowError("Errore stampa. " + retLbl.Error?.Message);
             }
             catch (Exception e)
             {

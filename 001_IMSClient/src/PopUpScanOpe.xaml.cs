@@ -392,7 +392,7 @@ namespace IMSClient
                 }
                 else
                 {
-                    await App.PopUpErrMsg("Errore: " + res.Error.Message);
+                    await App.PopUpErrMsg("Errore: " + res.Error?.Message);
                     StatesList = null;
                 }
 
@@ -495,7 +495,7 @@ namespace IMSClient
             // takes the keyboard.
             Task.Run(() =>
             {
-                Task.Delay(100).ContinueWith(t => BCEntry.Focus());
+                Task.Delay(100).ContinueWith(t => Device.BeginInvokeOnMainThread(() => BCEntry.Focus()));
             });
 
             BarcodeManager.Instance.MessagingEnabled = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace IMSClient
 {
@@ -33,7 +34,7 @@ namespace IMSClient
                     if (str[0] == '.') return 0;
                 }
 
-                result = double.Parse(str);
+                result = double.Parse(str, CultureInfo.InvariantCulture);
                 return result;
             }
             catch (Exception)

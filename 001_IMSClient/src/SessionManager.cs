@@ -86,14 +86,14 @@ namespace IMSClient
 
         /// <summary>
         /// Builds a new list on every get, using each depot ID as both ID and description. It is
-        /// empty when no user is loaded. A loaded user with a null MagList throws here.
+        /// empty when no user is loaded or the user has no depot list.
         /// </summary>
         public List<DepositoModel> MagList
         {
             get
             {
                 List<DepositoModel> mags = new List<DepositoModel>();
-                this.UserData?.MagList.ForEach(d =>
+                this.UserData?.MagList?.ForEach(d =>
                 {
                     mags.Add(new DepositoModel() { Description = d, IDDeposito = d });
                 });
@@ -239,8 +239,8 @@ namespace IMSClient
         }
 
         /// <summary>
-        /// Returns true when nothing was stored. Removal happens only on the deserialized copy and
-        /// is never written back to Preferences.
+        /// Returns true when nothing was stored. The list without the user is written back to
+        /// Preferences.
         /// </summary>
         public bool DeleteSavedSession(string userId)
         {
@@ -248,7 +248,9 @@ namespace IMSClient
             if (string.IsNullOrEmpty(usersSessions)) return true;
             UsersModel uMod = JsonConvert.DeserializeObject<UsersModel>(usersSessions);
             if (uMod == null) return true;
-            return uMod.DeleteUser(userId);
+            bool deleted = uMod.DeleteUser(userId);
+            Preferences.Set("UsersSessions", JsonConvert.SerializeObject(uMod));
+            return deleted;
         }
 
         public bool TryToRestoreSession(string userId)

@@ -148,6 +148,9 @@ namespace IMSClient
         {
             try {
                 TravelRowViewModel row = null;
+                // Scanners may append CR/LF; they are stripped before the match against the row
+                // labels.
+                label = label.Replace("\r", "").Replace("\n", "");
                 foreach (var trv in travel.Rows) {
                     if (trv.Labels.Select(p => p.IDLabel).Contains(label)) {
                         row = trv;
@@ -155,9 +158,6 @@ namespace IMSClient
                     }
                 }
                 if (row != null) {
-                    // Scanners may append CR/LF; they are stripped only after the match against
-                    // the row labels, so that match uses the raw scanned text.
-                    label = label.Replace("\r", "").Replace("\n", "");
                     var resp = await LabelsManager.Instance.SetLabelState(label, SessionManager.Instance.CurrentMag.IDDeposito, arrDep.GetRenveviaARRDEP(), DalraRel.EN_LABEL_STATE.CON);
                     if (resp.Event == OutcomeEvents.success) {
                         if (resp.Element.Success) {
@@ -171,7 +171,7 @@ namespace IMSClient
                                 done = labelStatesResp.Where(l => l.State == DalraRel.EN_LABEL_STATE.CON).Count();
                             }
                             var labelStates = new List<LabelStateModel>();
-                            labelStatesResp.ForEach(l =>
+                            labelStatesResp?.ForEach(l =>
                            {
                                labelStates.Add(new LabelStateModel()
                                {

@@ -154,17 +154,12 @@ namespace IMSClient
             BarcodeManager.Instance.EvDataReceived += Instance_EvDataReceived;
             if (!BarcodeManager.Instance.IsReaderOpened)
             await BarcodeManager.Instance.Reset();
-            // The SETPRINTER subscription is made only before the first appearance, but
-            // OnDisappearing always removes it, so later appearances no longer get printer
-            // updates.
-            if (!PageInitilized)
+            // The SETPRINTER subscription is made on every appearance, as OnDisappearing always
+            // removes it.
+            MessagingCenter.Subscribe<DalraRel.PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
             {
-                MessagingCenter.Subscribe<DalraRel.PrintersModelResponse>(this, EN_BC_EVENTS.SETPRINTER.ToString(), (sender) =>
-                {
-                    OnPropertyChanged(nameof(PrinterSet));
-                });
-
-            }
+                OnPropertyChanged(nameof(PrinterSet));
+            });
             // Refreshes PrinterSet on each appearance, since the printer may have changed on
             // another page.
             OnPropertyChanged(nameof(PrinterSet));

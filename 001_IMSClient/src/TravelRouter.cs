@@ -62,7 +62,9 @@ namespace IMSClient
                 return true;
             }
             catch (Exception e) {
-                s?.Release();
+                // Released only if the throw came before the release above.
+                if (s?.CurrentCount == 0)
+                    s.Release();
                 App.TrackError(e, nameof(GoToRowOpePage));
                 return false;
             }

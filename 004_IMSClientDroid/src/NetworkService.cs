@@ -26,7 +26,8 @@ namespace IMSClient.Droid
                 var wifiManager = (WifiManager)Context.GetSystemService(Android.Content.Context.WifiService);
                 var ipAddress = wifiManager.ConnectionInfo.IpAddress;
 
-                return InetAddress.LocalHost.ToString();
+                // The Wi-Fi address comes in network byte order, lowest octet first.
+                return new IPAddress((uint)ipAddress).ToString();
             }
             catch (Exception ex)
             {

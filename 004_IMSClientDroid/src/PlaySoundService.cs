@@ -20,6 +20,7 @@ namespace IMSClient.Droid
             try
             {
                 var soundPlayer = Android.Media.MediaPlayer.Create(Android.App.Application.Context, Resource.Raw.success1);
+                soundPlayer.Completion += (s, e) => soundPlayer.Release();
                 soundPlayer.Start();
             }
             catch (Exception ex)
@@ -33,6 +34,7 @@ namespace IMSClient.Droid
             try
             {
                 var soundPlayer = Android.Media.MediaPlayer.Create(Android.App.Application.Context, Resource.Raw.notify6);
+                soundPlayer.Completion += (s, e) => soundPlayer.Release();
                 soundPlayer.Start();
             }
             catch (Exception ex)
@@ -46,6 +48,7 @@ namespace IMSClient.Droid
             try
             {
                 var soundPlayer = Android.Media.MediaPlayer.Create(Android.App.Application.Context, Resource.Raw.error1);
+                soundPlayer.Completion += (s, e) => soundPlayer.Release();
                 soundPlayer.Start();
             }
             catch (Exception ex)

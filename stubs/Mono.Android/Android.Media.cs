@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Android's Mono.Android: Android.Media. Nothing sounds; MediaPlayer.Start and
-// Ringtone.Play write what would play to the host log ("sound: NAME", "ringtone: URI").
+// Ringtone.Play write what would play to the host log ("sound: NAME", "ringtone: URI"), and a
+// player's Completion follows its Start at once.
 using System;
 using Android.Content;
 using Android.Util;
@@ -18,7 +19,16 @@ namespace Android.Media
             return new MediaPlayer(RawName(resid));
         }
 
-        public void Start() => HostLog.Write("sound: " + sound);
+        public event EventHandler Completion;
+
+        public void Start()
+        {
+            HostLog.Write("sound: " + sound);
+            Completion?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Nothing is held here to free.</summary>
+        public void Release() { }
 
         /// <summary>The name of a raw resource: a const of some loaded assembly's "{AssemblyName}.Resource.Raw"
         /// (Xamarin's designer class) with this value, else the id in hex.</summary>

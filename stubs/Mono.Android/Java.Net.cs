@@ -1,5 +1,4 @@
-// Stand-in for Xamarin.Android's Mono.Android: Java.Net. URL.OpenStream fetches with HttpClient;
-// InetAddress.LocalHost is the loopback address, as on Android.
+// Stand-in for Xamarin.Android's Mono.Android: Java.Net. URL.OpenStream fetches with HttpClient.
 using System.IO;
 using System.Net.Http;
 
@@ -20,22 +19,5 @@ namespace Java.Net
         }
 
         public override string ToString() => spec;
-    }
-
-    public class InetAddress : Java.Lang.Object
-    {
-        InetAddress(string hostName, string hostAddress)
-        {
-            HostName = hostName;
-            HostAddress = hostAddress;
-        }
-
-        public static InetAddress LocalHost => new InetAddress("localhost", "127.0.0.1");
-
-        public string HostName { get; }
-        public string HostAddress { get; }
-
-        /// <summary>Java's form: "host/address".</summary>
-        public override string ToString() => HostName + "/" + HostAddress;
     }
 }

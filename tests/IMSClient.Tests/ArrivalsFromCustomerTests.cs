@@ -89,6 +89,10 @@ namespace IMSClient.Tests
             Assert.Contains("label: doc: 1", list);
 
             Assert.Contains("label: doc: 2", app.Run("tap FILTRO", "tap [eraser]"));
+
+            // a blocked document stays when only the done ones are left out
+            app.Run("back", "tap Cartiere", "tap FILTRO", "tap Completati");
+            Assert.Contains("label: doc: 1", app.Run("tap [check]"));
         }
 
         [Fact]
@@ -144,6 +148,11 @@ namespace IMSClient.Tests
             string zpl = string.Concat(app.Server.Prints.Select(p => p.Data));
             Assert.Contains("^FD60001.1^FS", zpl);
             Assert.Contains("^FD60001.2^FS", zpl);
+
+            // with the label server gone, printing says so
+            await app.Server.DisposeAsync();
+            app.Run("tap STAMPA");
+            Assert.Contains("label: Errore stampa.", app.Run("tap Si"));
         }
 
         [Fact]

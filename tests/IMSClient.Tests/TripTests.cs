@@ -59,6 +59,10 @@ namespace IMSClient.Tests
             app.Run("tap FILTRO");
             Assert.Equal(4, Rows(app.Run("tap [eraser]")).Length);
 
+            // a filter set again after the clear, applied by closing the panel
+            app.Run("tap FILTRO", "tap Completati", "tap FILTRO", "tap FILTRO", "tap [eraser]", "tap FILTRO", "tap Completati");
+            Assert.Equal(3, Rows(app.Run("tap FILTRO")).Length);
+
             // departures
             string departures = app.Run("tap PARTENZE");
             Assert.Contains("title: Partenze", departures);

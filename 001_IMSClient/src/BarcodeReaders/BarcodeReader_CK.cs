@@ -150,8 +150,8 @@ namespace IMSClient.BarcodeReaders
         }
 
         /// <summary>
-        /// Async void with an empty catch, so a failed SetAsync leaves the reader open with its
-        /// previous symbology settings and reports nothing.
+        /// Async void: a failed SetAsync leaves the reader open with its previous symbology
+        /// settings, and the error is tracked.
         /// </summary>
         private async void EnableSymbolgy()
         {
@@ -177,8 +177,9 @@ namespace IMSClient.BarcodeReaders
                     await mSelectedReader.SetAsync(settingsMap);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                App.TrackError(e);
             }
             
         }

@@ -25,8 +25,9 @@ namespace IMSClient.BarcodeReaders
 
         public ParsedBarcodeModel(BarcodeModel barcodeModel)
         {
-            // barcodeModel is dereferenced here before the null check below, so a null argument
-            // throws.
+            // A null argument, as from event args built without a scan, leaves an empty model.
+            if (barcodeModel == null)
+                return;
             Data = barcodeModel.Data;
             TimeStamp = barcodeModel.TimeStamp;
             SymbologyName = barcodeModel.SymbologyName;

@@ -81,9 +81,7 @@ namespace IMSClient.Managers
 
                         //si mette qui perchè errore sul metodo di estensione nel where                        
                         var states = new List<LabelStateModel>();
-                        // The list is dereferenced here without a null check, unlike the counting
-                        // above.
-                        labelStates.ForEach((l) => states.Add(new LabelStateModel() { IDLabel = l.IDLabel, IDRif = l.IDRif, State = l.State.GetImsLblState() }));
+                        labelStates?.ForEach((l) => states.Add(new LabelStateModel() { IDLabel = l.IDLabel, IDRif = l.IDRif, State = l.State.GetImsLblState() }));
 
 
                         // The sound reflects progress: all done, newly confirmed, or already

@@ -83,9 +83,8 @@ namespace IMSClient.Managers
                     PrintChoice = printChoice.ToString()
                 };
 
-                // The client is disposed only on the success path; the error paths leave that to
-                // the catch.
-                var client = new HttpClient();
+                // The client is disposed on every path, the error paths too.
+                using var client = new HttpClient();
                 var req = PrepareDeviceRequest(method, LabelsServerAddress, body);
                 var serverResponse = await client.SendAsync(req);
                 int statusCode = (int)serverResponse.StatusCode;
@@ -139,7 +138,7 @@ namespace IMSClient.Managers
                     ArrDep = arrdep
                 };
 
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var req = PrepareDeviceRequest(method, LabelsServerAddress, body);
                 var serverResponse = await client.SendAsync(req);
                 int statusCode = (int)serverResponse.StatusCode;
@@ -177,7 +176,7 @@ namespace IMSClient.Managers
                     EtiType = etiType
                 };
 
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var req = PrepareDeviceRequest(method, LabelsServerAddress, body);
                 var serverResponse = await client.SendAsync(req);
                 int statusCode = (int)serverResponse.StatusCode;
@@ -219,7 +218,7 @@ namespace IMSClient.Managers
                     MagId = SessionManager.IDDeposito
                 };
 
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var req = PrepareDeviceRequest(method, LabelsServerAddress, body);
                 var serverResponse = await client.SendAsync(req);
                 int statusCode = (int)serverResponse.StatusCode;
@@ -266,7 +265,7 @@ namespace IMSClient.Managers
                     LabelState = state
                 };
 
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var req = PrepareDeviceRequest(method, LabelsServerAddress, body);
                 var serverResponse = await client.SendAsync(req);
                 int statusCode = (int)serverResponse.StatusCode;
@@ -312,7 +311,7 @@ namespace IMSClient.Managers
                     MagId = magId
                 };
 
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var req = PrepareDeviceRequest(method, LabelsServerAddress, body);
                 var serverResponse = await client.SendAsync(req);
                 int statusCode = (int)serverResponse.StatusCode;

@@ -234,7 +234,7 @@ namespace IMSClient.Managers
             }
             else
             {
-                Preferences.Clear(nameof(Printers));
+                Preferences.Remove(nameof(Printers));
             }
         }
         private void LoadBk()
@@ -318,7 +318,7 @@ namespace IMSClient.Managers
                 {
                     string prtEndpoint = $"{DefaultPrinter.IP}:{DefaultPrinter.Port}";
                     byte[] arr = Encoding.ASCII.GetBytes(data);
-                    TcpClient client = new TcpClient();
+                    using TcpClient client = new TcpClient();
                     await client.ConnectAsync(DefaultPrinter.IP, DefaultPrinter.Port);
                     NetworkStream stream = client.GetStream();
                     await stream.WriteAsync(arr, 0, arr.Length);
@@ -343,7 +343,7 @@ namespace IMSClient.Managers
                 {
                     string prtEndpoint = $"{DefaultPrinter.IP}:{DefaultPrinter.Port}";
                     NetworkStream stream = null;
-                    TcpClient client = new TcpClient();
+                    using TcpClient client = new TcpClient();
                     await client.ConnectAsync(DefaultPrinter.IP, DefaultPrinter.Port);
                     for (int i = 0; i < data.Count; i++)
                     {
@@ -377,10 +377,10 @@ namespace IMSClient.Managers
                     return new Outcome<GetPrintersModelResponse, DataException>(new DataException(DataException.Types.invalidEndpoint));
                 }
                 HttpMethod method = HttpMethod.Post;
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 BaseActionModelRequest request = ModelExtensions.Init(new GetPrintersModelRequest());
                 HttpRequestMessage req = PrepareDeviceRequest(method, PrintersServerAddress, request);
-                HttpResponseMessage response = await client.SendAsync(req);
+                using HttpResponseMessage response = await client.SendAsync(req);
                 int returnStatusCode = (int)response.StatusCode;
                 // Only a plain 200 counts as success. Any other status, including other 2xx codes,
                 // becomes a RemoteException that is turned into a DataException.
@@ -413,9 +413,9 @@ namespace IMSClient.Managers
                     return new Outcome<PrintersModelResponse, DataException>(new DataException(DataException.Types.invalidUser));
                 }
                 BaseActionModelRequest request = ModelExtensions.Init(new SetPrinterModelRequest(printerCode));
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 HttpRequestMessage req = PrepareDeviceRequest(method, PrintersServerAddress, request);
-                HttpResponseMessage response = await client.SendAsync(req);
+                using HttpResponseMessage response = await client.SendAsync(req);
                 int returnStatusCode = (int)response.StatusCode;
                 if (response.IsSuccessStatusCode && ((int)response.StatusCode == 200))
                 {
@@ -439,7 +439,7 @@ namespace IMSClient.Managers
             try
             {
                 HttpMethod method = HttpMethod.Post;
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 if (!SessionManager.Instance.IsUserLogged)
                 {
                     return new Outcome<PrintersModelResponse, DataException>(new DataException(DataException.Types.invalidUser));
@@ -450,7 +450,7 @@ namespace IMSClient.Managers
                     return new Outcome<PrintersModelResponse, DataException>(new DataException(DataException.Types.invalidUser));
                 }
                 HttpRequestMessage req = PrepareDeviceRequest(method, PrintersServerAddress, request);
-                HttpResponseMessage response = await client.SendAsync(req);
+                using HttpResponseMessage response = await client.SendAsync(req);
                 int returnStatusCode = (int)response.StatusCode;
                 if (response.IsSuccessStatusCode && ((int)response.StatusCode == 200))
                 {
