@@ -586,16 +586,16 @@ namespace IMSClient
             {
                 // Any failure is reported as -1, which keeps it distinct from 0, meaning a
                 // successful call that returned no printers or a call that reported no success.
-                Outcome<GetPrintersModelResponse, DataException> kk = await PrintManager.Instance.LOC_GetPrinterList();
+                Outcome<GetPrintersModelResponse, DataException> printers = await PrintManager.Instance.LOC_GetPrinterList();
 
-                if (kk.Element.Success)
+                if (printers.Element.Success)
                 {
                     // PrintAllColli comes from the server here, so PopUpPrintSupporti depends on
                     // LoadPrinters having run to pick its label counts.
-                    SessionManager.Instance.PrintAllColli = kk.Element.PrintAllColli;
-                    PrintManager.Instance.AddUpdPrinters(kk.Element.PrintersCode);
-                    PrintManager.Instance.SetDeafaultPrinter(kk.Element.DefaultPrinterCode);
-                    return kk.Element.PrintersCode != null ? kk.Element.PrintersCode.Count : 0;
+                    SessionManager.Instance.PrintAllColli = printers.Element.PrintAllColli;
+                    PrintManager.Instance.AddUpdPrinters(printers.Element.PrintersCode);
+                    PrintManager.Instance.SetDeafaultPrinter(printers.Element.DefaultPrinterCode);
+                    return printers.Element.PrintersCode != null ? printers.Element.PrintersCode.Count : 0;
                 }
                 else
                     return 0;

@@ -18,7 +18,7 @@ namespace IMSClient
 		private ArrDepPage ArrDepPageControl;
 		private ToolbarItem cmdToolbarItem;
 		private DatePicker DatePicketCtrl;
-		private Frame SecondaryToolbarListView;
+		private Frame MenuFilterFrame;
 		private ImageButton MenuFilterClearButton;
 		private ImageButton MenuFilterStateButton;
 
@@ -175,7 +175,7 @@ namespace IMSClient
 				widthConstraint: Constraint.RelativeToParent(parent => parent.Width - 10));
 
 			// filter menu
-			SecondaryToolbarListView = new Frame
+			MenuFilterFrame = new Frame
 			{
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				IsVisible = false,
@@ -272,9 +272,9 @@ namespace IMSClient
 			filterButtonsGrid.Children.Add(MenuFilterStateButton, 1, 0);
 
 			filterGrid.Children.Add(filterButtonsGrid);
-			SecondaryToolbarListView.Content = filterGrid;
+			MenuFilterFrame.Content = filterGrid;
 
-			relativeLayout.Children.Add(SecondaryToolbarListView,
+			relativeLayout.Children.Add(MenuFilterFrame,
 				xConstraint: Constraint.RelativeToParent(parent => parent.Width - 204));
 
 			contentGrid.Children.Add(relativeLayout);

@@ -31,8 +31,8 @@ namespace IMSClient
             // the filter buttons and the entry apply it with true.
             this.cmdToolbarItem.Command = new Command(() =>
             {
-                this.SecondaryToolbarListView.IsVisible = !this.SecondaryToolbarListView.IsVisible;
-                if (!this.SecondaryToolbarListView.IsVisible)
+                this.MenuFilterFrame.IsVisible = !this.MenuFilterFrame.IsVisible;
+                if (!this.MenuFilterFrame.IsVisible)
                 {
                     _viewBinder.ApplyFilter(false);
                 }
@@ -45,7 +45,7 @@ namespace IMSClient
 
         private void MenuFilterClearButton_Clicked(object sender, EventArgs e)
         {
-            this.SecondaryToolbarListView.IsVisible = false;
+            this.MenuFilterFrame.IsVisible = false;
             // The filter is cleared before it is applied, so the list is rebuilt with no filter.
             this._viewBinder.ClearFilter();
             this._viewBinder.ApplyFilter(true);
@@ -53,7 +53,7 @@ namespace IMSClient
 
         private void MenuFilterStateButton_Clicked(object sender, EventArgs e)
         {
-            this.SecondaryToolbarListView.IsVisible = false;
+            this.MenuFilterFrame.IsVisible = false;
             _viewBinder.ApplyFilter(true);
         }
 
@@ -197,7 +197,7 @@ namespace IMSClient
 
         private void FilterEntry_Completed(object sender, EventArgs e)
         {
-            this.SecondaryToolbarListView.IsVisible = false;
+            this.MenuFilterFrame.IsVisible = false;
             _viewBinder.ApplyFilter(true);
         }
 

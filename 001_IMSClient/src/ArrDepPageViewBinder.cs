@@ -197,10 +197,10 @@ namespace IMSClient
         {
             _currentPage = currentPage;
 
-            var p = new ArrDepPresenter(this);
+            var presenter = new ArrDepPresenter(this);
 
-            _presenter = p;
-            _dataPresenter = p;
+            _presenter = presenter;
+            _dataPresenter = presenter;
 
             // Must come after _dataPresenter is assigned; it reopens on the last used date, or
             // today on the first visit.
@@ -233,13 +233,13 @@ namespace IMSClient
                 // Must follow ApplyFilter so visibility reflects the filtered list rather than the
                 // full one.
                 ListVisible = ArrDepToShow != null && ArrDepToShow.Count > 0;
-                string num = (ArrDep == null) ? "0" : ArrDep.Count().ToString();
+                string count = (ArrDep == null) ? "0" : ArrDep.Count().ToString();
                 // Only the current mode's counter is updated; the other keeps its previous text,
                 // or "(?)" if that mode has never loaded.
                 if (CurArrDepMode == EN_ARRDEP.ARR)
-                    ArrCounter = $"ARRIVI ({num})";
+                    ArrCounter = $"ARRIVI ({count})";
                 else
-                    DepCounter = $"PARTENZE ({num})";
+                    DepCounter = $"PARTENZE ({count})";
                 MovsAreRefreshing = false;
             }
             catch (Exception e)
@@ -319,20 +319,20 @@ namespace IMSClient
 
         public void ApplyFilter(bool force = true)
         {
-            var str = ChkDocEnd.ToString() + ChkDocLock.ToString() + ChkDocToDo.ToString() + IDViaggioToFilter + SearchText;
+            var filterKey = ChkDocEnd.ToString() + ChkDocLock.ToString() + ChkDocToDo.ToString() + IDViaggioToFilter + SearchText;
             // With all states ticked and no trip or search text, the unfiltered collection itself
             // is shown, not a copy.
             if (ChkDocEnd && ChkDocLock && ChkDocToDo && string.IsNullOrWhiteSpace(IDViaggioToFilter) && string.IsNullOrWhiteSpace(SearchText))
             {
                 ArrDepToShow = ArrDep;
                 // Recorded here too, so setting the same filter again later rebuilds the list.
-                oldfilter = str;
+                oldfilter = filterKey;
                 return;
             }
 
             // With force false, the list is rebuilt only when the filter key differs from the
             // previous one.
-            if (force || str != oldfilter)
+            if (force || filterKey != oldfilter)
             {
                 // A trip id that does not parse is expected to give 0 or less, which skips the
                 // trip filter below.
@@ -350,13 +350,13 @@ namespace IMSClient
                     states.Add(EN_TRAVEL_STATE.PRO);
                 }
 
-                var l = ArrDep.Where(t => states.Contains(t.State));
+                var filtered = ArrDep.Where(t => states.Contains(t.State));
                 if (id > 0)
-                    l = l.Where(t => (t.IDViaggio == id));
+                    filtered = filtered.Where(t => (t.IDViaggio == id));
                 if (!string.IsNullOrWhiteSpace(SearchText))
-                    l = l.Where(t => (t.Targa.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0) || (t.Autista.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0));
+                    filtered = filtered.Where(t => (t.Targa.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0) || (t.Autista.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0));
 
-                ArrDepToShow = new ObservableCollection<TravelDocHeadModel>(l);
+                ArrDepToShow = new ObservableCollection<TravelDocHeadModel>(filtered);
             }
 
             oldfilter = ChkDocEnd.ToString() + ChkDocLock.ToString() + ChkDocToDo.ToString() + IDViaggioToFilter + SearchText;

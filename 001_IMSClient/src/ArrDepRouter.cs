@@ -22,7 +22,7 @@ namespace IMSClient
             App.GoHome();
         }
 
-        private static SemaphoreSlim s = new SemaphoreSlim(1, 1);
+        private static SemaphoreSlim navigationLock = new SemaphoreSlim(1, 1);
         public async void GoToSettingsPage()
         {
         }

@@ -481,18 +481,18 @@ namespace IMSClient
 
             try
             {
-                var bentw = await PrintManager.Instance.LOC_SetPrinter(printerCode);
-                if (bentw.Element != null && bentw.Event == OutcomeEvents.success)
+                var setPrinterRes = await PrintManager.Instance.LOC_SetPrinter(printerCode);
+                if (setPrinterRes.Element != null && setPrinterRes.Event == OutcomeEvents.success)
                 {
-                    PrintManager.Instance.SetDeafaultPrinter(bentw.Element.SelectedPrinterCode);
+                    PrintManager.Instance.SetDeafaultPrinter(setPrinterRes.Element.SelectedPrinterCode);
 
                     App.PlaySuccess();
 
-                    EvPrinterSet?.Invoke(bentw.Element.SelectedPrinterCode);
+                    EvPrinterSet?.Invoke(setPrinterRes.Element.SelectedPrinterCode);
                 }
                 else
                     return null;
-                return bentw.Event == OutcomeEvents.success ? bentw.Element : null;
+                return setPrinterRes.Event == OutcomeEvents.success ? setPrinterRes.Element : null;
             }
             catch (Exception ex)
             {

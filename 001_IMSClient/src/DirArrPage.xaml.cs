@@ -41,15 +41,15 @@ namespace IMSClient
 
         private void MenuFilterStateButton_Clicked(object sender, EventArgs e)
         {
-            SecondaryToolbarListView.IsVisible = false;
+            MenuFilterFrame.IsVisible = false;
             _viewBinder.Refresh();
         }
 
         private void FilterToolbarItem_Clicked(object sender, EventArgs e)
         {
             // Closing the filter panel applies the filter, as its check button does.
-            SecondaryToolbarListView.IsVisible = !SecondaryToolbarListView.IsVisible;
-            if (!SecondaryToolbarListView.IsVisible)
+            MenuFilterFrame.IsVisible = !MenuFilterFrame.IsVisible;
+            if (!MenuFilterFrame.IsVisible)
                 _viewBinder.Refresh();
         }
 
@@ -138,7 +138,7 @@ namespace IMSClient
                 // thread.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    _viewBinder.ExecuteGoToTravelPageByLabel(data);
+                    _viewBinder.ExecuteGoToPiatDetailByLabel(data);
                 });
             }
         }

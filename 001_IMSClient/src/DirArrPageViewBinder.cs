@@ -221,7 +221,7 @@ namespace IMSClient
             _presenter.ActionGoToPiatDetail(DateRif.ToDBInt(), idMandante);
         }
 
-        public void ExecuteGoToTravelPageByLabel(string label)
+        public void ExecuteGoToPiatDetailByLabel(string label)
         {
             _presenter.ActionGoToPiatDetailByLabel(label);
         }

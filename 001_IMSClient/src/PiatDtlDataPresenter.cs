@@ -48,7 +48,7 @@ namespace IMSClient
         /// tot and totDone are label counts; confirmedNow is false when the label was already
         /// confirmed.
         /// </summary>
-        void ActionConfirmLabelEndedWithSuccess(long idDettViaggio, int tot, int totDone, bool confirmedNow);
+        void ActionConfirmLabelEndedWithSuccess(long idDocumento, int tot, int totDone, bool confirmedNow);
         void ActionConfirmLabelEndedWithError(DataException e);
 
     }

@@ -13,7 +13,7 @@ namespace IMSClient
         private PiatDtlPage PiatDtlPageControl;
         private ToolbarItem cmdToolbarItem;
         private CollectionView PiatRowsCV;
-        private Frame SecondaryToolbarListView;
+        private Frame MenuFilterFrame;
         private ImageButton MenuFilterClearButton;
         private ImageButton MenuFilterStateButton;
 
@@ -171,7 +171,7 @@ namespace IMSClient
             filterGrid.Children.Add(chkDocToDo);
             filterGrid.Children.Add(filterButtonsGrid);
 
-            SecondaryToolbarListView = new Frame
+            MenuFilterFrame = new Frame
             {
                 HorizontalOptions = LayoutOptions.End,
                 IsVisible = false,
@@ -184,17 +184,17 @@ namespace IMSClient
                 CornerRadius = 2,
                 Content = filterGrid
             };
-            if (SecondaryToolbarListView.StyleId == null)
-                SecondaryToolbarListView.StyleId = "SecondaryToolbarListView";
-            Grid.SetRow(SecondaryToolbarListView, 1);
-            RelativeLayout.SetXConstraint(SecondaryToolbarListView, Constraint.RelativeToParent(parent => parent.Width * 1 - 204));
+            if (MenuFilterFrame.StyleId == null)
+                MenuFilterFrame.StyleId = "MenuFilterFrame";
+            Grid.SetRow(MenuFilterFrame, 1);
+            RelativeLayout.SetXConstraint(MenuFilterFrame, Constraint.RelativeToParent(parent => parent.Width * 1 - 204));
 
             var listGrid = new Grid();
             listGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
             listGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             listGrid.Children.Add(headerStack);
             listGrid.Children.Add(refreshView);
-            listGrid.Children.Add(SecondaryToolbarListView);
+            listGrid.Children.Add(MenuFilterFrame);
 
             var contentStack = new StackLayout
             {

@@ -79,8 +79,8 @@ namespace IMSClient
             {
                 // Hiding the filter panel applies the filter with false. The menu buttons apply it
                 // with true.
-                SecondaryToolbarListView.IsVisible = !SecondaryToolbarListView.IsVisible;
-                if (!SecondaryToolbarListView.IsVisible)
+                MenuFilterFrame.IsVisible = !MenuFilterFrame.IsVisible;
+                if (!MenuFilterFrame.IsVisible)
                 {
                     _viewBinder.ApplyFilter(false);
                 }
@@ -92,14 +92,14 @@ namespace IMSClient
 
         private void MenuFilterClearButton_Clicked(object sender, EventArgs e)
         {
-            SecondaryToolbarListView.IsVisible = false;
+            MenuFilterFrame.IsVisible = false;
             _viewBinder.ClearFilter();
             _viewBinder.ApplyFilter(true);
         }
 
         private void MenuFilterStateButton_Clicked(object sender, EventArgs e)
         {
-            SecondaryToolbarListView.IsVisible = false;
+            MenuFilterFrame.IsVisible = false;
             _viewBinder.ApplyFilter(true);
         }
         public ICommand BackCommand

@@ -171,7 +171,7 @@ namespace IMSClient
 				// Signature of the current filter, e.g. "TrueFalseTrue" plus the trip id; it is
 				// compared with the stored one so an unchanged filter is not rebuilt unless
 				// forced.
-				string s = ("" + 
+				string filterKey = ("" + 
 							ChkDocEnd.ToString() +
 							ChkDocLock.ToString() + 
 							ChkDocToDo.ToString() + 
@@ -183,7 +183,7 @@ namespace IMSClient
 					PiatDtlToShow = PiatDtlRows != null ? new ObservableCollection<PiatDtlRowViewModel>(PiatDtlRowViewModel.GetViewRows(this.PiatDtlRows, this.Labels)) : null;
 					return;
 				}
-				if (force || s != oldfilter)
+				if (force || filterKey != oldfilter)
 				{
 					// IDViaggioToFilter changes the signature but never narrows the rows here.
 					List<EN_MANDOC_STATE> states = new List<EN_MANDOC_STATE>();
@@ -267,10 +267,10 @@ namespace IMSClient
 			{
 				var idrif = this.Labels.First(l => l.IDLabel == label).IDRif;
 				// FirstOrDefault gives null when no row has this label's reference, and so does
-				// docType, which then only sounds the notification.
-				var docType = this.PiatDtlRows.FirstOrDefault(d => d.IDRifEtichetta == idrif)?.State;
+				// docState, which then only sounds the notification.
+				var docState = this.PiatDtlRows.FirstOrDefault(d => d.IDRifEtichetta == idrif)?.State;
 
-				if(this.PiatDtl.State != EN_MAN_STATE.BLO && docType == (EN_MANDOC_STATE.DACON))
+				if(this.PiatDtl.State != EN_MAN_STATE.BLO && docState == (EN_MANDOC_STATE.DACON))
 				{
 					this._presenter.ActionConfirmLabelAndDoc(label);
 				}

@@ -131,7 +131,7 @@ namespace IMSClient
             if (label is null) return;
             Interactor.ConfirmLabel(label, PiatDtlRows);
         }
-        public void ActionConfirmLabelEndedWithSuccess(long idDettViaggio, int tot, int totDone, bool confirmedNow)
+        public void ActionConfirmLabelEndedWithSuccess(long idDocumento, int tot, int totDone, bool confirmedNow)
         {
             try
             {

@@ -16,12 +16,12 @@ namespace IMSClient
         /// <summary>
         /// Static, yet recreated by each router, so routers share only the most recent instance.
         /// </summary>
-        static SemaphoreSlim s;
+        static SemaphoreSlim navigationLock;
 
         public PiatDtlRouter(IPiatDtlView view)
         {
             _view = view;
-            s = new SemaphoreSlim(1, 1);
+            navigationLock = new SemaphoreSlim(1, 1);
         }
 
         public void GoToHomePage()
@@ -52,11 +52,11 @@ namespace IMSClient
             {
                 // WaitAsync(0) does not block, and its result is ignored; the real guard is the
                 // Initialized check.
-                await s.WaitAsync(0);
+                await navigationLock.WaitAsync(0);
                 // The early return skips Release.
                 if (PopUpPiatRowOpe.Initialized) return false;
                 PopUpPiatRowOpe opePage = new PopUpPiatRowOpe(row, availableLabels);
-                s?.Release();
+                navigationLock?.Release();
                 await PopupNavigation.Instance.PushAsync(opePage);
                 // Waits until the popup finishes before returning true.
                 await opePage.Result;
@@ -66,8 +66,8 @@ namespace IMSClient
             catch (System.Exception)
             {
                 // Released only if the throw came before the release above.
-                if (s?.CurrentCount == 0)
-                    s.Release();
+                if (navigationLock?.CurrentCount == 0)
+                    navigationLock.Release();
                 return false;
             }
         }

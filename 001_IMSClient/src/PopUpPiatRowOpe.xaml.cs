@@ -575,39 +575,39 @@ namespace IMSClient
                 // rest, which is not cut. A 55-character name gives 40 and 15. Shorter or null
                 // text gives the value and an empty second line.
                 int chars = 40;
-                var val1 = row.DestFinaleOut;
-                if (chars > 0 && val1 != null && val1.Length > chars)
+                var desFinale = row.DestFinaleOut;
+                if (chars > 0 && desFinale != null && desFinale.Length > chars)
                 {
-                    dati.Add("DESFINALE",  val1.Substring(0, chars));
-                    dati.Add("DESFINALE2", val1.Substring(chars));
+                    dati.Add("DESFINALE",  desFinale.Substring(0, chars));
+                    dati.Add("DESFINALE2", desFinale.Substring(chars));
                 }
                 else
                 {
-                    dati.Add("DESFINALE",  val1);
+                    dati.Add("DESFINALE",  desFinale);
                     dati.Add("DESFINALE2", "");
                 }
 
-                var val2 = row.Carico;
-                if (chars > 0 && val2 != null && val2.Length > chars)
+                var carIniziale = row.Carico;
+                if (chars > 0 && carIniziale != null && carIniziale.Length > chars)
                 {
-                    dati.Add("CARINIZIALE",  val2.Substring(0, chars));
-                    dati.Add("CARINIZIALE2", val2.Substring(chars));
+                    dati.Add("CARINIZIALE",  carIniziale.Substring(0, chars));
+                    dati.Add("CARINIZIALE2", carIniziale.Substring(chars));
                 }
                 else
                 {
-                    dati.Add("CARINIZIALE",  val2);
+                    dati.Add("CARINIZIALE",  carIniziale);
                     dati.Add("CARINIZIALE2", "");
                 }
 
-                var val3 = row.RagSocMandante;
-                if (chars > 0 && val3 != null && val3.Length > chars)
+                var cliente = row.RagSocMandante;
+                if (chars > 0 && cliente != null && cliente.Length > chars)
                 {
-                    dati.Add("CLIENTE",  val3.Substring(0, chars));
-                    dati.Add("CLIENTE2", val3.Substring(chars));
+                    dati.Add("CLIENTE",  cliente.Substring(0, chars));
+                    dati.Add("CLIENTE2", cliente.Substring(chars));
                 }
                 else
                 {
-                    dati.Add("CLIENTE",  val3);
+                    dati.Add("CLIENTE",  cliente);
                     dati.Add("CLIENTE2", "");
                 }
 
@@ -623,27 +623,27 @@ namespace IMSClient
                 dati.Add("NSUPPORTO",    lbl.n1?.ToString());
 
                 
-                var val5 = row.CitOrigine;
-                if (chars > 0 && val5 != null && val5.Length > chars)
+                var car = row.CitOrigine;
+                if (chars > 0 && car != null && car.Length > chars)
                 {
-                    dati.Add("CAR",  val5.Substring(0, chars));
-                    dati.Add("CAR2", val5.Substring(chars));
+                    dati.Add("CAR",  car.Substring(0, chars));
+                    dati.Add("CAR2", car.Substring(chars));
                 }
                 else
                 {
-                    dati.Add("CAR",  val5);
+                    dati.Add("CAR",  car);
                     dati.Add("CAR2", "");
                 }
 
-                var val6= row.CitDestinazione;
-                if (chars > 0 && val6 != null && val6.Length > chars)
+                var scar= row.CitDestinazione;
+                if (chars > 0 && scar != null && scar.Length > chars)
                 {
-                    dati.Add("SCAR",  val6.Substring(0, chars));
-                    dati.Add("SCAR2", val6.Substring(chars));
+                    dati.Add("SCAR",  scar.Substring(0, chars));
+                    dati.Add("SCAR2", scar.Substring(chars));
                 }
                 else
                 {
-                    dati.Add("SCAR",  val6);
+                    dati.Add("SCAR",  scar);
                     dati.Add("SCAR2", "");
                 }
 
@@ -651,15 +651,15 @@ namespace IMSClient
                 dati.Add("DATACAR", row.DataPart?.ToDateString());
                 
                 // Holds the same text as DESFINALE, under the template keys DES and DES2.
-                var val7 = row?.DestFinaleOut;
-                if (chars > 0 && val7 != null && val7.Length > chars)
+                var des = row?.DestFinaleOut;
+                if (chars > 0 && des != null && des.Length > chars)
                 {
-                    dati.Add("DES",  val7.Substring(0, chars));
-                    dati.Add("DES2", val7.Substring(chars));
+                    dati.Add("DES",  des.Substring(0, chars));
+                    dati.Add("DES2", des.Substring(chars));
                 }
                 else
                 {
-                    dati.Add("DES",  val7);
+                    dati.Add("DES",  des);
                     dati.Add("DES2", "");
                 }
 

@@ -431,17 +431,17 @@ namespace IMSClient
                         // IDViaggio always get their own row.
                         if (doc.IDViaggio > 0)
                         {
-                            var doc1 = docs.FirstOrDefault(r => r.IDViaggio == doc.IDViaggio);
-                            if (doc1 != null)
+                            var tripRow = docs.FirstOrDefault(r => r.IDViaggio == doc.IDViaggio);
+                            if (tripRow != null)
                             {
-                                doc1.Qta.Add(new IMSCoreLib.Models.QtaSupporti(doc.Pallet, doc.PalletEUR, doc.Colli, doc.Bins, doc.Roll, doc.Peso));
+                                tripRow.Qta.Add(new IMSCoreLib.Models.QtaSupporti(doc.Pallet, doc.PalletEUR, doc.Colli, doc.Bins, doc.Roll, doc.Peso));
                                 continue;
                             }
                         }
-                        // doc2 is the last row added, not the row with the same trip. A document
+                        // prevRow is the last row added, not the row with the same trip. A document
                         // whose trip was already listed joins that row and skips this step, so it
                         // never changes neighbouring plates.
-                        var doc2 = docs.Count > 0 ? docs[docs.Count - 1] : null;
+                        var prevRow = docs.Count > 0 ? docs[docs.Count - 1] : null;
                         var d = new RowViewInfo();
                         d.IDViaggio = doc.IDViaggio;
                         d.From = doc.RagSocOrigine;
@@ -454,10 +454,10 @@ namespace IMSClient
                         // A new row takes its plate from the previous row's TargaSuc. The previous
                         // row, if it still has no plate, takes this row's TargaPrec. Each link
                         // therefore fills the plate on both sides.
-                        if (doc2 != null)
-                            d.Targa = doc2.TargaSuc;
-                        if (doc2 != null && string.IsNullOrWhiteSpace(doc2.Targa))
-                            doc2.Targa = d.TargaPrec;
+                        if (prevRow != null)
+                            d.Targa = prevRow.TargaSuc;
+                        if (prevRow != null && string.IsNullOrWhiteSpace(prevRow.Targa))
+                            prevRow.Targa = d.TargaPrec;
                         d.Qta.Add(new IMSCoreLib.Models.QtaSupporti(doc.Pallet, doc.PalletEUR, doc.Colli, doc.Bins, doc.Roll, doc.Peso));
                         docs.Add(d);
                     }

@@ -180,9 +180,9 @@ namespace IMSClient
 
             // add or replace in list
             UsersModel users = null;
-            var users2 = Preferences.Get("UsersSessions", null);
-            if (users2 != null)
-                users = JsonConvert.DeserializeObject<UsersModel>(users2);
+            var usersJson = Preferences.Get("UsersSessions", null);
+            if (usersJson != null)
+                users = JsonConvert.DeserializeObject<UsersModel>(usersJson);
 
             if (users == null)
                 users = new UsersModel();

@@ -14,12 +14,12 @@ namespace IMSClient
         /// Static and recreated by each router, so every router shares whichever semaphore was made
         /// last.
         /// </summary>
-        static SemaphoreSlim s;
+        static SemaphoreSlim navigationLock;
 
         public TravelRouter(ITravelView view)
         {
             _view = view;
-            s = new SemaphoreSlim(1, 1);
+            navigationLock = new SemaphoreSlim(1, 1);
         }
 
         public void GoToHomePage()
@@ -48,7 +48,7 @@ namespace IMSClient
             try {
                 // WaitAsync(0) returns at once whether or not it got the slot, and its result is
                 // not checked; the Initialized check is what stops a second popup.
-                await s.WaitAsync(0);
+                await navigationLock.WaitAsync(0);
                 if (PopUpRowOpe.Initialized) {
                     // Returns without releasing the semaphore.
                     return false;
@@ -56,15 +56,15 @@ namespace IMSClient
                 var rowOpePage = new PopUpRowOpe(travelRow, travel);
                 // Released before the push, so the semaphore covers only the check and
                 // construction, not the time the popup is open.
-                s.Release();
+                navigationLock.Release();
                 await PopupNavigation.Instance.PushAsync(rowOpePage, true);
                 await rowOpePage.Result;
                 return true;
             }
             catch (Exception e) {
                 // Released only if the throw came before the release above.
-                if (s?.CurrentCount == 0)
-                    s.Release();
+                if (navigationLock?.CurrentCount == 0)
+                    navigationLock.Release();
                 App.TrackError(e, nameof(GoToRowOpePage));
                 return false;
             }

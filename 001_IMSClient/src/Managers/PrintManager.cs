@@ -181,29 +181,29 @@ namespace IMSClient.Managers
         {
             try
             {
-                string[] digits = str.Split('|');
+                string[] fields = str.Split('|');
                 string code = "";
                 System.Net.IPEndPoint ep = null;
                 EN_PRT_PROT prot = EN_PRT_PROT.ZPL;
                 IMSCoreLib.EN_ETI_TYPE etyp = IMSCoreLib.EN_ETI_TYPE.NULL;
 
-                if (digits.Length > 3)
+                if (fields.Length > 3)
                 {
-                    code = digits[0];
-                    ep = digits[1].ToEndPoint(DefaultPort);
-                    prot = digits[2].ToEnum(EN_PRT_PROT.ZPL);
-                    etyp = digits[3].ToEnum(IMSCoreLib.EN_ETI_TYPE.NULL);
+                    code = fields[0];
+                    ep = fields[1].ToEndPoint(DefaultPort);
+                    prot = fields[2].ToEnum(EN_PRT_PROT.ZPL);
+                    etyp = fields[3].ToEnum(IMSCoreLib.EN_ETI_TYPE.NULL);
                 }
-                else if (digits.Length > 2)
+                else if (fields.Length > 2)
                 {
-                    code = digits[0];
-                    ep = digits[1].ToEndPoint(DefaultPort);
-                    prot = digits[2].ToEnum(EN_PRT_PROT.ZPL);
+                    code = fields[0];
+                    ep = fields[1].ToEndPoint(DefaultPort);
+                    prot = fields[2].ToEnum(EN_PRT_PROT.ZPL);
                 }
-                else if (digits.Length > 1)
+                else if (fields.Length > 1)
                 {
-                    code = digits[0];
-                    ep = digits[1].ToEndPoint(DefaultPort);
+                    code = fields[0];
+                    ep = fields[1].ToEndPoint(DefaultPort);
                 }
 
                 // With fewer than two fields no endpoint is parsed, so the result is null.
