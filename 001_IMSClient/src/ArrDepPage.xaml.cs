@@ -25,7 +25,7 @@ namespace IMSClient
             BindingContext = _viewBinder;
 
             this.TopBarTitle = "DOCUMENTI";
-            PageExtensions.SetUseSafeArea(this, true);
+            this.SetUseSafeArea(true);
 
             // Toggles the filter panel; closing it this way applies the filter with false, while
             // the filter buttons and the entry apply it with true.

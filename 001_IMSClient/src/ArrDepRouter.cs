@@ -33,14 +33,14 @@ namespace IMSClient
             // Opens TravelPage relative to the current route with trip id and direction in the
             // query string.
             await Shell.Current.GoToAsync
-                ((ShellNavigationState)string.Format("/{0}?IDViaggio={1}&ArrDep={2}",
+                (string.Format("/{0}?IDViaggio={1}&ArrDep={2}",
                 "TravelPage", idViaggio, arrDep));
         }
 
         public async void GoBack()
         {
             // ".." goes back one level in the Shell navigation stack.
-            await Shell.Current.GoToAsync((ShellNavigationState)"..");
+            await Shell.Current.GoToAsync("..");
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace IMSClient
             InitializeComponent();
             _viewBinder = new HomePageViewBinder(this);
             BindingContext = _viewBinder;
-            PageExtensions.SetUseSafeArea(this, true);
+            this.SetUseSafeArea(true);
         }
         /// <summary>
         /// A new Command is created on every get, so bindings never share one instance.

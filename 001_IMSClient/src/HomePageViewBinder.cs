@@ -50,8 +50,8 @@ namespace IMSClient
             // One HomePresenter instance fills both presenter roles, so input actions and data
             // callbacks share state.
             var presenter = new HomePresenter(this);
-            this._presenter = presenter as IHomeInputActionPresenter;
-            _dataPresenter = presenter as IHomeDataPresenter;
+            this._presenter = presenter;
+            _dataPresenter = presenter;
             LogoutCommand = new Command(Logout);
             SettingsCommand = new Command(GoToSettingsPage);
             // The button is dimmed before navigating so the tap gives visible feedback even when

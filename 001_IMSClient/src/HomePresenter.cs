@@ -38,7 +38,7 @@ namespace IMSClient
         /// </summary>
         public async void Logout()
         {
-            if (await ((Page)_view.CurrentPage).DisplayAlert("Logout", "Sei sicuro di voler effettuare il logout?", "Sì", "Annulla"))
+            if (await _view.CurrentPage.DisplayAlert("Logout", "Sei sicuro di voler effettuare il logout?", "Sì", "Annulla"))
             {
                 // The router's GoToLoginPage calls App.Logout.
                 _router.GoToLoginPage();

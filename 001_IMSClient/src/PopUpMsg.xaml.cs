@@ -33,7 +33,7 @@ namespace IMSClient
         public bool Warning { get => _Warning; set { _Warning = value; OnPropertyChanged(null); } }
         public bool Ok { get => _Ok; set { _Ok = value; OnPropertyChanged(null); } }
         public Color BorderColor { get => _BorderColor; set { _BorderColor = value; OnPropertyChanged(null); } }
-        public new Task<bool> Result
+        public Task<bool> Result
         {
             get
             {

@@ -402,7 +402,7 @@ namespace IMSClient
                     case OutcomeEvents.error:
                         // A canceled request is shown to the user without any message; other
                         // errors are tracked and shown.
-                        if ((res.Error as DataException).Type != DataException.Types.canceled)
+                        if (res.Error.Type != DataException.Types.canceled)
                         {
                             App.TrackError(res.Error);
                             ShowError("Errore conferma (2). " + res.Error?.Message);
@@ -454,7 +454,7 @@ namespace IMSClient
                         }
                         break;
                     case OutcomeEvents.error:
-                        if ((res.Error as DataException).Type != DataException.Types.canceled)
+                        if (res.Error.Type != DataException.Types.canceled)
                         {
                             App.TrackError(res.Error);
                             ShowError("Errore annullamento (2). " + res.Error?.Message);

@@ -118,8 +118,7 @@ namespace IMSClient
             get => SessionManager.ServerIP;
             set
             {
-                var curV = value;
-                var modified = value != null && SessionManager.ServerIP != curV;
+                var modified = value != null && SessionManager.ServerIP != value;
                 SessionManager.ServerIP = value;
                 if (modified && !string.IsNullOrWhiteSpace(value) && value.IsValidIP()) {
                     Managers.LabelsManager.Instance.UpdateServerAddress();

@@ -24,11 +24,11 @@ namespace IMSClient.BarcodeReaders
             }
             try
             {
-                string pfx = barcode.Length > 3 ? barcode.Substring(0, 3) : null;
+                string pfx = barcode.Length > RENVEVIAConst.BARCODE_PREFIX_LEN ? barcode.Substring(0, RENVEVIAConst.BARCODE_PREFIX_LEN) : null;
 
                 ret.Add(EN_BARCODE_FIELDS.BUFFER, barcode);
 
-                if (barcode.Length > 3)
+                if (barcode.Length > RENVEVIAConst.BARCODE_PREFIX_LEN)
                 {
                     // The prefix match here is case-sensitive, unlike GetBCRAFType and
                     // HasBarcodePrefix.
@@ -48,7 +48,7 @@ namespace IMSClient.BarcodeReaders
                             {
                                 EN_BARCODE_DOCTYPE dcType = values[0].ToEnum<EN_BARCODE_DOCTYPE>(EN_BARCODE_DOCTYPE.NULL);
                                 int? dt = (values.Length > 2 && StringExtensions.IsValidDate_yyyymmdd(values[1])) ? (int?)int.Parse(values[1]) : null;
-                                string code = values.Length > 2 ? values[2].ToString().Trim() : "";
+                                string code = values.Length > 2 ? values[2].Trim() : "";
                                 // Document fields are added only for non-product types, and NDOC
                                 // is an empty string when fewer than three parts are present.
                                 if (dcType != EN_BARCODE_DOCTYPE.NULL)
@@ -90,7 +90,7 @@ namespace IMSClient.BarcodeReaders
         {
             if (!string.IsNullOrWhiteSpace(barcode) && barcode.HasBarcodePrefix())
             {
-                return barcode.Remove(0, 3);
+                return barcode.Remove(0, RENVEVIAConst.BARCODE_PREFIX_LEN);
             }
             return barcode;
         }
@@ -99,7 +99,7 @@ namespace IMSClient.BarcodeReaders
         {
             if (!string.IsNullOrWhiteSpace(barcode) && barcode.HasBarcodePrefix())
             {
-                switch (barcode.Substring(0, 3).ToUpper())
+                switch (barcode.Substring(0, RENVEVIAConst.BARCODE_PREFIX_LEN).ToUpper())
                 {
                     case "@IN": return EN_BARCODE_TYPE.BCDOCIN;
                     case "@OU": return EN_BARCODE_TYPE.BCDOCOUT;
@@ -119,9 +119,9 @@ namespace IMSClient.BarcodeReaders
         /// </summary>
         public static bool HasBarcodePrefix(this string barcode)
         {
-            if (!string.IsNullOrWhiteSpace(barcode) && barcode.Length > 3)
+            if (!string.IsNullOrWhiteSpace(barcode) && barcode.Length > RENVEVIAConst.BARCODE_PREFIX_LEN)
             {
-                string pfx = barcode.Substring(0, 3)?.ToUpper();
+                string pfx = barcode.Substring(0, RENVEVIAConst.BARCODE_PREFIX_LEN)?.ToUpper();
                 return RENVEVIAConst.BARCODE_PREFIX_LIST.Contains(pfx);
             }
             return false;

@@ -19,7 +19,7 @@ namespace IMSClient.BarcodeReaders
         /// <summary>
         /// Drops the first three characters only when the data carries a recognized type prefix.
         /// </summary>
-        public string UntypedBarcode => !IsTypePrefixed ? Data : Data?.Substring(3);
+        public string UntypedBarcode => !IsTypePrefixed ? Data : Data?.Substring(RENVEVIAConst.BARCODE_PREFIX_LEN);
         public bool IsPrinterSet => IsParsed && Vals.ContainsKey(EN_BARCODE_FIELDS.PRINTERID);
         public string ParsedPrinterCode => !IsParsed || !Vals.ContainsKey(EN_BARCODE_FIELDS.PRINTERID) ? null : Vals[EN_BARCODE_FIELDS.PRINTERID].ToString();
 

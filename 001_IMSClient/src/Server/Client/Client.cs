@@ -63,7 +63,6 @@ namespace IMSClient.Server.Client
             {
                 if (cts != null)
                 {
-                    var token = cts.Token;
                     if (cts.Token.CanBeCanceled)
                     {
                         cts.Cancel();
