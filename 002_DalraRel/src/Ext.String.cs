@@ -41,7 +41,7 @@ namespace DalraRel
 
         /// <summary>
         /// Each element is trimmed before matching, so " OK_ALL " converts; a null element throws
-        /// on ToString rather than taking the default.
+        /// rather than taking the default.
         /// </summary>
         public static T[] ToEnum<T>(this string[] arr, T defaultValue)
         {
@@ -52,7 +52,7 @@ namespace DalraRel
             T[] res = new T[arr.Length];
             for (int i = 0; i < arr.Length; i++)
             {
-                res[i] = ToEnum(arr[i].ToString().Trim(), defaultValue);
+                res[i] = ToEnum(arr[i].Trim(), defaultValue);
             }
             return res;
         }

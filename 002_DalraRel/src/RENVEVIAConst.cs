@@ -32,10 +32,9 @@ namespace DalraRel
             {
                 if (barcode.StartsWith(RAF_BARCODE_SEP.ToString()))
                 {
-                    // Strips as many characters as the printer prefix has, which equals
-                    // BARCODE_PREFIX_LEN, from any separator-prefixed barcode. For example
-                    // "@IN123" gives "123".
-                    return barcode.Substring(BARCODE_PRINTER_PREFIX.Length);
+                    // Strips the BARCODE_PREFIX_LEN characters of the prefix from any
+                    // separator-prefixed barcode. For example "@IN123" gives "123".
+                    return barcode.Substring(BARCODE_PREFIX_LEN);
                 }
             }
             // Null, blank, short or unprefixed input comes back unchanged, including null.
