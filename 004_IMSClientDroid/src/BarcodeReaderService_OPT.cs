@@ -32,8 +32,8 @@ namespace IMSClient.Droid
         static string _BarcodeType;
         public string BarcodeType { get => _BarcodeType; set => _BarcodeType = value; }
 
-        public new static event PropertyChangedEventHandler _ScanDataCollected;
-        public new PropertyChangedEventHandler ScanDataCollected { get => _ScanDataCollected; set => _ScanDataCollected = value; }
+        public static event PropertyChangedEventHandler _ScanDataCollected;
+        public PropertyChangedEventHandler ScanDataCollected { get => _ScanDataCollected; set => _ScanDataCollected = value; }
 
         public static void Init(Android.Content.Context context)
         {
@@ -143,9 +143,9 @@ namespace IMSClient.Droid
 
         private void _bcrScannerEvents_OnReadDataEvent(object sender, EventArgs bcrData)
         {
-            var e1 = (ReadDataEventArgs)bcrData;
-            var dataText = e1.P0.Text;
-            var codeID = CodeID.CodeIDtoString(e1.P0.CodeID);
+            var readData = (ReadDataEventArgs)bcrData;
+            var dataText = readData.P0.Text;
+            var codeID = CodeID.CodeIDtoString(readData.P0.CodeID);
 
 
             ScanDataReceived(new StatusEventArgs(dataText, codeID));

@@ -23,8 +23,8 @@ namespace IMSClient.Droid
 
         public static string SCAN_STATE = null;
 
-        public new static event PropertyChangedEventHandler _ScanDataCollected;
-        public new PropertyChangedEventHandler ScanDataCollected { get => _ScanDataCollected; set => _ScanDataCollected = value; }
+        public static event PropertyChangedEventHandler _ScanDataCollected;
+        public PropertyChangedEventHandler ScanDataCollected { get => _ScanDataCollected; set => _ScanDataCollected = value; }
         public event EventHandler<StatusEventArgs> OnScanDataCollected;
         public event EventHandler<string> OnStatusChanged;
         public event EventHandler<StatusEventArgs> scanDataReceived;
@@ -154,7 +154,7 @@ namespace IMSClient.Droid
                             if (SymbologyDict.ContainsKey(labelType)) labelType = SymbologyDict[labelType];
                         }
                         else labelType = "Unknown";
-                        data = rawScanData.ToString();
+                        data = rawScanData;
                     }
 
                     scanDataReceived?.Invoke(this, new StatusEventArgs(data, labelType));

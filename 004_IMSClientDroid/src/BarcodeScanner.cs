@@ -73,8 +73,8 @@ namespace IMSClient.Droid
         static string _BarcodeType;
         public string BarcodeType { get => _BarcodeType; set => _BarcodeType = value; }
 
-        public new static event PropertyChangedEventHandler _ScanDataCollected;
-        public new PropertyChangedEventHandler ScanDataCollected { get => _ScanDataCollected; set => _ScanDataCollected = value; }
+        public static event PropertyChangedEventHandler _ScanDataCollected;
+        public PropertyChangedEventHandler ScanDataCollected { get => _ScanDataCollected; set => _ScanDataCollected = value; }
 
         public static void Init(Android.Content.Context context)
         {

@@ -41,8 +41,7 @@ namespace IMSClient.Droid
             try
             {
                 var ips = Dns.GetHostAddresses(Dns.GetHostName());
-                var ip = ips != null && ips.Length > 0 ? ips[0].MapToIPv4().ToString() : null;
-                return ip;
+                return ips != null && ips.Length > 0 ? ips[0].MapToIPv4().ToString() : null;
             }
             catch (Exception ex)
             {
