@@ -18,7 +18,7 @@ namespace Com.Extbcr.Scannersdk
 
     public class CodeID : Java.Lang.Object
     {
-        // Numbered as the Opticon wedge's barcode_type (004's BarcodeScanReceiver.SymbologyDict).
+        // Numbered as the Opticon wedge's barcode_type (IMSClient.Droid's BarcodeScanReceiver.SymbologyDict).
         static readonly string[] names =
         {
             "Unknown", "CODE39", "DISCRETE25", "MATRIX25", "INTERLEAVED25", "CODABAR", "CODE93", "CODE128",

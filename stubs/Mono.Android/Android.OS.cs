@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Android's Mono.Android: Android.OS. Bundle is an empty state bag,
-// IInterface/IBinder are the AIDL shapes the binding (005) names, and Environment's external
+// IInterface/IBinder are the AIDL shapes the binding (ZalraBex) names, and Environment's external
 // storage is a folder of this machine.
 using System.IO;
 using Android.Runtime;

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Android's Mono.Android: Android.Runtime, the binding attributes and the JNI
-// helpers that the generated binding (005) calls. There is no Java VM: the JNIEnv and JavaDictionary
+// helpers that the generated binding (ZalraBex) calls. There is no Java VM: the JNIEnv and JavaDictionary
 // members throw NotSupportedException.
 using System;
 using System.Collections.Generic;

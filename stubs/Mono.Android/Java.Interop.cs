@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Java.Interop: the JNI peer types that the generated binding (005)
+// Stand-in for Xamarin.Android's Java.Interop: the JNI peer types that the generated binding (ZalraBex)
 // names. There is no Java VM: building the member tables works, every call into Java throws
 // NotSupportedException.
 using System;
